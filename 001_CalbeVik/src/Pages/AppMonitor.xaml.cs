@@ -1,0 +1,132 @@
+using CalbeVik.Models;
+using CalbeVik.Services;
+using CalbeVik.ViewModel;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeVik.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AppMonitor : ContentPage
+    {
+        public AppMonitor()
+        {
+            this.BindingContext = new LoginPageViewModel();
+            InitializeComponent();
+            RefreshData();
+        }
+        async void UsrRspEvent(object sender, EventArgs args)
+        {
+            ReqEnt.Text = UsrInf.userUID;
+            ReqEnt2.Text = DateTime.Now.Ticks.ToString();
+        }
+        async void BtnAdsDtlClk(object sender, EventArgs args)
+        {
+            AdsDtl.IsVisible = !AdsDtl.IsVisible;
+            Lbl01.Text = DoSthG.ReadAdFile("2NmE4AGydu");
+            Lbl02.Text = DoSthG.ReadAdFile("N6xtxNG4pY");
+            Lbl03.Text = DoSthG.ReadAdFile("EGR86juNtd");
+            Lbl04.Text = DoSthG.ReadAdFile("mGKBxfC6wf");
+            Lbl05.Text = DoSthG.ReadAdFile("dKdgD3JQRU");
+            Lbl06.Text = DoSthG.ReadAdFile("1Y3KLKgkA4");
+            Lbl07.Text = DoSthG.ReadAdFile("HtLWPH7nPJ");
+            Lbl08.Text = DoSthG.ReadAdFile("wnYdN7bVBY");
+            Lbl09.Text = DoSthG.ReadAdFile("apdmaxOQ5X");
+        }
+        async void BtnPntDtlClk(object sender, EventArgs args)
+        {
+            AdsDtl.IsVisible = false;
+            RefreshData();
+        }
+        async void BtnTakSnpClk(object sender, EventArgs args)
+        {
+            try
+            {
+                AdsDtl.IsVisible = false;
+                LblInf.Text = "Please Wait...";
+
+                if ((ReqEnt.Text == "0") || (ReqEnt.Text == UsrInf.userUID))
+                {
+
+                    var msg = new HttpRequestMessage(HttpMethod.Get, "http://stats.example/StatisticsNew/SnapAppMonitorV4.php?ReqEnt=" + ReqEnt.Text + "&ReqEnt2=" + ReqEnt2.Text + "&PntEnt=" + PntEnt.Text + "&CinEnt=" + CinEnt.Text + "&MsgEnt=" + Helper.encode(MsgEnt.Text));
+                    var client = new HttpClient();
+                    var reply = await client.SendAsync(msg);
+                    LblInf.Text = "Done " + DateTime.Now.Ticks.ToString();
+                    RefreshData();
+                }
+                else
+                {
+                    LblInf.Text = "Only Your UID Can Take Snapshoot";
+                }
+            }
+            catch (Exception ex2)
+            {
+                
+            }
+        }
+        async void BtnRunClk(object sender, EventArgs args)
+        {
+            AdsDtl.IsVisible = false;
+            RefreshData();
+        }
+        async void RefreshData()
+        {
+            try
+            {
+                LblInf.Text = "Please Wait...";
+                LblAds.Text = DoSthG.ReadKeyFile("ReadCntPlayAds");
+                LblPnt.Text = DoSthG.ReadKeyFile("ReadCntPnt");
+                LblCin.Text = DoSthG.ReadKeyFile("ReadCntCin");
+                LblBox.Text = DoSthG.ReadKeyFile("ReadCntBox");
+                Lbl05.Text = "Local Saved : " + DoSthG.ReadPointsToFile("ReadFileCntPnt").Length.ToString();
+                Lbl06.Text = DoSthG.ReadKeyFile("QueryCntAdsScore");
+                Lbl07.Text = DoSthG.ReadKeyFile("QueryCntPoints");
+                Lbl08.Text = DoSthG.ReadKeyFile("QueryCntCoins");
+                Lbl09.Text = DoSthG.ReadKeyFile("QueryCntBoxes");
+
+                var httpClient = new HttpClient();
+                var response = await httpClient.GetStringAsync("http://stats.example/StatisticsNew/SnapAppMonitorV4.php?GetLists=" + ReqEnt.Text);
+                var contactsJson = JsonConvert.DeserializeObject<string[]>(response);
+                var items = new List<SnapShootClass>();
+                if (contactsJson != null)
+                    for (var i = 0; i < contactsJson.Length; i++)
+                    {
+                        var currentJsonArray = JsonConvert.DeserializeObject<string[]>(contactsJson[i]);
+                        items.Add(new SnapShootClass
+                        {
+                            SnapUid = currentJsonArray[0],
+                            SnapDate = currentJsonArray[1],
+                        });
+                    }
+                ListUsr.ItemsSource = items;
+
+                LblInf.Text = "Done";
+            }
+            catch (Exception ex1)
+            {
+
+            }
+        }
+        async void ListItmTapped(object sender, ItemTappedEventArgs args)
+        {
+            try
+            {
+                var obj = args.Item as SnapShootClass;
+                ReqEnt.Text = obj.SnapUid;
+                RefreshData();
+            }
+            catch { }
+        }
+    }
+    #region External
+    public class SnapShootClass
+    {
+        public string SnapDate { get; set; }
+        public string SnapUid { get; set; }
+    }
+    #endregion
+}
