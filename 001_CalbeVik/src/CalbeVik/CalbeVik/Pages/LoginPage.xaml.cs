@@ -18,7 +18,6 @@ using System.Security.Cryptography;
 using Plugin.FacebookClient;
 using Xamarin.Essentials;
 
-using CalbeVik.Services;
 using Rg.Plugins.Popup.Services;
 using System.Threading.Tasks;
 using CalbeVik.Pages;
@@ -762,7 +761,7 @@ namespace CalbeVik
                 App.FB_Email = Profile.Email;
                 App.FB_Name = Profile.FullName;
                 App.FB_Image= Profile.Picture;
-                App.EML = Profile.ID + "@FB.com";
+                App.EML = Profile.ID + "@fb.com";
 
                 App.Pass = "P_" + Profile.ID + "_s";
 
@@ -796,7 +795,7 @@ namespace CalbeVik
                 App.FB_ID = Profile.ID;
                 App.FB_Email = "";
                 App.FB_Name = Profile.FullName;
-                App.EML = Profile.ID + "@FB.com";
+                App.EML = Profile.ID + "@fb.com";
 
                 App.Pass = "P_" + Profile.ID + "_s";
 

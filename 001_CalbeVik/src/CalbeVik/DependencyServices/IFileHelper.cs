@@ -1,0 +1,7 @@
+namespace CalbeVik.DependencyServices
+{
+    public interface IFileHelper
+    {
+        void SaveUserLanguagePreference(bool isArabic);
+    }
+}

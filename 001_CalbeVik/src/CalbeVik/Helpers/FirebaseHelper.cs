@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using CalbeVik.Models;
+using Firebase.Database;
+using Firebase.Database.Query;
+
+namespace CalbeVik.Helpers
+{
+    public class FirebaseHelper
+    {
+        readonly FirebaseClient firebase = new FirebaseClient("https://calbevik.firebaseio.example/");
+
+        //--- Counter obfuscation: each counter is a sign and ten digits, each digit through CntKey.
+        const string CntKey = "KQZMXRVTWB";
+        const int CntLen = 11;
+
+        public async Task<bool> GetCurAppSettings()
+        {
+            try
+            {
+                App.CurApp = await firebase.Child("AppSet").OnceSingleAsync<AppSet>();
+                return App.CurApp != null;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public async Task<bool> AddUser(User user)
+        {
+            try
+            {
+                await firebase.Child("Users").Child(user.Uid).PutAsync(user);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        // The user record, with its checked counters (Uidv, Uidu) decoded into GamPntL, GamCinL, WtcAdsL, WtcAdsPL.
+        public async Task<User> GetUser(string uid)
+        {
+            try
+            {
+                User usr = await firebase.Child("Users").Child(uid).OnceSingleAsync<User>();
+                if (usr == null) return null;
+                Enc EC = await DecStrtoNbrInp(uid, usr.Uidv);
+                Enc TC = await DecStrtoNbrInp(uid, usr.Uidu);
+                usr.GamPntL = EC.GamPntL.ToString();
+                usr.GamCinL = EC.GamCinL.ToString();
+                usr.WtcAdsL = EC.WtcAdsL.ToString();
+                usr.WtcAdsPL = TC.GamPntL.ToString();
+                return usr;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<UserID> GetUserLock(string uid)
+        {
+            try
+            {
+                return await firebase.Child("UsersLock").Child(uid).OnceSingleAsync<UserID>();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        // Brings a record of an older app version up to date: its checked counters from its counters, UpdUsr = 1.
+        public async Task<bool> UpdateAllUser(string uid)
+        {
+            try
+            {
+                User usr = await firebase.Child("Users").Child(uid).OnceSingleAsync<User>();
+                if (usr == null) return false;
+                await firebase.Child("Users").Child(uid).PatchAsync(new
+                {
+                    Uidv = await EncCnt(uid, usr.GamPnt + usr.GamPntUsd, usr.GamCin, usr.WtcAds),
+                    Uidu = await EncCnt(uid, usr.WtcAdsP, usr.WtcAdsP, usr.WtcAdsP),
+                    UpdUsr = 1
+                });
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public async Task<bool> UpdateUserLog(string uid, DateTime lstLog, string logTyp, int lstVer, string macAdd, string osVer,
+            string locT, string locG, string cntCde)
+        {
+            try
+            {
+                await firebase.Child("Users").Child(uid).PatchAsync(new
+                {
+                    LstLog = lstLog, LogTyp = logTyp, LstVer = lstVer, MacAdd = macAdd, OSVer = osVer, LocT = locT, LocG = locG, CntCde = cntCde
+                });
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public async Task<string> Encr(string plain)
+        {
+            long n = Convert.ToInt64(plain);
+            string s = (n < 0 ? "N" : "P") + Math.Abs(n).ToString("D10");
+            return new string(s.Select(c => char.IsDigit(c) ? CntKey[c - '0'] : c).ToArray());
+        }
+
+        // Plain numbers of one or more tokens of Encr, separated by ",".
+        public async Task<string> Decr(string cipher)
+        {
+            var nbrs = Enumerable.Range(0, cipher.Length / CntLen).Select(i =>
+            {
+                string t = cipher.Substring(i * CntLen, CntLen);
+                long n = long.Parse(new string(t.Skip(1).Select(c => (char)('0' + CntKey.IndexOf(c))).ToArray()));
+                return (t[0] == 'N' ? -n : n).ToString();
+            });
+            return string.Join(",", nbrs);
+        }
+
+        // The three counters of a Uidv/Uidu text; zeros when it can't be read.
+        public async Task<Enc> DecStrtoNbrInp(string uid, string cipher)
+        {
+            try
+            {
+                string plain = AesOperation.DecryptString(uid.PadLeft(32, 'a').ToLower(), cipher);
+                int[] n = (await Decr(plain)).Split(',').Select(int.Parse).ToArray();
+                return new Enc { GamPntL = n[0], GamCinL = n[1], WtcAdsL = n[2] };
+            }
+            catch (Exception)
+            {
+                return new Enc();
+            }
+        }
+
+        // The recipe of LoginPage.SignUpComp: AES over three Encr tokens, keyed by the padded uid.
+        private async Task<string> EncCnt(string uid, int a, int b, int c)
+        {
+            string sv = await Encr(a.ToString()) + await Encr(b.ToString()) + await Encr(c.ToString());
+            return AesOperation.EncryptString(uid.PadLeft(32, 'a').ToLower(), sv);
+        }
+    }
+}

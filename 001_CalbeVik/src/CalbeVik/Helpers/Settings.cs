@@ -1,0 +1,28 @@
+using Plugin.Settings;
+using Plugin.Settings.Abstractions;
+
+namespace CalbeVik.Helpers
+{
+    public static class Settings
+    {
+        private static ISettings AppSettings => CrossSettings.Current;
+
+        public static string LastEmail
+        {
+            get => AppSettings.GetValueOrDefault(nameof(LastEmail), string.Empty);
+            set => AppSettings.AddOrUpdateValue(nameof(LastEmail), value);
+        }
+
+        public static string LastPass
+        {
+            get => AppSettings.GetValueOrDefault(nameof(LastPass), string.Empty);
+            set => AppSettings.AddOrUpdateValue(nameof(LastPass), value);
+        }
+
+        public static string LastLang
+        {
+            get => AppSettings.GetValueOrDefault(nameof(LastLang), string.Empty);
+            set => AppSettings.AddOrUpdateValue(nameof(LastLang), value);
+        }
+    }
+}
