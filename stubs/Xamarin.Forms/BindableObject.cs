@@ -119,13 +119,13 @@ namespace Xamarin.Forms
 
         public object GetValue(BindableProperty property)
         {
-            if (!property.Attached) return GetType().GetProperty(property.PropertyName).GetValue(this);
+            if (!property.Attached) return XamlValues.Property(GetType(), property.PropertyName).GetValue(this);
             return values.TryGetValue(property.Key, out var v) ? v : property.DefaultValue;
         }
 
         public void SetValue(BindableProperty property, object value)
         {
-            if (!property.Attached) { GetType().GetProperty(property.PropertyName).SetValue(this, value); return; }
+            if (!property.Attached) { XamlValues.Property(GetType(), property.PropertyName).SetValue(this, value); return; }
             values[property.Key] = value;
             OnPropertyChanged(property.Key);
         }
@@ -148,7 +148,7 @@ namespace Xamarin.Forms
             {
                 if (binding.Source == null && ctx == null) continue;
                 var value = binding.Evaluate(ctx, watched);
-                var p = GetType().GetProperty(prop);
+                var p = XamlValues.Property(GetType(), prop);
                 p.SetValue(this, XamlValues.Convert(value, p.PropertyType));
             }
             foreach (var w in watched.Distinct()) w.PropertyChanged += SourceChanged;

@@ -154,17 +154,17 @@ namespace Xamarin.Forms.Xaml
                     var owner = ResolveType(child.Name.Namespace + local.Substring(0, dot));
                     var prop = local.Substring(dot + 1);
                     var values = child.Elements().Select(c => Create(c, scope)).ToList();
-                    if (owner.IsAssignableFrom(type)) SetProperty(obj, type.GetProperty(prop), values);
+                    if (owner.IsAssignableFrom(type)) SetProperty(obj, XamlValues.Property(type, prop), values);
                     else owner.GetMethod("Set" + prop).Invoke(null, new[] { obj, values.Single() });
                 }
                 else
                 {
                     if (contentProp == null) throw new XamlParseException($"{type.Name} has no content property");
-                    SetProperty(obj, type.GetProperty(contentProp), new List<object> { Create(child, scope) });
+                    SetProperty(obj, XamlValues.Property(type, contentProp), new List<object> { Create(child, scope) });
                 }
             }
-            if (!element.HasElements && contentProp != null && !string.IsNullOrWhiteSpace(element.Value) && type.GetProperty(contentProp).PropertyType == typeof(string))
-                type.GetProperty(contentProp).SetValue(obj, element.Value.Trim());
+            if (!element.HasElements && contentProp != null && !string.IsNullOrWhiteSpace(element.Value) && XamlValues.Property(type, contentProp).PropertyType == typeof(string))
+                XamlValues.Property(type, contentProp).SetValue(obj, element.Value.Trim());
         }
 
         static string ContentProperty(Type type) =>
@@ -199,7 +199,7 @@ namespace Xamarin.Forms.Xaml
                 events.Add(() => ev.AddEventHandler(obj, Delegate.CreateDelegate(ev.EventHandlerType, root, handler)));
                 return;
             }
-            var prop = type.GetProperty(name) ?? throw new XamlParseException($"No property {name} on {type.Name}");
+            var prop = XamlValues.Property(type, name) ?? throw new XamlParseException($"No property {name} on {type.Name}");
             var v = Markup(value);
             if (v is Binding b) { ((BindableObject)obj).SetBinding(name, b); return; }
             prop.SetValue(obj, XamlValues.Convert(v, prop.PropertyType));
@@ -290,6 +290,17 @@ namespace Xamarin.Forms
             }
             if (target == typeof(object)) return s;
             throw new Xaml.XamlParseException($"Cannot convert '{s}' to {target.Name}");
+        }
+
+        // The most derived property of that name (Grid.Children hides Layout<View>.Children).
+        public static PropertyInfo Property(Type type, string name)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                var p = t.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (p != null) return p;
+            }
+            return null;
         }
 
         static double[] Numbers(string s) => s.Split(',').Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
