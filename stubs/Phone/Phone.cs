@@ -234,6 +234,7 @@ namespace Phone
             FFImageLoading.Forms.CachedImage ci => ci.Source?.ToString(),
             Switch sw => sw.IsToggled ? "on" : "off",
             ActivityIndicator ai => ai.IsRunning ? "busy" : null,
+            MarcTron.Plugin.Controls.MTAdView ad => "banner " + ad.AdsId,
             TextCell tc => tc.Text + (tc.Detail == null ? "" : " / " + tc.Detail),
             _ => null
         };

@@ -84,4 +84,18 @@ namespace Xamarin.Essentials
         public static string VersionString => Environment.GetEnvironmentVariable("CALBEVIK_OS_VERSION") ?? "10";
         public static string Model => "Text phone";
     }
+
+    public struct DisplayInfo
+    {
+        public double Width { get; }
+        public double Height { get; }
+        public double Density { get; }
+        public DisplayInfo(double width, double height, double density) { Width = width; Height = height; Density = density; }
+    }
+
+    // The phone's screen: 360 x 640 at density 3.
+    public static class DeviceDisplay
+    {
+        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 1920, 3);
+    }
 }

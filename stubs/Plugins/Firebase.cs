@@ -46,6 +46,8 @@ namespace Firebase.Database
                 }
                 var tree = JObject.Parse(File.ReadAllText(path));
                 var (result, changed) = work(tree);
+                // CALBEVIK_DB_READONLY=1: the database rules deny every write, as on a lost connection.
+                if (changed && Environment.GetEnvironmentVariable("CALBEVIK_DB_READONLY") == "1") throw new FirebaseException("Permission denied");
                 if (changed) File.WriteAllText(path, tree.ToString(Formatting.Indented));
                 return result;
             }

@@ -228,6 +228,8 @@ namespace Xamarin.Forms.Xaml
                         stringFormat: args.TryGetValue("StringFormat", out var f) ? f : null);
                 case "OnPlatform":
                     return args.TryGetValue("Android", out var a) ? a : args.TryGetValue("Default", out var d) ? d : null;
+                case "OnIdiom":
+                    return args.TryGetValue("Phone", out var ph) ? ph : args.TryGetValue("Default", out var df) ? df : null;
                 default:
                     throw new XamlParseException("Unsupported markup " + value);
             }

@@ -1,9 +1,11 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using CalbeVik.Models;
 using Firebase.Database;
 using Firebase.Database.Query;
+using Newtonsoft.Json.Linq;
 
 namespace CalbeVik.Helpers
 {
@@ -87,6 +89,71 @@ namespace CalbeVik.Helpers
                     Uidu = await EncCnt(uid, usr.WtcAdsP, usr.WtcAdsP, usr.WtcAdsP),
                     UpdUsr = 1
                 });
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        // One field of the user record; the value is the text of the field's type.
+        public async Task<bool> UpdateUser(string uid, string fieldName, string value)
+        {
+            try
+            {
+                Type typ = typeof(User).GetProperty(fieldName).PropertyType;
+                object val = Convert.ChangeType(value, typ, CultureInfo.CurrentCulture);
+                await firebase.Child("Users").Child(uid).PatchAsync(new JObject { [fieldName] = JToken.FromObject(val) });
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        // The counters of App.CurUsr, and their checked copy (Uidv, Uidu) from App.CUL.
+        public async Task<bool> UpdateUserGamPntCin(string uid)
+        {
+            try
+            {
+                User u = App.CurUsr;
+                await firebase.Child("Users").Child(uid).PatchAsync(new
+                {
+                    u.GamPnt, u.GamPntErn, u.GamPntUsd, u.GamPntPrm, u.GamPntHis, u.GamPntLck, u.GamScr,
+                    u.GamCin, u.GamCinP, u.GamCinS, u.GamCinUsd, u.GamCinHis, u.WtcAds, u.WtcAdsP, u.WtcAdsPHis,
+                    u.WAG00, u.WAG01, u.WAG02, u.WAG03, u.WAG04, u.WAG05, u.WAG06, u.WAG07, u.WAG08, u.WAG09,
+                    Uidv = await EncCnt(uid, App.CUL.GamPntL, App.CUL.GamCinL, App.CUL.WtcAdsL),
+                    Uidu = await EncCnt(uid, App.CUL.WtcAdsPL, App.CUL.WtcAdsPL, App.CUL.WtcAdsPL)
+                });
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        //--- Gifts: one pending record per user in the collection target ("Gift" or "Won").
+        public async Task<GftVch> GetGamGft(string uid, int gftTyp, string target)
+        {
+            try
+            {
+                GftVch gft = await firebase.Child(target).Child(uid).OnceSingleAsync<GftVch>();
+                return gft != null && gft.GftTyp == gftTyp ? gft : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<bool> DelGamGft(string uid, string target)
+        {
+            try
+            {
+                await firebase.Child(target).Child(uid).DeleteAsync();
                 return true;
             }
             catch (Exception)

@@ -4,7 +4,6 @@ using CalbeVik.Resx.Lang;
 using CalbeVik.ViewModel;
 using MarcTron.Plugin;
 using MarcTron.Plugin.CustomEventArgs;
-using Plugin.Toast;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
