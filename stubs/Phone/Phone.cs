@@ -40,14 +40,15 @@ namespace Phone
             return first + Screen();
         }
 
+        // A new start is a new process: the app's statics start over (the services live with the new main loop).
         static void ResetStatics()
         {
-            var fields = typeof(App).GetFields(BindingFlags.Static | BindingFlags.Public).Where(f => !f.IsInitOnly && !f.IsLiteral);
+            var fields = typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => !f.IsInitOnly && !f.IsLiteral);
             if (appStart == null) appStart = fields.ToDictionary(f => f, f => f.GetValue(null));
             foreach (var kv in appStart) kv.Key.SetValue(null, kv.Value);
             App.CUL = new CalbeVik.Models.Enc();
-            Application.Alerts.Clear();
-            while (PopupNavigation.Instance.PopupStack.Count > 0) PopupNavigation.Instance.PopAsync();
         }
 
         public string Do(string line)
@@ -70,7 +71,7 @@ namespace Phone
         {
             switch (cmd)
             {
-                case "tap": return Tap(a, b == null ? (int?)null : int.Parse(b));
+                case "tap": return Tap(a, b);
                 case "type":
                     if (!(Find(a, null) is InputView input)) return "no text field " + a;
                     input.Text = b ?? "";
@@ -92,9 +93,9 @@ namespace Phone
             }
         }
 
-        string Tap(string name, int? row)
+        string Tap(string name, string at)
         {
-            var target = Find(name, row);
+            var target = Find(name, at);
             switch (target)
             {
                 case null: return "nothing named " + name + " on the screen";
@@ -155,16 +156,25 @@ namespace Phone
                 foreach (var d in Visible(c)) yield return d;
         }
 
-        static Element Find(string name, int? row)
+        // NAME, NAME in list row N ("3"), or the view at row,column ("2,5") of the grid NAME.
+        static Element Find(string name, string at)
         {
             foreach (var layer in Layers())
             {
                 var all = Visible(layer).ToList();
-                if (row != null)
+                if (at != null && at.Contains(','))
                 {
+                    var rc = at.Split(',').Select(int.Parse).ToArray();
+                    var hit = all.OfType<Grid>().Where(g => g.StyleId == name).SelectMany(g => g.Children)
+                        .FirstOrDefault(v => v.IsVisible && Grid.GetRow(v) == rc[0] && Grid.GetColumn(v) == rc[1]);
+                    if (hit != null) return hit;
+                }
+                else if (at != null)
+                {
+                    int row = int.Parse(at);
                     var rows = all.OfType<ListView>().SelectMany(l => l.Rows).ToList();
-                    if (row.Value < 1 || row.Value > rows.Count) continue;
-                    var hit = Visible(rows[row.Value - 1]).FirstOrDefault(x => x.StyleId == name);
+                    if (row < 1 || row > rows.Count) continue;
+                    var hit = Visible(rows[row - 1]).FirstOrDefault(x => x.StyleId == name);
                     if (hit != null) return hit;
                 }
                 else
@@ -205,7 +215,9 @@ namespace Phone
             bool named = e.StyleId != null && !(e is Page);
             if (text != null || (named && e is Layout))
             {
-                sb.Append(new string(' ', depth * 2)).Append(named ? e.StyleId + " " : "").Append(e.GetType().Name);
+                sb.Append(new string(' ', depth * 2)).Append(named ? e.StyleId + " " : "");
+                if (!named && e.Parent is Grid) sb.Append($"[{Grid.GetRow(e)},{Grid.GetColumn(e)}] ");
+                sb.Append(e.GetType().Name);
                 if (text != null) sb.Append(": ").Append(text);
                 if (e is VisualElement ve && !ve.IsEnabled) sb.Append(" (disabled)");
                 sb.AppendLine();

@@ -48,7 +48,7 @@ namespace MarcTron.Plugin
 
     public static class CrossMTAdmob
     {
-        public static IMTAdmob Current { get; } = new PhoneAdmob();
+        public static IMTAdmob Current => MainLoop.Service<IMTAdmob>(() => new PhoneAdmob());
 
         sealed class PhoneAdmob : IMTAdmob
         {

@@ -31,7 +31,7 @@ namespace Plugin.FacebookClient
 
     public static class CrossFacebookClient
     {
-        public static IFacebookClient Current { get; } = new PhoneFacebook();
+        public static IFacebookClient Current => Xamarin.Forms.MainLoop.Service<IFacebookClient>(() => new PhoneFacebook());
 
         sealed class PhoneFacebook : IFacebookClient
         {

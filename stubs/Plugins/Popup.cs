@@ -26,7 +26,7 @@ namespace Rg.Plugins.Popup.Services
     public class PopupNavigation : Contracts.IPopupNavigation
     {
         readonly List<PopupPage> stack = new List<PopupPage>();
-        public static Contracts.IPopupNavigation Instance { get; } = new PopupNavigation();
+        public static Contracts.IPopupNavigation Instance => MainLoop.Service<Contracts.IPopupNavigation>(() => new PopupNavigation());
         public IReadOnlyList<PopupPage> PopupStack => stack;
 
         public Task PushAsync(PopupPage page, bool animate = true)

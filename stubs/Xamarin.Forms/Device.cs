@@ -7,15 +7,23 @@ using System.Threading;
 
 namespace Xamarin.Forms
 {
-    // The phone's one UI thread: work posted here runs in order on the thread that pumps it.
+    // The phone's one UI thread: work posted here runs in order on the thread that pumps it. The loop flows with the
+    // execution context, so timers of an app that was started on an earlier loop post to that loop, not to this one.
     public sealed class MainLoop : SynchronizationContext
     {
+        static readonly AsyncLocal<MainLoop> current = new AsyncLocal<MainLoop>();
         readonly BlockingCollection<(SendOrPostCallback cb, object state)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
-        public static MainLoop Current { get; private set; }
+        public static MainLoop Current => current.Value;
         public List<Exception> Errors { get; } = new List<Exception>();
         public static Action<string> Output { get; set; } = Console.WriteLine;
 
-        public MainLoop() { Current = this; }
+        public MainLoop() : this(true) { }
+        MainLoop(bool current) { if (current) MainLoop.current.Value = this; }
+
+        // The services of this run of the app (a new loop is a new process): ad service, popups, alerts...
+        readonly ConcurrentDictionary<Type, object> services = new ConcurrentDictionary<Type, object>();
+        static readonly MainLoop none = new MainLoop(false);
+        public static T Service<T>(Func<T> make) => (T)(Current ?? none).services.GetOrAdd(typeof(T), _ => make());
 
         public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
         public override void Send(SendOrPostCallback d, object state) => d(state);
@@ -104,8 +112,8 @@ namespace Xamarin.Forms
 
     public static class MessagingCenter
     {
-        static readonly List<(object subscriber, string message, Type sender, Action<object, object> callback)> subs =
-            new List<(object, string, Type, Action<object, object>)>();
+        static List<(object subscriber, string message, Type sender, Action<object, object> callback)> subs =>
+            MainLoop.Service(() => new List<(object, string, Type, Action<object, object>)>());
 
         public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null) where TSender : class =>
             subs.Add((subscriber, message, typeof(TSender), (s, a) => callback((TSender)s, (TArgs)a)));

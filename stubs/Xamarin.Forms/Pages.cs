@@ -234,7 +234,7 @@ namespace Xamarin.Forms
     {
         Page mainPage;
         public static Application Current { get; set; }
-        public static List<Alert> Alerts { get; } = new List<Alert>();
+        public static List<Alert> Alerts => MainLoop.Service(() => new List<Alert>());
 
         public Application() { Current = this; }
 

@@ -63,7 +63,7 @@ namespace CalbeVik.Tests
             return output;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             try { Directory.Delete(Home, true); } catch (IOException) { }
         }

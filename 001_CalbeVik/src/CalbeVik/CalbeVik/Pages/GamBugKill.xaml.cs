@@ -5,12 +5,11 @@ using System.Threading.Tasks;
 
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
-using Plugin.LocalNotification;
-using Plugin.Toast;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
 using MarcTron.Plugin;
+using CustomEventArgs = MarcTron.Plugin.CustomEventArgs;
 using CalbeVik.Helpers;
 using CalbeVik.ViewModel;
 
