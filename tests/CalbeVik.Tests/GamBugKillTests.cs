@@ -5,24 +5,9 @@ using Xunit;
 
 namespace CalbeVik.Tests
 {
-    public class GamBugKillTests : PhoneTest
+    public class GamBugKillTests : GameTest
     {
-        string uid;
-        JToken User => Store["Users"][uid];
-
-        void OpenGame(int startPoints = 100)
-        {
-            Start();
-            Do("tap AppRegister");
-            uid = App.UID;
-            if (startPoints != 100)
-            {
-                EditStore(s => s["Users"][uid]["GamPnt"] = startPoints);
-                Start();
-                Do("tap Btn_Login");
-            }
-            Do("tap Gm4Img");
-        }
+        protected override string Tile => "Gm4Img";
 
         // Taps the bugs that show until the level's count is caught.
         void CatchBugs(int count)
@@ -34,19 +19,6 @@ namespace CalbeVik.Tests
                 foreach (Match m in Regex.Matches(screen, @"\[(\d+,\d+)\] ImageButton: \[File: KBGxx.png\]"))
                     Do("tap GameGrid " + m.Groups[1].Value);
             }
-        }
-
-        // The level's 30 seconds pass.
-        string TimeRunsOut()
-        {
-            App.SDT = App.SDT.AddSeconds(31);
-            return Do("wait 1.5");
-        }
-
-        public override void Dispose()
-        {
-            Do("back");
-            base.Dispose();
         }
 
         [Fact]

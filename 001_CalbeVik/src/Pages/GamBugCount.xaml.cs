@@ -1,4 +1,4 @@
-using CalbeVik.Model.Class;
+using CalbeVik.Models;
 using CalbeVik.ViewModel;
 using MarcTron.Plugin.Controls;
 using System;

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 namespace CalbeVik.Pages
 {
     // Placeholders until issue 4 ("Games from the hub: GamBugKill, GamBugCount, Gam2048, GamMasMind") brings these pages.
-    public class GamBugCount : ContentPage { public GamBugCount() { Title = "GamBugCount"; } }
     public class GamMasMind : ContentPage { public GamMasMind() { Title = "GamMasMind"; } }
     public class Gam2048 : ContentPage { public Gam2048() { Title = "Gam2048"; } }
 }

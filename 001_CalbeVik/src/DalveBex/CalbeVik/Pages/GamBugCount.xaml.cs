@@ -1,6 +1,5 @@
 using System;
 using CalbeVik.Models;
-using CalbeVik.Interface;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading;
