@@ -85,6 +85,7 @@ namespace Phone
                     if (alert == null) return "no alert";
                     alert.Close(a == "accept");
                     return null;
+                case "swipe": return Swipe(a, b);
                 case "back": return Back();
                 case "menu": return Menu(string.Join(" ", new[] { a, b }.Where(x => x != null)));
                 case "wait":
@@ -107,6 +108,21 @@ namespace Phone
                     return null;
                 default: return name + " can't be tapped";
             }
+        }
+
+        // A finger drawn across the view: a pan that starts, moves 200 units that way and ends.
+        string Swipe(string name, string direction)
+        {
+            if (!(Find(name, null) is View view)) return "nothing named " + name + " on the screen";
+            var (dx, dy) = direction switch { "left" => (-200, 0), "right" => (200, 0), "up" => (0, -200), "down" => (0, 200), _ => (0, 0) };
+            if (dx == 0 && dy == 0) return "swipe left, right, up or down";
+            foreach (var pan in view.GestureRecognizers.OfType<PanGestureRecognizer>().ToList())
+            {
+                pan.SendPan(view, GestureStatus.Started, 0, 0);
+                pan.SendPan(view, GestureStatus.Running, dx, dy);
+                pan.SendPan(view, GestureStatus.Completed, 0, 0);
+            }
+            return null;
         }
 
         string Back()

@@ -725,6 +725,7 @@ namespace CalbeVik.Pages
 			else
 			{
 				LoadInterstitial_OnClicked(null, null);
+				GotoNextLvl2();
 			}
 			return true;
 		}

@@ -4,5 +4,4 @@ namespace CalbeVik.Pages
 {
     // Placeholders until issue 4 ("Games from the hub: GamBugKill, GamBugCount, Gam2048, GamMasMind") brings these pages.
     public class GamMasMind : ContentPage { public GamMasMind() { Title = "GamMasMind"; } }
-    public class Gam2048 : ContentPage { public Gam2048() { Title = "Gam2048"; } }
 }
