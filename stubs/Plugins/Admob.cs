@@ -13,6 +13,15 @@ namespace MarcTron.Plugin.CustomEventArgs
     }
 }
 
+namespace MarcTron.Plugin.Args
+{
+    public class AdErrorEventArgs : EventArgs
+    {
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
+    }
+}
+
 namespace MarcTron.Plugin.Interfaces
 {
     using MarcTron.Plugin.CustomEventArgs;

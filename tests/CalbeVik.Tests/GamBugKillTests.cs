@@ -36,6 +36,9 @@ namespace CalbeVik.Tests
             Assert.Equal(2, (int)User["GamPntErn"]);
             Assert.Equal(1, (int)User["WAG04"]);
             Assert.Equal(1, (int)User["WtcAdsP"]);
+            screen = Do("back");
+            Assert.Contains("Gm4Img", screen);
+            Assert.Contains("LblUsrPnt Label: 102", screen);
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using Plugin.Toast;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -14,7 +13,6 @@ using MarcTron.Plugin.CustomEventArgs;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeVik.Classes;
 
 namespace CalbeVik.Pages
 {

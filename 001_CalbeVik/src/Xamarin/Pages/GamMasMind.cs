@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using CalbeVik.Models;
 using CalbeVik.ViewModel;
-using CalbeVik.Data;
 using MarcTron.Plugin;
 using MarcTron.Plugin.Args;
 using Rg.Plugins.Popup.Extensions;
@@ -33,7 +32,7 @@ namespace CalbeVik.Pages
         private static int NewErnScr { get; set; }
         public static int PayCoinUsed { get; set; }
         private int CorAns { get; set; }
-        private static Button SelBtn { get; set; }
+        private static Button SelBtnCur { get; set; }
         private int CurLvl { get; set; } = 1;
         private int ArC { get; set; }
         private int ArR { get; set; }

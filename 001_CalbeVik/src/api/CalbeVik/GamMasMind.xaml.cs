@@ -3,21 +3,18 @@ using System;
 using CalbeVik.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Plugin.Toast;
 using ZXing;
 using ZXing.Net.Mobile.Forms;
 using MarcTron.Plugin.Controls;
 
 namespace CalbeVik.Pages {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 		public partial class GamMasMind : ContentPage {
 
         #region Initalize and Load Page
         
 
-        public GamMasMind()	{ InitializeComponent(); }
 
-        protected override async void OnAppearing(){
+        private async void OnAppearingVm(){
 
             try{  await VMgmm.InIt();  //vm object
                   scr = 0;
@@ -98,7 +95,7 @@ namespace CalbeVik.Pages {
 
         #region Events
 
-        private void Button_Sel_Clicked(object sender, EventArgs e)
+        private void Button_Sel_ClickedVm(object sender, EventArgs e)
         { //change in model size
 
             ImageButton ss = (sender as ImageButton);  //button are dummi holder of image with multible colors
@@ -121,7 +118,7 @@ namespace CalbeVik.Pages {
         }
 
 
-        public void Button_Chk_Clicked(object sender, EventArgs e)
+        public void Button_Chk_ClickedVm(object sender, EventArgs e)
         { //check button btn2 captures ans images
             if (QsnCompl) { return; }//prevent repeat submition
             QsnCompl = true; //complt qsn ans submit for new one
@@ -135,7 +132,7 @@ namespace CalbeVik.Pages {
         { ResltStk.IsVisible = false; }
 
 
-        public void Button_Del_Clicked(object sender, EventArgs e)
+        public void Button_Del_ClickedVm(object sender, EventArgs e)
         {
             if (QsnCompl) { return; }//prevent repeat submition
             //animation
@@ -143,7 +140,7 @@ namespace CalbeVik.Pages {
         }
 
 
-        private async void BtnNxtclk(object sender, EventArgs e)
+        private async void BtnNxtclkVm(object sender, EventArgs e)
         {  //next btn leads to disable/true/Nxt btn press/while BtnDS is false
             if (BtnNxt.IsVisible)  {
                   nxtQsnB = true;
@@ -151,7 +148,7 @@ namespace CalbeVik.Pages {
         }
 
 
-        private async void BtnDSclk(object sender, EventArgs e)
+        private async void BtnDSclkVm(object sender, EventArgs e)
         {  //double check sec. Yes btn leads to disable //next btn
             if (BtnDS.IsVisible)  {
                   nxtQsnB = true;
@@ -159,16 +156,16 @@ namespace CalbeVik.Pages {
         }
 
 
-        private void BtnExt(object sender, EventArgs e)
+        private void BtnExtVm(object sender, EventArgs e)
         {//demo test mode then next this game
             nxtQsnB=true; DemoTest=true;
         }
 
 
-        public void HowToPlyClk(object sender, EventArgs e)
+        public void HowToPlyPageClk(object sender, EventArgs e)
         {
             Device.BeginInvokeOnMainThread(async () => {
-                var tmp = new HowToPly();
+                var tmp = new howToPlay();
                 await Navigation.PushModalAsync(tmp);
             });
         }
