@@ -71,7 +71,8 @@ namespace Phone
         {
             switch (cmd)
             {
-                case "tap": return Tap(a, b);
+                case "tap": return Tap(a, b, 1);
+                case "doubletap": return Tap(a, b, 2);
                 case "type":
                     if (!(Find(a, null) is InputView input)) return "no text field " + a;
                     input.Text = b ?? "";
@@ -94,15 +95,15 @@ namespace Phone
             }
         }
 
-        string Tap(string name, string at)
+        string Tap(string name, string at, int taps)
         {
             var target = Find(name, at);
             switch (target)
             {
                 case null: return "nothing named " + name + " on the screen";
-                case ButtonView button: if (!button.IsEnabled) return name + " is disabled"; button.SendClicked(); return null;
+                case ButtonView button when taps == 1: if (!button.IsEnabled) return name + " is disabled"; button.SendClicked(); return null;
                 case View view:
-                    var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+                    var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(t => t.NumberOfTapsRequired == taps);
                     if (tap == null) return name + " does not react to a tap";
                     tap.SendTapped(view);
                     return null;
@@ -173,15 +174,29 @@ namespace Phone
         }
 
         // NAME, NAME in list row N ("3"), or the view at row,column ("2,5") of the grid NAME.
+        // A view's name: its x:Name (StyleId), else the field of its page that holds it (views built in code).
+        static string NameOf(Element e, Dictionary<Element, string> fields) =>
+            e.StyleId ?? (fields.TryGetValue(e, out var n) ? n : null);
+
+        static Dictionary<Element, string> Fields(Element page)
+        {
+            var names = new Dictionary<Element, string>();
+            for (var t = page.GetType(); t != null && t.Assembly == typeof(App).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.GetValue(page) is Element el && !names.ContainsKey(el)) names[el] = f.Name;
+            return names;
+        }
+
         static Element Find(string name, string at)
         {
             foreach (var layer in Layers())
             {
+                var fields = Fields(layer);
                 var all = Visible(layer).ToList();
                 if (at != null && at.Contains(','))
                 {
                     var rc = at.Split(',').Select(int.Parse).ToArray();
-                    var hit = all.OfType<Grid>().Where(g => g.StyleId == name).SelectMany(g => g.Children)
+                    var hit = all.OfType<Grid>().Where(g => NameOf(g, fields) == name).SelectMany(g => g.Children)
                         .FirstOrDefault(v => v.IsVisible && Grid.GetRow(v) == rc[0] && Grid.GetColumn(v) == rc[1]);
                     if (hit != null) return hit;
                 }
@@ -190,12 +205,12 @@ namespace Phone
                     int row = int.Parse(at);
                     var rows = all.OfType<ListView>().SelectMany(l => l.Rows).ToList();
                     if (row < 1 || row > rows.Count) continue;
-                    var hit = Visible(rows[row - 1]).FirstOrDefault(x => x.StyleId == name);
+                    var hit = Visible(rows[row - 1]).FirstOrDefault(x => NameOf(x, fields) == name);
                     if (hit != null) return hit;
                 }
                 else
                 {
-                    var hit = all.FirstOrDefault(x => x.StyleId == name);
+                    var hit = all.FirstOrDefault(x => NameOf(x, fields) == name);
                     if (hit != null) return hit;
                 }
                 if (layer is Rg.Plugins.Popup.Pages.PopupPage) return null; // a popup covers the page
@@ -211,11 +226,11 @@ namespace Phone
             var page = Shown(Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage);
             if (Application.Current.MainPage is MasterDetailPage md) sb.AppendLine("[menu] " + (md.IsPresented ? "open" : "closed"));
             sb.AppendLine("== " + (page.Title ?? page.GetType().Name) + " ==");
-            Write(sb, page, 0);
+            Write(sb, page, 0, Fields(page));
             foreach (var popup in PopupNavigation.Instance.PopupStack)
             {
                 sb.AppendLine("[popup " + popup.GetType().Name + "]");
-                Write(sb, popup, 1);
+                Write(sb, popup, 1, Fields(popup));
             }
             foreach (var alert in Application.Alerts)
                 sb.AppendLine($"[alert] {alert.Title}: {alert.Message} [{string.Join("|", new[] { alert.Accept, alert.Cancel }.Where(x => x != null))}]");
@@ -224,14 +239,15 @@ namespace Phone
             return sb.ToString();
         }
 
-        static void Write(StringBuilder sb, Element e, int depth)
+        static void Write(StringBuilder sb, Element e, int depth, Dictionary<Element, string> fields)
         {
             if (e is VisualElement v && !v.IsVisible) return;
             var text = Text(e);
-            bool named = e.StyleId != null && !(e is Page);
+            var name = e is Page ? null : NameOf(e, fields);
+            bool named = name != null;
             if (text != null || (named && e is Layout))
             {
-                sb.Append(new string(' ', depth * 2)).Append(named ? e.StyleId + " " : "");
+                sb.Append(new string(' ', depth * 2)).Append(named ? name + " " : "");
                 if (!named && e.Parent is Grid) sb.Append($"[{Grid.GetRow(e)},{Grid.GetColumn(e)}] ");
                 sb.Append(e.GetType().Name);
                 if (text != null) sb.Append(": ").Append(text);
@@ -239,16 +255,17 @@ namespace Phone
                 sb.AppendLine();
                 if (named) depth++;
             }
+            if (e is Board) return; // the board shows itself as its text
             if (e is ListView list)
             {
                 for (int i = 0; i < list.Rows.Count; i++)
                 {
                     sb.Append(new string(' ', depth * 2 + 2)).AppendLine("row " + (i + 1) + ":");
-                    Write(sb, list.Rows[i], depth + 2);
+                    Write(sb, list.Rows[i], depth + 2, fields);
                 }
                 return;
             }
-            foreach (var c in e.LogicalChildren) Write(sb, c, depth);
+            foreach (var c in e.LogicalChildren) Write(sb, c, depth, fields);
         }
 
         static string Text(Element e) => e switch
@@ -263,6 +280,7 @@ namespace Phone
             Switch sw => sw.IsToggled ? "on" : "off",
             ActivityIndicator ai => ai.IsRunning ? "busy" : null,
             MarcTron.Plugin.Controls.MTAdView ad => "banner " + ad.AdsId,
+            Board board => "\n" + board,
             TextCell tc => tc.Text + (tc.Detail == null ? "" : " / " + tc.Detail),
             _ => null
         };

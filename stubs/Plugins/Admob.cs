@@ -118,11 +118,17 @@ namespace MarcTron.Plugin
 
 namespace MarcTron.Plugin.Controls
 {
-    // The banner: it shows its ad unit id on the phone.
+    // The banner: given its ad unit id, it loads its ad; the phone shows the id.
     public class MTAdView : View
     {
         public static readonly BindableProperty PersonalizedAdsProperty = BindableProperty.Create(nameof(PersonalizedAds), typeof(bool?), typeof(MTAdView));
-        public string AdsId { get => Get<string>(); set => Set(value); }
+        public string AdsId { get => Get<string>(); set { Set(value); OnLoaded?.Invoke(this, EventArgs.Empty); } }
         public bool? PersonalizedAds { get => Get<bool?>(); set => Set(value); }
+        public event EventHandler OnLoaded;
+        public event EventHandler OnOpen;
+        public event EventHandler OnClosed;
+        public event EventHandler OnLeftApplication;
+        public event EventHandler<Args.AdErrorEventArgs> OnFailed;
+        public event EventHandler<Args.AdErrorEventArgs> OnError;
     }
 }

@@ -98,4 +98,14 @@ namespace Xamarin.Essentials
     {
         public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 1920, 3);
     }
+
+    // The phone has no browser: the address goes to its output.
+    public static class Browser
+    {
+        public static Task OpenAsync(Uri uri)
+        {
+            Xamarin.Forms.MainLoop.Output("[browser] " + uri);
+            return Task.CompletedTask;
+        }
+    }
 }

@@ -39,10 +39,19 @@ namespace Xamarin.Forms
             return true;
         }
 
-        // Runs posted work until the queue has stayed empty for quietMs.
+        int pending;
+
+        // Work that will post back when it ends (an animation): the screen is not settled before it has.
+        public void Track(System.Threading.Tasks.Task task)
+        {
+            Interlocked.Increment(ref pending);
+            task.ContinueWith(_ => Post(__ => Interlocked.Decrement(ref pending), null));
+        }
+
+        // Runs posted work until the queue has stayed empty for quietMs and no animation is running.
         public void RunUntilIdle(int quietMs = 30)
         {
-            while (RunOne(quietMs)) { }
+            while (RunOne(quietMs) || Volatile.Read(ref pending) > 0) { }
         }
 
         // Runs posted work (timers, delays) for the given real time.

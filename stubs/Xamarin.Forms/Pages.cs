@@ -59,6 +59,7 @@ namespace Xamarin.Forms
             Shown = true;
             OnAppearing();
             Appearing?.Invoke(this, EventArgs.Empty);
+            if (this is ContentPage) Layout(new Rectangle(0, 0, 360, 640)); // the phone's screen
             foreach (var p in VisibleChildPages()) p.SendAppearing();
         }
 

@@ -83,7 +83,14 @@ namespace Xamarin.Forms
     public static class ViewExtensions
     {
         // Animations set the end value at once and finish after their length.
-        static async Task<bool> Animate(Action set, uint length) { set(); await Task.Delay((int)length); return true; }
+        static async Task<bool> Animate(Action set, uint length)
+        {
+            set();
+            var delay = Task.Delay((int)length);
+            MainLoop.Current?.Track(delay);
+            await delay;
+            return true;
+        }
         public static Task<bool> FadeTo(this VisualElement view, double opacity, uint length = 250, Easing easing = null) => Animate(() => view.Opacity = opacity, length);
         public static Task<bool> RotateTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) => Animate(() => view.Rotation = rotation, length);
         public static Task<bool> RotateYTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) => Animate(() => view.RotationY = rotation, length);

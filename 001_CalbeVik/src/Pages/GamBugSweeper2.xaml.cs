@@ -153,7 +153,7 @@ namespace CalbeVik.Pages
 			CrossMTAdmob.Current.ShowRewardedVideo();
 		}
 		
-		async void HowToPlyClk(System.Object sender, System.EventArgs args)
+		async void ShowHowToPly()
 		{
 			string Hlp="-Find the correct positions of the given number bombs and avoid bombing them.\n-"+
 					   "One-tap to flag/unflag a potential Bomb.\n-Double-tap if you're sure it's not a Bomb.\n-The first double-tap is always safe!\n-"+

@@ -70,6 +70,7 @@ namespace CalbeVik.Pages
 
         protected override bool OnBackButtonPressed()
         {
+            if (!(Application.Current.MainPage is MasterDetailPage)) return OnBackButtonPressedMenu();
             (Application.Current.MainPage as MasterDetailPage).Detail =
             new NavigationPage(new GamesPage())
             {
@@ -107,6 +108,7 @@ namespace CalbeVik.Pages
                     PrepareForNewGame();
                 }
             }
+            StartRound();
             if (PopupNavigation.Instance.PopupStack.Count > 0) { await PopupNavigation.Instance.PopAsync(true); }
         }
 
@@ -302,6 +304,7 @@ namespace CalbeVik.Pages
             double hPadding = (width - min) / 2;
             double vPadding = (height - min) / 2;
             what.Padding = new Thickness(hPadding, vPadding);
+            ResizeBoardCells(sender, args);
         }
 
 
@@ -438,12 +441,9 @@ namespace CalbeVik.Pages
         {
         }
 
-        private void OnplayAgainButtonClicked(object sender, object EventArgs)
-        {
-        }
-
         private async void BtnExt(object sender, EventArgs e)
         {
+            if (usrClkStart) { BtnExtLeaderBd(sender, e); return; }
             ExtFlg = 1;
             CurLvl = 1;
             ErnScr = 0;
@@ -458,6 +458,7 @@ namespace CalbeVik.Pages
 
         private async void BtnNxtclk(object sender, EventArgs e)
         {
+            if (usrClkStart) { BtnNxtclkLevel(sender, e); return; }
             int ernbox = 0;
             congratulationsText.IsVisible = false;
             consolationText.IsVisible = false;
@@ -584,6 +585,7 @@ namespace CalbeVik.Pages
 
         private async void BtnDSclk(object sender, EventArgs e)
         {
+            if (usrClkStart) { BtnDSclkMenu(sender, e); return; }
             BtnDS.IsVisible = false;
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
             {

@@ -7,8 +7,6 @@ using Plugin.Settings.Abstractions;
 using MarcTron.Plugin;
 using MarcTron.Plugin.Controls;
 using MarcTron.Plugin.Args;
-using MarcTron.Plugin.Enums;
-using Plugin.Toast;
 using Xamarin.Essentials;
 
 namespace CalbeVik.Pages
@@ -23,9 +21,8 @@ namespace CalbeVik.Pages
         int RequestedTileCount = new BugSweeperDiff(DataStore.BugSweeperRawDiff.ToInt()).BugCount,
             RequestedAreaSize = new BugSweeperDiff(DataStore.BugSweeperRawDiff.ToInt()).TileCount,board_water;
         #endregion
-        public GamBugSweeper()
+        void TeachInit()
         {
-            InitializeComponent();
             myAds.OnClosed += MyAds_OnClosed;
             myAds.OnError += MyAds_OnError;
             myAds.OnFailed += MyAds_OnFailed;
@@ -68,7 +65,7 @@ namespace CalbeVik.Pages
 
         /**************************************************  Back to Prev ********************************/
         /******************* Goto Prev Page*************/
-        protected override bool OnBackButtonPressed()
+        bool OnBackButtonPressedModal()
         {
             DataStore.FlagCount = 0;
             Navigation.PopModalAsync();
@@ -76,7 +73,7 @@ namespace CalbeVik.Pages
         }
 
         /**************************************************  All Popup ********************************/
-        private async void HowToPlyClk(object sender, EventArgs e)
+        private async void HowToPlyTeachClk(object sender, EventArgs e)
         {
             await DisplayAlert("Instruction", DataStore.Instruction, "Okay Bro!");
         }
@@ -171,7 +168,7 @@ namespace CalbeVik.Pages
         }
         /**************************************************  Teaching ********************************/
         //Btn Prv clk
-        private void BtnDSclk(object sender, EventArgs e)
+        private void BtnDSTeachClk(object sender, EventArgs e)
         {
             if (board.currentPoint != 0 || DataStore.GameMode == GameMode.Completed)
                 board.currentPoint -= 1;
@@ -181,7 +178,7 @@ namespace CalbeVik.Pages
         }
 
         //Btn Nxt clk
-        private void BtnNxtclk(object sender, EventArgs e)
+        private void BtnNxtTeachClk(object sender, EventArgs e)
         {
             if (board.currentPoint != DataStore.BugSweeperBugTileList.Count - 1 || DataStore.GameMode == GameMode.Completed)
                 board.currentPoint += 1;
@@ -255,7 +252,7 @@ namespace CalbeVik.Pages
         }
 
         /**************************************************  Characteristics ********************************/
-        void OnMainContentViewSizeChanged(object sender, EventArgs e)
+        void ResizeBoardToMainView(object sender, EventArgs e)
         {
             if (board.Height != -1 &&
                         ((ContentView)sender).Width != -1 &&
@@ -275,7 +272,7 @@ namespace CalbeVik.Pages
 
 
 
-        void OnBoardContentViewSizeChanged(object sender, EventArgs e)
+        void ResizeBoardToBoardView(object sender, EventArgs e)
         {
             if (board.Height != -1 &&
                         ((ContentView)sender).Width != -1 &&
@@ -304,7 +301,7 @@ namespace CalbeVik.Pages
 
         /**************************************************  External ********************************/
         //Website Button - Visit our website.
-        private async void BtnExt(object sender, EventArgs e)
+        private async void BtnWebClk(object sender, EventArgs e)
         {
             await Browser.OpenAsync(new Uri("http://www.puzzlestudio.example/"));
             return;

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using CalbeVik.Helper;
+using CalbeVik.Helpers;
 using MarcTron.Plugin.Controls;
 using Plugin.Settings;
 using Xamarin.Forms;
@@ -64,11 +64,6 @@ namespace CalbeVik.Pages
             }
         }
 
-        public GamBugSweeper2()
-        {
-            InitializeComponent();
-
-        }
 
         private void InitializeComponent()
         {
@@ -480,7 +475,7 @@ namespace CalbeVik.Pages
 
         }
 
-        protected override void OnAppearing()
+        void StartRound()
         {
             base.OnAppearing();
             startGame();
@@ -593,7 +588,7 @@ namespace CalbeVik.Pages
             LblUsrCin.Text = currentMineFlaggedCount.ToString();
         }
 
-        protected override bool OnBackButtonPressed()
+        bool OnBackButtonPressedMenu()
         {
             base.OnBackButtonPressed();
             GotoMainMenu();
@@ -608,7 +603,7 @@ namespace CalbeVik.Pages
         public void GotoMainMenu()
         {
            
-            Xamarin.Forms.NavigationPage mainMenu = new Xamarin.Forms.NavigationPage(new MainPage());
+            Xamarin.Forms.NavigationPage mainMenu = new Xamarin.Forms.NavigationPage(new MainPageM());
             mainMenu.BarBackgroundColor = Color.FromRgb(112, 48, 160);
             mainMenu.BarTextColor = Color.White;
 
@@ -628,7 +623,7 @@ namespace CalbeVik.Pages
 
         }
 
-        public void BtnDSclk(object sender, EventArgs eventArgs)
+        public void BtnDSclkMenu(object sender, EventArgs eventArgs)
         {
             if (usrClkStart)
             {
@@ -642,7 +637,7 @@ namespace CalbeVik.Pages
             GotoMainMenu();
         }
 
-        public void BtnNxtclk(object sender, EventArgs eventArgs)
+        public void BtnNxtclkLevel(object sender, EventArgs eventArgs)
         {
             if (usrClkStart)
             {
@@ -681,17 +676,17 @@ namespace CalbeVik.Pages
         {
             Value = 0; //==> 0 easy
             UserAppData.Develope("GamBugSweeper2");
-            Navigation.PushAsync(new GamBugSweeper2Hard());
+            Navigation.PushAsync(new GamBugSweeper2());
         }
 
         private void PromptBugSweeper2SuperHard()
         {
             Value = 1;
             UserAppData.Develope("GamBugSweeper2SuperHardPage");
-            Navigation.PushAsync(new GamBugSweeper2SuperHard());
+            Navigation.PushAsync(new GamBugSweeper2());
         }
 
-        public void BtnExt(object sender, EventArgs eventArgs)
+        public void BtnExtLeaderBd(object sender, EventArgs eventArgs)
         {
 
             if (usrClkStart)
@@ -869,7 +864,7 @@ namespace CalbeVik.Pages
             
         }
 
-        public void OnBoardContentViewSizeChanged(object sender, EventArgs eventArgs)
+        public void ResizeBoardCells(object sender, EventArgs eventArgs)
         {
             var width = 50.0;
             var height = 50.0;

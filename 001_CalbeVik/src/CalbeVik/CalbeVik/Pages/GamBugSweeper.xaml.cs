@@ -1,4 +1,3 @@
-using CalbeVik.Classes;
 using CalbeVik.Helpers;
 using CalbeVik.Models;
 using CalbeVik.Resx.Lang;
@@ -165,6 +164,7 @@ namespace CalbeVik.Pages
         }
         private async void HowToPlyClk(object sender, EventArgs args)
         {
+            if (DataStore.GameMode == GameMode.Teaching) { HowToPlyTeachClk(sender, args); return; }
             string srt1 = "-Find the correct positions of the given number bombs and avoid bombing them.\n-One-tap to flag/unflag a potential Bomb.\n-Double-tap if you're sure it's not a Bomb.\n-The first double-tap is always safe!\n-You have to finish before the time is out.";
             if (App.Lang == 0)
             {

@@ -64,9 +64,11 @@ namespace CalbeVik.Pages
             {
                 HowToPly.Source = "HowToPlay.png";
             }
+            TeachInit();
         }
         protected override bool OnBackButtonPressed()
         {
+            if (Navigation.ModalStack.Count > 0) return OnBackButtonPressedModal();
             ((Xamarin.Forms.MasterDetailPage)Application.Current.MainPage).Detail = new NavigationPage(new GamesPage()) { BarBackgroundColor = App.barclor };
             return true;
         }
@@ -172,7 +174,7 @@ namespace CalbeVik.Pages
 
         void PrepareForNewGame()
         {
-            GamBtnStk.IsVisible = true;
+            GamBtnStk.IsVisible = PlyStk.IsVisible = true;
             ResltStk.IsVisible = false;
             LblLvLMsg.Text = LanguageResources.Lang.Strings.Level;
             switch (CurLvl)
@@ -282,6 +284,7 @@ namespace CalbeVik.Pages
                 Grid.SetRow(textStack, 0);
                 Grid.SetColumn(textStack, 1);
             }
+            ResizeBoardToMainView(sender, args);
         }
 
         void OnBoardContentViewSizeChanged(object sender, EventArgs args)
@@ -293,6 +296,7 @@ namespace CalbeVik.Pages
             var horizontalPadding = (width - size) / 2;
             var veticalPadding = (height - size) / 2;
             contentView.Padding = new Thickness(horizontalPadding, veticalPadding);
+            ResizeBoardToBoardView(sender, args);
         }
 
 
@@ -355,9 +359,6 @@ namespace CalbeVik.Pages
             CurLvl++;
             if (CurLvl > App.CurApp.LstGamLvl) { CurLvl = 1; }
             GotoNextLvl();
-        }
-        void OnplayAgainButtonClicked(object sender, Object EventArgs)
-        {
         }
         async void DisplayLostAnimation()
         {
@@ -438,6 +439,7 @@ namespace CalbeVik.Pages
 
         async void BtnNxtclk(object sender, EventArgs e)
         {
+            if (DataStore.GameMode == GameMode.Teaching) { BtnNxtTeachClk(sender, e); return; }
             int ernbox = 0;
             consolationText.IsVisible = false;
             congratulationsText.IsVisible = false;
@@ -572,6 +574,7 @@ namespace CalbeVik.Pages
 
         async void BtnDSclk(object sender, EventArgs e)
         {
+            if (DataStore.GameMode == GameMode.Teaching) { BtnDSTeachClk(sender, e); return; }
             BtnDS.IsVisible = false;
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded() == true)
             {
