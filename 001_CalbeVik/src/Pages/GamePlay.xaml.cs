@@ -636,6 +636,7 @@ namespace CalbeVik.Pages
 
                 else if (cgi.ItmTyp == 3)
                 {
+                    LblQsTxt.Text = cgi.ItmQsnTxt;
                     QsnImgTxt.Source = App.CurApp.GamImgUrl + ImgQsnBG;
 
                     AnsTxtInput.Text = "";

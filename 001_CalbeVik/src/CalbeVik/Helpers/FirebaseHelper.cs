@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -176,6 +177,33 @@ namespace CalbeVik.Helpers
             catch (Exception)
             {
                 return false;
+            }
+        }
+
+        //--- Game data: questions under GamItm/GamNbr/ItmDef/ItmCde, levels under GamLvl/GLId.
+        public async Task<List<GamItm>> GetGamItmes(int gamNbr, int itmDef)
+        {
+            try
+            {
+                var items = await firebase.Child("GamItm").Child(gamNbr.ToString()).Child(itmDef.ToString()).OnceAsync<GamItm>();
+                return items.Select(i => i.Object).ToList();
+            }
+            catch (Exception)
+            {
+                return new List<GamItm>();
+            }
+        }
+
+        public async Task<List<GamLvl>> GetGamLvls()
+        {
+            try
+            {
+                var lvls = await firebase.Child("GamLvl").OnceAsync<GamLvl>();
+                return lvls.Select(l => l.Object).OrderBy(l => l.LvlNbr).ThenBy(l => l.QsnNbr).ToList();
+            }
+            catch (Exception)
+            {
+                return new List<GamLvl>();
             }
         }
 

@@ -16,6 +16,8 @@ namespace CalbeVik.Pages
             MnuLst.ItemsSource = new List<MasterPageItem>
             {
                 new MasterPageItem { id = 1, Title = "Games", Icon = "Game1.png", TargetType = typeof(GamesPage) },
+                new MasterPageItem { id = 2, Title = "Quiz", Icon = "Game2.png", TargetType = typeof(GamePlay) },
+                new MasterPageItem { id = 3, Title = "Score Quiz", Icon = "Game3.png", TargetType = typeof(GamesPage2) },
             };
             Detail = new NavigationPage(new GamesPage()) { BarBackgroundColor = App.barclor };
         }

@@ -1,8 +1,6 @@
-using CalbeVik.Classes;
 using CalbeVik.ViewModel;
 using FFImageLoading;
 using MarcTron.Plugin;
-using Plugin.Toast;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using Xamarin.Essentials;
