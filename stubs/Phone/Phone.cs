@@ -24,6 +24,7 @@ namespace Phone
         // A phone whose app folder is home (its store, settings and accounts live there).
         public PhoneDriver(string home = null)
         {
+            System.Threading.ThreadPool.SetMinThreads(16, 16); // timers fire on time however many apps ran before
             if (home != null) Environment.SetEnvironmentVariable("CALBEVIK_HOME", home);
         }
 

@@ -75,10 +75,20 @@ namespace Xamarin.Forms
         public static void BeginInvokeOnMainThread(Action action) =>
             (MainLoop.Current ?? throw new InvalidOperationException("no main loop")).Post(_ => action(), null);
 
+        static readonly HashSet<Timer> timers = new HashSet<Timer>();
+
+        // Repeats on the main loop while the callback answers true (the running timers are kept from the collector).
         public static void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ => BeginInvokeOnMainThread(() => { if (!callback()) timer.Dispose(); }), null, interval, interval);
+            timer = new Timer(_ => BeginInvokeOnMainThread(() =>
+            {
+                if (callback()) return;
+                lock (timers) timers.Remove(timer);
+                timer.Dispose();
+            }), null, Timeout.Infinite, Timeout.Infinite);
+            lock (timers) timers.Add(timer);
+            timer.Change(interval, interval);
         }
 
         public static void OpenUri(Uri uri) => MainLoop.Output("[browser] " + uri);
