@@ -276,6 +276,7 @@ namespace Phone
             ImageButton ib => "[" + ib.Source + "]",
             Entry en when en.IsPassword && !string.IsNullOrEmpty(en.Text) => new string('*', en.Text.Length),
             InputView iv => string.IsNullOrEmpty(iv.Text) ? "(" + iv.Placeholder + ")" : "\"" + iv.Text + "\"",
+            ZXing.Net.Mobile.Forms.ZXingBarcodeImageView code => code.BarcodeFormat + ": " + code.BarcodeValue,
             Image im => im.Source?.ToString(),
             FFImageLoading.Forms.CachedImage ci => ci.Source?.ToString(),
             Switch sw => sw.IsToggled ? "on" : "off",

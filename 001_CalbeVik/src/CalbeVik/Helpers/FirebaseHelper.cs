@@ -136,6 +136,75 @@ namespace CalbeVik.Helpers
             }
         }
 
+        // The profile fields the user edits.
+        public async Task<bool> UpdateUserPrs(string uid)
+        {
+            try
+            {
+                User u = App.CurUsr;
+                await firebase.Child("Users").Child(uid).PatchAsync(new { u.Nam, u.UsrEml, u.Mob, u.Add, u.PrsUpd, u.Lng });
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        //--- Voucher catalogue under CusVch/VchId; the users' vouchers under UsrVch/Uid/VchUnq.
+        public async Task<List<CusVch>> GetAllCusVch(int vchTyp, int vchSts)
+        {
+            try
+            {
+                var vchs = await firebase.Child("CusVch").OnceAsync<CusVch>();
+                return vchs.Select(v => v.Object).Where(v => v.VchTyp == vchTyp && v.VchSts == vchSts).ToList();
+            }
+            catch (Exception)
+            {
+                return new List<CusVch>();
+            }
+        }
+
+        public async Task<CusVch> GetCusVch(int vchId, int vchTyp)
+        {
+            try
+            {
+                CusVch vch = await firebase.Child("CusVch").Child(vchId.ToString()).OnceSingleAsync<CusVch>();
+                return vch != null && vch.VchTyp == vchTyp ? vch : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<bool> AddUsrVch(UsrVch vch)
+        {
+            try
+            {
+                await firebase.Child("UsrVch").Child(vch.Uid).Child(vch.VchUnq).PutAsync(vch);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        // The signed-in user's vouchers of a type, from status vchSts on (1 requested, 2 delivered).
+        public async Task<List<UsrVch>> GetAllUsrVch(int vchTyp, int vchSts)
+        {
+            try
+            {
+                var vchs = await firebase.Child("UsrVch").Child(App.UID).OnceAsync<UsrVch>();
+                return vchs.Select(v => v.Object).Where(v => v.VchTyp == vchTyp && v.VchSts >= vchSts).ToList();
+            }
+            catch (Exception)
+            {
+                return new List<UsrVch>();
+            }
+        }
+
         //--- Gifts: one pending record per user in the collection target ("Gift" or "Won").
         public async Task<GftVch> GetGamGft(string uid, int gftTyp, string target)
         {

@@ -1,5 +1,4 @@
 using CalbeVik.Helpers;
-using CalbeVik.Libraries;
 using CalbeVik.Models;
 using CalbeVik.Resx.Lang;
 using CalbeVik.ViewModel;

@@ -13,12 +13,16 @@ namespace CalbeVik.Pages
         {
             InitializeComponent();
 
-            MnuLst.ItemsSource = new List<MasterPageItem>
+            var items = new List<MasterPageItem>
             {
                 new MasterPageItem { id = 1, Title = "Games", Icon = "Game1.png", TargetType = typeof(GamesPage) },
                 new MasterPageItem { id = 2, Title = "Quiz", Icon = "Game2.png", TargetType = typeof(GamePlay) },
                 new MasterPageItem { id = 3, Title = "Score Quiz", Icon = "Game3.png", TargetType = typeof(GamesPage2) },
+                new MasterPageItem { id = 5, Title = "Profile", Icon = "Profile.png", TargetType = typeof(UserProfile) },
             };
+            if (App.CurApp.WltVis == 1)
+                items.Insert(3, new MasterPageItem { id = 4, Title = "Wallet", Icon = "Wallet.png", TargetType = typeof(MyWallet) });
+            MnuLst.ItemsSource = items;
             Detail = new NavigationPage(new GamesPage()) { BarBackgroundColor = App.barclor };
         }
 
