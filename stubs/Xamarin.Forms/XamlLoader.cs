@@ -286,7 +286,7 @@ namespace Xamarin.Forms
             if (target == typeof(Brush)) return new SolidColorBrush((Color)Convert(s, typeof(Color)));
             if (target == typeof(GridLength))
             {
-                if (s == "Auto") return GridLength.Auto;
+                if (s.Equals("Auto", StringComparison.OrdinalIgnoreCase)) return GridLength.Auto;
                 if (s.EndsWith("*")) return new GridLength(s.Length == 1 ? 1 : double.Parse(s.TrimEnd('*'), inv), GridUnitType.Star);
                 return new GridLength(double.Parse(s, inv));
             }

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using CalbeVik;
 using CalbeVik.ViewModel;
 using CalbeVik.Resx.Lang;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace CalbeVik.Pages
 {

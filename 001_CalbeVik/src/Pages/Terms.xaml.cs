@@ -1,8 +1,7 @@
-using CalbeVik.Model;
+using CalbeVik.Models;
 using CalbeVik.ViewModel;
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace CalbeVik.Pages

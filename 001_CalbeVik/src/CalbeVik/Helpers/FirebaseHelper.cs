@@ -205,6 +205,73 @@ namespace CalbeVik.Helpers
             }
         }
 
+        //--- Help messages under HlpMsg/Uid/UnqId.
+        public async Task<bool> AddHlpMsg(HlpMsg msg)
+        {
+            try
+            {
+                await firebase.Child("HlpMsg").Child(msg.Uid).Child(msg.UnqId).PutAsync(msg);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public async Task<List<HlpMsg>> GetUsrAllHlpMsg(string uid)
+        {
+            try
+            {
+                var msgs = await firebase.Child("HlpMsg").Child(uid).OnceAsync<HlpMsg>();
+                return msgs.Select(m => m.Object).ToList();
+            }
+            catch (Exception)
+            {
+                return new List<HlpMsg>();
+            }
+        }
+
+        // The messages of all users that wait for an answer.
+        public async Task<List<HlpMsg>> GetAllPndHlpMsg()
+        {
+            try
+            {
+                var users = await firebase.Child("HlpMsg").OnceAsync<Dictionary<string, HlpMsg>>();
+                return users.SelectMany(u => u.Object.Values).Where(m => m.MsgSts == 0).ToList();
+            }
+            catch (Exception)
+            {
+                return new List<HlpMsg>();
+            }
+        }
+
+        public async Task<bool> UpdateUsrHlpMsg(string uid, string unqId, string reply)
+        {
+            try
+            {
+                await firebase.Child("HlpMsg").Child(uid).Child(unqId).PatchAsync(new { RplMsg = reply, MsgSts = 1 });
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public async Task<bool> DeleteUsrHlpMsg(string uid, string unqId)
+        {
+            try
+            {
+                await firebase.Child("HlpMsg").Child(uid).Child(unqId).DeleteAsync();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         //--- Gifts: one pending record per user in the collection target ("Gift" or "Won").
         public async Task<GftVch> GetGamGft(string uid, int gftTyp, string target)
         {

@@ -19,7 +19,13 @@ namespace CalbeVik.Pages
                 new MasterPageItem { id = 2, Title = "Quiz", Icon = "Game2.png", TargetType = typeof(GamePlay) },
                 new MasterPageItem { id = 3, Title = "Score Quiz", Icon = "Game3.png", TargetType = typeof(GamesPage2) },
                 new MasterPageItem { id = 5, Title = "Profile", Icon = "Profile.png", TargetType = typeof(UserProfile) },
+                new MasterPageItem { id = 6, Title = "Help", Icon = "Help.png", TargetType = typeof(HelpPage) },
+                new MasterPageItem { id = 7, Title = "How to Play", Icon = "HowToPlay.png", TargetType = typeof(howToPlay) },
+                new MasterPageItem { id = 9, Title = "Terms", Icon = "Terms.png", TargetType = typeof(Terms) },
+                new MasterPageItem { id = 10, Title = "Help Admin", Icon = "Help.png", TargetType = typeof(HelpPageAdm) },
             };
+            if (App.CurApp.AbtVis == 1)
+                items.Insert(items.Count - 2, new MasterPageItem { id = 8, Title = "About", Icon = "About.png", TargetType = typeof(About) });
             if (App.CurApp.WltVis == 1)
                 items.Insert(3, new MasterPageItem { id = 4, Title = "Wallet", Icon = "Wallet.png", TargetType = typeof(MyWallet) });
             MnuLst.ItemsSource = items;

@@ -1,6 +1,5 @@
 using CalbeVik.Helpers;
 using CalbeVik.Models;
-using CalbeVik.UserDialog;
 using CalbeVik.ViewModel;
 using ModernHttpClient;
 using Rg.Plugins.Popup.Services;
