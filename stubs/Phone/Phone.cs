@@ -25,9 +25,10 @@ namespace Phone
         public PhoneDriver(string home = null)
         {
             System.Threading.ThreadPool.SetMinThreads(16, 16); // timers fire on time however many apps ran before
-            // The phone reaches no server outside this machine: without a proxy setting, https goes to a closed local port.
-            if (Environment.GetEnvironmentVariable("HTTPS_PROXY") == null && Environment.GetEnvironmentVariable("https_proxy") == null)
-                Environment.SetEnvironmentVariable("HTTPS_PROXY", "http://127.0.0.1:9");
+            // The phone reaches no server outside this machine: without a proxy setting, web requests go to a closed local port.
+            foreach (var proxy in new[] { "HTTPS_PROXY", "HTTP_PROXY" })
+                if (Environment.GetEnvironmentVariable(proxy) == null && Environment.GetEnvironmentVariable(proxy.ToLowerInvariant()) == null)
+                    Environment.SetEnvironmentVariable(proxy, "http://127.0.0.1:9");
             if (home != null) Environment.SetEnvironmentVariable("CALBEVIK_HOME", home);
         }
 

@@ -220,3 +220,12 @@ namespace Xamarin.Forms.Internals
         public object FindByName(string name) => names.TryGetValue(name, out var v) ? v : null;
     }
 }
+
+namespace Xamarin.Forms
+{
+    public static class BindableObjectExtensions
+    {
+        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path) =>
+            self.SetBinding(targetProperty, new Binding(path));
+    }
+}

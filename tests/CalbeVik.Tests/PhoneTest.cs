@@ -12,6 +12,20 @@ namespace CalbeVik.Tests
     // Each test has a phone of its own: a fresh app folder, so a fresh store seeded from seed.json.
     public abstract class PhoneTest : IDisposable
     {
+        // The statistics server AppMonitor reaches, on this machine as the phone's http proxy.
+        protected static readonly string StatsHome = Path.Combine(Path.GetTempPath(), "calbevik-stats-" + Guid.NewGuid().ToString("N"));
+
+        static PhoneTest()
+        {
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Directory.CreateDirectory(StatsHome);
+            new Stats.StatsServer(port, StatsHome).Start();
+            Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
+        }
+
         protected readonly string Home = Path.Combine(Path.GetTempPath(), "calbevik-" + Guid.NewGuid().ToString("N"));
         protected PhoneDriver Phone;
 

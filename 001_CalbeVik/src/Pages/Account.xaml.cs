@@ -1,16 +1,14 @@
 using CalbeVik.Helpers;
 using CalbeVik.Models;
-using CalbeVik.ResModel;
-using Plugin.LocalNotification;
 using System;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Net.NetworkInformation;
 using CalbeVik.ViewModel;
-using CalbeVik.Renderers;
 using System.Text;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace CalbeVik.Pages
 {
@@ -57,7 +55,7 @@ namespace CalbeVik.Pages
         private async void Vch_Frm_Sql_to_FB(object sender, EventArgs e)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            builder.DataSource = "203.0.113.10";
+            builder.DataSource = Settings.SqlSrv;
             builder.UserID = "<db-user>";
             builder.Password = "<db-password>";
             builder.InitialCatalog = "quiz_data";
@@ -154,7 +152,7 @@ namespace CalbeVik.Pages
         private async void BtnImpGamItm(object sender, EventArgs e)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            builder.DataSource = "203.0.113.10";
+            builder.DataSource = Settings.SqlSrv;
             builder.UserID = "<db-user>";
             builder.Password = "<db-password>";
             builder.InitialCatalog = "quiz_data";
@@ -221,7 +219,7 @@ namespace CalbeVik.Pages
         private async void BtnImpGamLvl(object sender, EventArgs e)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            builder.DataSource = "203.0.113.10";
+            builder.DataSource = Settings.SqlSrv;
             builder.UserID = "<db-user>";
             builder.Password = "<db-password>";
             builder.InitialCatalog = "quiz_data";
@@ -279,7 +277,7 @@ namespace CalbeVik.Pages
         private async void BtnImpCrdClk(object sender, EventArgs e)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            builder.DataSource = "203.0.113.10";
+            builder.DataSource = Settings.SqlSrv;
             builder.UserID = "<db-user>";
             builder.Password = "<db-password>";
             builder.InitialCatalog = "quiz_data";
@@ -351,7 +349,7 @@ namespace CalbeVik.Pages
         private async void BtnImpGamPrm(object sender, EventArgs e)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            builder.DataSource = "203.0.113.10";
+            builder.DataSource = Settings.SqlSrv;
             builder.UserID = "<db-user>";
             builder.Password = "<db-password>";
             builder.InitialCatalog = "quiz_data";
@@ -419,7 +417,7 @@ namespace CalbeVik.Pages
         private async void BtnImpDrwWon(object sender, EventArgs e)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            builder.DataSource = "203.0.113.10";
+            builder.DataSource = Settings.SqlSrv;
             builder.UserID = "<db-user>";
             builder.Password = "<db-password>";
             builder.InitialCatalog = "quiz_data";

@@ -1,6 +1,5 @@
 using CalbeVik.ViewModel;
 using CalbeVik.Models;
-using CalbeVik.Extensions;
 using CalbeVik.Helpers;
 using System;
 using System.Collections.Generic;

@@ -10,13 +10,11 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVik.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppMonitor : ContentPage
     {
-        public AppMonitor()
+        void InitHttp()
         {
             this.BindingContext = new LoginPageViewModel();
-            InitializeComponent();
             RefreshData();
         }
         async void UsrRspEvent(object sender, EventArgs args)
@@ -24,9 +22,8 @@ namespace CalbeVik.Pages
             ReqEnt.Text = UsrInf.userUID;
             ReqEnt2.Text = DateTime.Now.Ticks.ToString();
         }
-        async void BtnAdsDtlClk(object sender, EventArgs args)
+        async void ReadAdFiles(object sender, EventArgs args)
         {
-            AdsDtl.IsVisible = !AdsDtl.IsVisible;
             Lbl01.Text = DoSthG.ReadAdFile("2NmE4AGydu");
             Lbl02.Text = DoSthG.ReadAdFile("N6xtxNG4pY");
             Lbl03.Text = DoSthG.ReadAdFile("EGR86juNtd");
@@ -37,12 +34,12 @@ namespace CalbeVik.Pages
             Lbl08.Text = DoSthG.ReadAdFile("wnYdN7bVBY");
             Lbl09.Text = DoSthG.ReadAdFile("apdmaxOQ5X");
         }
-        async void BtnPntDtlClk(object sender, EventArgs args)
+        async void BtnPntDtlHttp(object sender, EventArgs args)
         {
             AdsDtl.IsVisible = false;
             RefreshData();
         }
-        async void BtnTakSnpClk(object sender, EventArgs args)
+        async void TakSnpHttp(object sender, EventArgs args)
         {
             try
             {
@@ -68,7 +65,7 @@ namespace CalbeVik.Pages
                 
             }
         }
-        async void BtnRunClk(object sender, EventArgs args)
+        async void BtnRunHttp(object sender, EventArgs args)
         {
             AdsDtl.IsVisible = false;
             RefreshData();
@@ -102,7 +99,7 @@ namespace CalbeVik.Pages
                             SnapDate = currentJsonArray[1],
                         });
                     }
-                ListUsr.ItemsSource = items;
+                ListSnp.ItemsSource = items;
 
                 LblInf.Text = "Done";
             }
@@ -111,7 +108,7 @@ namespace CalbeVik.Pages
 
             }
         }
-        async void ListItmTapped(object sender, ItemTappedEventArgs args)
+        async void SnapItmTapped(object sender, ItemTappedEventArgs args)
         {
             try
             {

@@ -1,4 +1,3 @@
-using CalbeVik.Helpers.Converters;
 using CalbeVik.ViewModel;
 using CalbeVik.Models;
 using System;

@@ -343,6 +343,87 @@ namespace CalbeVik.Helpers
             }
         }
 
+        //--- Admin: all users, locks, the users' vouchers, recharge cards (MobCrd/VchID/CrdCde), gifts, reports, imports.
+        ChildQuery Node(string[] path)
+        {
+            var q = firebase.Child(path[0]);
+            foreach (var p in path.Skip(1)) q = q.Child(p);
+            return q;
+        }
+
+        async Task<bool> Write(Func<ChildQuery, Task> write, string[] path)
+        {
+            try
+            {
+                await write(Node(path));
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        Task<bool> Put<T>(T data, params string[] path) => Write(q => q.PutAsync(data), path);
+        Task<bool> Patch<T>(T data, params string[] path) => Write(q => q.PatchAsync(data), path);
+        Task<bool> Delete(params string[] path) => Write(q => q.DeleteAsync(), path);
+
+        async Task<List<FirebaseObject<T>>> All<T>(params string[] path)
+        {
+            try
+            {
+                return (await Node(path).OnceAsync<T>()).ToList();
+            }
+            catch (Exception)
+            {
+                return new List<FirebaseObject<T>>();
+            }
+        }
+
+        public async Task<List<User>> GetAllUsers() => (await All<User>("Users")).Select(u => u.Object).ToList();
+        public async Task<List<string>> GetAllUsersLock() => (await All<UserID>("UsersLock")).Select(u => u.Key).ToList();
+        public Task<bool> AddUserLock(string uid) => Put(new UserID { Uid = uid }, "UsersLock", uid);
+        public Task<bool> DeleteUserLock(string uid) => Delete("UsersLock", uid);
+
+        // A user and all that is kept for them.
+        public async Task DeleteUserW(string uid)
+        {
+            foreach (var node in new[] { "Users", "UsersLock", "UsrVch", "Gift", "Won", "HlpMsg" })
+                await Delete(node, uid);
+        }
+
+        public async Task<List<string>> GetAllUsrHaveVchr() => (await All<Dictionary<string, UsrVch>>("UsrVch")).Select(u => u.Key).ToList();
+        public async Task<List<UsrVch>> GetAllUsrAllVchAll(string uid) => (await All<UsrVch>("UsrVch", uid)).Select(v => v.Object).ToList();
+        public async Task<List<UsrVch>> GetAllUsrAllVch(int vchSts, string uid) => (await GetAllUsrAllVchAll(uid)).Where(v => v.VchSts == vchSts).ToList();
+        public async Task<List<UsrVch>> GetAllUsrAllVchByID(int vchId, int vchSts, string uid) => (await GetAllUsrAllVch(vchSts, uid)).Where(v => v.VchId == vchId).ToList();
+
+        // The card is delivered: its code is the voucher's, status 2.
+        public Task<bool> UseUsrVch(int vchId, string uid, string vchUnq, string crdCde) => Patch(new { VchCde = crdCde, VchSts = 2 }, "UsrVch", uid, vchUnq);
+
+        // reason: 1 deleted by the admin, 2 expired.
+        public Task<bool> DelUsrVch(string uid, string vchUnq, int reason) => Delete("UsrVch", uid, vchUnq);
+
+        public Task<bool> AddMobCrd(MobCrdDat crd) => Put(crd, "MobCrd", crd.VchID.ToString(), crd.CrdCde);
+        public async Task<List<MobCrdDat>> GetAllMobCrd() => (await All<Dictionary<string, MobCrdDat>>("MobCrd")).SelectMany(t => t.Object.Values).ToList();
+        public async Task<List<MobCrdDat>> GetActMobCrdTyp(int vchId) => (await All<MobCrdDat>("MobCrd", vchId.ToString())).Select(c => c.Object).Where(c => c.CrdSts == 0).ToList();
+        public Task<bool> UseMobCrd(string crdCde, int vchId, string uid) => Patch(new { CrdSts = 1, CrdUid = uid }, "MobCrd", vchId.ToString(), crdCde);
+        public Task<bool> DelMobCrd(string crdCde, int vchId) => Delete("MobCrd", vchId.ToString(), crdCde);
+
+        public Task<bool> AddGamGft(string uid, int pnt, int cin, int bxs, int adL, int adP, int pntLck, int gftTyp, string msg, string target) =>
+            Put(new GftVch { GftUid = uid, GftPnt = pnt, GftCin = cin, GftBxs = bxs, GftAdL = adL, GftAdP = adP, PntLck = pntLck, GftTyp = gftTyp, GftMsg = msg },
+                target, uid);
+
+        public Task<bool> AddRptSnpSht(UsrRpt rpt) => Put(rpt, "UsrRpt", rpt.UnqCde);
+
+        // The settings record: the ones in use, or the first ones of this version.
+        public Task<bool> AddAppSettings() =>
+            Put(App.CurApp ?? new AppSet { AppID = 1, AppVer = App.CurVer, FbsLog = 1, FbkLog = 1, RegLog = 1, AutLog = 1, LstGamLvl = 100, LvlPntSen = 1 }, "AppSet");
+
+        public Task<bool> AddGamPrm(PrmVch prm) => Put(prm, "PrmVch", prm.PrmCde);
+        public Task<bool> AddCusVch(CusVch vch) => Put(vch, "CusVch", vch.VchId.ToString());
+        public Task<bool> AddGamItm(GamItm itm) => Put(itm, "GamItm", itm.GamNbr.ToString(), itm.ItmDef.ToString(), itm.ItmCde.ToString());
+        public Task<bool> AddGamLvl(GamLvl lvl) => Put(lvl, "GamLvl", lvl.GLId.ToString());
+
         public async Task<string> Encr(string plain)
         {
             long n = Convert.ToInt64(plain);

@@ -19,6 +19,13 @@ namespace CalbeVik.Helpers
             set => AppSettings.AddOrUpdateValue(nameof(LastPass), value);
         }
 
+        // The back-office SQL Server the Account page imports from (this machine unless set).
+        public static string SqlSrv
+        {
+            get => AppSettings.GetValueOrDefault(nameof(SqlSrv), "127.0.0.1");
+            set => AppSettings.AddOrUpdateValue(nameof(SqlSrv), value);
+        }
+
         public static string LastLang
         {
             get => AppSettings.GetValueOrDefault(nameof(LastLang), string.Empty);

@@ -6,6 +6,7 @@ namespace CalbeVik.Pages
     {
         private sealed partial class UserCellTemplate
         {
+            internal AppMonitor root;
             private static readonly Color PurpleText = Color.FromRgb(112, 48, 160);
 
             internal object LoadDataTemplate()

@@ -23,9 +23,13 @@ namespace CalbeVik.Pages
                 new MasterPageItem { id = 7, Title = "How to Play", Icon = "HowToPlay.png", TargetType = typeof(howToPlay) },
                 new MasterPageItem { id = 9, Title = "Terms", Icon = "Terms.png", TargetType = typeof(Terms) },
                 new MasterPageItem { id = 10, Title = "Help Admin", Icon = "Help.png", TargetType = typeof(HelpPageAdm) },
+                new MasterPageItem { id = 11, Title = "App Admin", Icon = "Admin.png", TargetType = typeof(AppAdmin) },
+                new MasterPageItem { id = 12, Title = "Cards", Icon = "Admin.png", TargetType = typeof(MontCard) },
+                new MasterPageItem { id = 13, Title = "App Monitor", Icon = "Admin.png", TargetType = typeof(AppMonitor) },
+                new MasterPageItem { id = 14, Title = "Account", Icon = "Admin.png", TargetType = typeof(Account) },
             };
             if (App.CurApp.AbtVis == 1)
-                items.Insert(items.Count - 2, new MasterPageItem { id = 8, Title = "About", Icon = "About.png", TargetType = typeof(About) });
+                items.Insert(items.Count - 6, new MasterPageItem { id = 8, Title = "About", Icon = "About.png", TargetType = typeof(About) });
             if (App.CurApp.WltVis == 1)
                 items.Insert(3, new MasterPageItem { id = 4, Title = "Wallet", Icon = "Wallet.png", TargetType = typeof(MyWallet) });
             MnuLst.ItemsSource = items;

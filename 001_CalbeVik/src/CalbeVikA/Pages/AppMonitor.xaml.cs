@@ -30,7 +30,8 @@ namespace CalbeVik.Pages
             {
                 VisualElement = this
             };
-
+            ListUsr.ItemTemplate = new DataTemplate(() => new UserCellTemplate { root = this }.LoadDataTemplate());
+            InitHttp();
         }
         protected override bool OnBackButtonPressed()
         {
@@ -70,10 +71,12 @@ namespace CalbeVik.Pages
             {
                 AdsDtl.IsVisible = true;
                 BtnAdsDtl.Text = "   Hide Play Ads Details   ";
+                ReadAdFiles(sender, e);
             }
         }
         private async void BtnPntDtlClk(object sender, EventArgs e)
         {
+            BtnPntDtlHttp(sender, e);
             if (StkPntDtl.IsVisible)
             {
                 StkPntDtl.IsVisible = false;
@@ -170,9 +173,11 @@ namespace CalbeVik.Pages
                 else { BtnTakSnp.IsVisible = true; }
             }
             else { BtnTakSnp.IsVisible = true; }
+            TakSnpHttp(sender, e);
         }
         private async void BtnRunClk(object sender, EventArgs e)
         {
+            BtnRunHttp(sender, e);
             LblInf.Text = "Started Please Wait";
             BtnRun.IsEnabled = false;
             LblPnt.Text = "Points";
