@@ -1,0 +1,53 @@
+// Stand-in for the Unity Ads binding (com.unity3d.ads, an ad service): the listener interfaces the Unity adapter's
+// delegate extends, and UnityAds' Java enums as Java.Lang.Object classes whose constants are stand-in Java enum
+// constants. Only the members the adapter binding and its example use.
+using System;
+using Android.Runtime;
+using Java.Interop;
+
+namespace Com.Unity3d.Ads
+{
+    public class UnityAds : Java.Lang.Object
+    {
+        protected UnityAds(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        static T Constant<T>(string className, string name) where T : Java.Lang.Object =>
+            GetObject<T>(Jvm.Constant(className, name), JniHandleOwnership.TransferLocalRef);
+
+        public sealed class PlacementState : Java.Lang.Object
+        {
+            internal PlacementState(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+            public static PlacementState Ready => Constant<PlacementState>("com/unity3d/ads/UnityAds$PlacementState", "READY");
+            public static PlacementState Waiting => Constant<PlacementState>("com/unity3d/ads/UnityAds$PlacementState", "WAITING");
+        }
+
+        public sealed class UnityAdsError : Java.Lang.Object
+        {
+            internal UnityAdsError(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+            public static UnityAdsError ShowError => Constant<UnityAdsError>("com/unity3d/ads/UnityAds$UnityAdsError", "SHOW_ERROR");
+        }
+
+        public sealed class FinishState : Java.Lang.Object
+        {
+            internal FinishState(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+            public static FinishState Completed => Constant<FinishState>("com/unity3d/ads/UnityAds$FinishState", "COMPLETED");
+        }
+    }
+
+    public interface IUnityAdsListener : IJavaObject
+    {
+        void OnUnityAdsError(UnityAds.UnityAdsError p0, string p1);
+        void OnUnityAdsFinish(string p0, UnityAds.FinishState p1);
+        void OnUnityAdsReady(string p0);
+        void OnUnityAdsStart(string p0);
+    }
+}
+
+namespace Com.Unity3d.Ads.Mediation
+{
+    public interface IUnityAdsExtendedListener : IUnityAdsListener
+    {
+        void OnUnityAdsClick(string p0);
+        void OnUnityAdsPlacementStateChanged(string p0, UnityAds.PlacementState p1, UnityAds.PlacementState p2);
+    }
+}
