@@ -8,9 +8,9 @@ using System.Linq;
 
 namespace Java.Interop
 {
-    public class JavaClass
+    class JavaClass
     {
-        public readonly string Name;
+        internal readonly string Name;
         internal readonly List<JavaClass> Supers = new List<JavaClass>();
         internal JavaObject ClassObject;
 
@@ -19,10 +19,10 @@ namespace Java.Interop
         internal bool Is(JavaClass other) => other == this || Supers.Any(s => s.Is(other));
     }
 
-    public class JavaObject
+    class JavaObject
     {
-        public JavaClass Class;
-        public object Value;
+        internal JavaClass Class;
+        internal object Value;
         internal Func<string, object[], object> Handler;
     }
 
@@ -36,7 +36,7 @@ namespace Java.Interop
         static long last;
 
         // The loaded class of that name (java/lang/String form).
-        public static JavaClass Class(string name)
+        internal static JavaClass Class(string name)
         {
             lock (gate)
             {

@@ -7,12 +7,10 @@ using Java.Interop;
 
 namespace Com.Unity3d.Ads
 {
-    public class UnityAds : Java.Lang.Object
+    public static class UnityAds
     {
-        protected UnityAds(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
-
         static T Constant<T>(string className, string name) where T : Java.Lang.Object =>
-            GetObject<T>(Jvm.Constant(className, name), JniHandleOwnership.TransferLocalRef);
+            Java.Lang.Object.GetObject<T>(Jvm.Constant(className, name), JniHandleOwnership.TransferLocalRef);
 
         public sealed class PlacementState : Java.Lang.Object
         {

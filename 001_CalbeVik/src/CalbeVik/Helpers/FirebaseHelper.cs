@@ -31,18 +31,7 @@ namespace CalbeVik.Helpers
             }
         }
 
-        public async Task<bool> AddUser(User user)
-        {
-            try
-            {
-                await firebase.Child("Users").Child(user.Uid).PutAsync(user);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
+        public Task<bool> AddUser(User user) => Put(user, "Users", user.Uid);
 
         // The user record, with its checked counters (Uidv, Uidu) decoded into GamPntL, GamCinL, WtcAdsL, WtcAdsPL.
         public async Task<User> GetUser(string uid)
@@ -137,33 +126,15 @@ namespace CalbeVik.Helpers
         }
 
         // The profile fields the user edits.
-        public async Task<bool> UpdateUserPrs(string uid)
+        public Task<bool> UpdateUserPrs(string uid)
         {
-            try
-            {
-                User u = App.CurUsr;
-                await firebase.Child("Users").Child(uid).PatchAsync(new { u.Nam, u.UsrEml, u.Mob, u.Add, u.PrsUpd, u.Lng });
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            User u = App.CurUsr;
+            return Patch(new { u.Nam, u.UsrEml, u.Mob, u.Add, u.PrsUpd, u.Lng }, "Users", uid);
         }
 
         //--- Voucher catalogue under CusVch/VchId; the users' vouchers under UsrVch/Uid/VchUnq.
-        public async Task<List<CusVch>> GetAllCusVch(int vchTyp, int vchSts)
-        {
-            try
-            {
-                var vchs = await firebase.Child("CusVch").OnceAsync<CusVch>();
-                return vchs.Select(v => v.Object).Where(v => v.VchTyp == vchTyp && v.VchSts == vchSts).ToList();
-            }
-            catch (Exception)
-            {
-                return new List<CusVch>();
-            }
-        }
+        public async Task<List<CusVch>> GetAllCusVch(int vchTyp, int vchSts) =>
+            (await All<CusVch>("CusVch")).Select(v => v.Object).Where(v => v.VchTyp == vchTyp && v.VchSts == vchSts).ToList();
 
         public async Task<CusVch> GetCusVch(int vchId, int vchTyp)
         {
@@ -178,99 +149,25 @@ namespace CalbeVik.Helpers
             }
         }
 
-        public async Task<bool> AddUsrVch(UsrVch vch)
-        {
-            try
-            {
-                await firebase.Child("UsrVch").Child(vch.Uid).Child(vch.VchUnq).PutAsync(vch);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
+        public Task<bool> AddUsrVch(UsrVch vch) => Put(vch, "UsrVch", vch.Uid, vch.VchUnq);
 
         // The signed-in user's vouchers of a type, from status vchSts on (1 requested, 2 delivered).
-        public async Task<List<UsrVch>> GetAllUsrVch(int vchTyp, int vchSts)
-        {
-            try
-            {
-                var vchs = await firebase.Child("UsrVch").Child(App.UID).OnceAsync<UsrVch>();
-                return vchs.Select(v => v.Object).Where(v => v.VchTyp == vchTyp && v.VchSts >= vchSts).ToList();
-            }
-            catch (Exception)
-            {
-                return new List<UsrVch>();
-            }
-        }
+        public async Task<List<UsrVch>> GetAllUsrVch(int vchTyp, int vchSts) =>
+            (await All<UsrVch>("UsrVch", App.UID)).Select(v => v.Object).Where(v => v.VchTyp == vchTyp && v.VchSts >= vchSts).ToList();
 
         //--- Help messages under HlpMsg/Uid/UnqId.
-        public async Task<bool> AddHlpMsg(HlpMsg msg)
-        {
-            try
-            {
-                await firebase.Child("HlpMsg").Child(msg.Uid).Child(msg.UnqId).PutAsync(msg);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
+        public Task<bool> AddHlpMsg(HlpMsg msg) => Put(msg, "HlpMsg", msg.Uid, msg.UnqId);
 
-        public async Task<List<HlpMsg>> GetUsrAllHlpMsg(string uid)
-        {
-            try
-            {
-                var msgs = await firebase.Child("HlpMsg").Child(uid).OnceAsync<HlpMsg>();
-                return msgs.Select(m => m.Object).ToList();
-            }
-            catch (Exception)
-            {
-                return new List<HlpMsg>();
-            }
-        }
+        public async Task<List<HlpMsg>> GetUsrAllHlpMsg(string uid) =>
+            (await All<HlpMsg>("HlpMsg", uid)).Select(m => m.Object).ToList();
 
         // The messages of all users that wait for an answer.
-        public async Task<List<HlpMsg>> GetAllPndHlpMsg()
-        {
-            try
-            {
-                var users = await firebase.Child("HlpMsg").OnceAsync<Dictionary<string, HlpMsg>>();
-                return users.SelectMany(u => u.Object.Values).Where(m => m.MsgSts == 0).ToList();
-            }
-            catch (Exception)
-            {
-                return new List<HlpMsg>();
-            }
-        }
+        public async Task<List<HlpMsg>> GetAllPndHlpMsg() =>
+            (await All<Dictionary<string, HlpMsg>>("HlpMsg")).SelectMany(u => u.Object.Values).Where(m => m.MsgSts == 0).ToList();
 
-        public async Task<bool> UpdateUsrHlpMsg(string uid, string unqId, string reply)
-        {
-            try
-            {
-                await firebase.Child("HlpMsg").Child(uid).Child(unqId).PatchAsync(new { RplMsg = reply, MsgSts = 1 });
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
+        public Task<bool> UpdateUsrHlpMsg(string uid, string unqId, string reply) => Patch(new { RplMsg = reply, MsgSts = 1 }, "HlpMsg", uid, unqId);
 
-        public async Task<bool> DeleteUsrHlpMsg(string uid, string unqId)
-        {
-            try
-            {
-                await firebase.Child("HlpMsg").Child(uid).Child(unqId).DeleteAsync();
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
+        public Task<bool> DeleteUsrHlpMsg(string uid, string unqId) => Delete("HlpMsg", uid, unqId);
 
         //--- Gifts: one pending record per user in the collection target ("Gift" or "Won").
         public async Task<GftVch> GetGamGft(string uid, int gftTyp, string target)
@@ -286,64 +183,21 @@ namespace CalbeVik.Helpers
             }
         }
 
-        public async Task<bool> DelGamGft(string uid, string target)
-        {
-            try
-            {
-                await firebase.Child(target).Child(uid).DeleteAsync();
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
+        public Task<bool> DelGamGft(string uid, string target) => Delete(target, uid);
 
-        public async Task<bool> UpdateUserLog(string uid, DateTime lstLog, string logTyp, int lstVer, string macAdd, string osVer,
+        public Task<bool> UpdateUserLog(string uid, DateTime lstLog, string logTyp, int lstVer, string macAdd, string osVer,
             string locT, string locG, string cntCde)
-        {
-            try
-            {
-                await firebase.Child("Users").Child(uid).PatchAsync(new
-                {
-                    LstLog = lstLog, LogTyp = logTyp, LstVer = lstVer, MacAdd = macAdd, OSVer = osVer, LocT = locT, LocG = locG, CntCde = cntCde
-                });
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
+            => Patch(new { LstLog = lstLog, LogTyp = logTyp, LstVer = lstVer, MacAdd = macAdd, OSVer = osVer, LocT = locT, LocG = locG, CntCde = cntCde },
+                "Users", uid);
 
         //--- Game data: questions under GamItm/GamNbr/ItmDef/ItmCde, levels under GamLvl/GLId.
-        public async Task<List<GamItm>> GetGamItmes(int gamNbr, int itmDef)
-        {
-            try
-            {
-                var items = await firebase.Child("GamItm").Child(gamNbr.ToString()).Child(itmDef.ToString()).OnceAsync<GamItm>();
-                return items.Select(i => i.Object).ToList();
-            }
-            catch (Exception)
-            {
-                return new List<GamItm>();
-            }
-        }
+        public async Task<List<GamItm>> GetGamItmes(int gamNbr, int itmDef) =>
+            (await All<GamItm>("GamItm", gamNbr.ToString(), itmDef.ToString())).Select(i => i.Object).ToList();
 
-        public async Task<List<GamLvl>> GetGamLvls()
-        {
-            try
-            {
-                var lvls = await firebase.Child("GamLvl").OnceAsync<GamLvl>();
-                return lvls.Select(l => l.Object).OrderBy(l => l.LvlNbr).ThenBy(l => l.QsnNbr).ToList();
-            }
-            catch (Exception)
-            {
-                return new List<GamLvl>();
-            }
-        }
+        public async Task<List<GamLvl>> GetGamLvls() =>
+            (await All<GamLvl>("GamLvl")).Select(l => l.Object).OrderBy(l => l.LvlNbr).ThenBy(l => l.QsnNbr).ToList();
 
-        //--- Admin: all users, locks, the users' vouchers, recharge cards (MobCrd/VchID/CrdCde), gifts, reports, imports.
+        // Writes and reads at a path of the store; each answers false / empty when the database refuses.
         ChildQuery Node(string[] path)
         {
             var q = firebase.Child(path[0]);
@@ -380,6 +234,7 @@ namespace CalbeVik.Helpers
             }
         }
 
+        //--- Admin: all users, locks, the users' vouchers, recharge cards (MobCrd/VchID/CrdCde), gifts, reports, imports.
         public async Task<List<User>> GetAllUsers() => (await All<User>("Users")).Select(u => u.Object).ToList();
         public async Task<List<string>> GetAllUsersLock() => (await All<UserID>("UsersLock")).Select(u => u.Key).ToList();
         public Task<bool> AddUserLock(string uid) => Put(new UserID { Uid = uid }, "UsersLock", uid);
