@@ -47,7 +47,7 @@ namespace CalbeVik.Tests
         string PlayRound()
         {
             var screen = Do("doubletap board 0,0");
-            for (int i = 0; i < 40 && Board(screen).SelectMany(x => x).Contains('.') && !screen.Contains("ResltStk"); i++)
+            for (int i = 0; i < 40 && Board(screen).SelectMany(x => x).Contains('.') && !Regex.IsMatch(screen, "congratulationsText|consolationText"); i++)
             {
                 var b = Board(screen);
                 var (bombs, safe) = Deduce(b);
@@ -56,15 +56,16 @@ namespace CalbeVik.Tests
                         .First(t => b[t.r][t.c] == '.' && !bombs.Contains(t));
                 screen = Do($"doubletap board {next.Item1},{next.Item2}");
             }
-            return Do("wait 1.2");
+            return Do("wait 2.5");
         }
 
-        string WinARound()
+        // Plays rounds until one of the level is won (Next goes on from a lower level, Start again after a loss).
+        string WinARound(int level = 1)
         {
-            for (int round = 0; round < 30; round++)
+            for (int round = 0; round < 40; round++)
             {
                 var screen = PlayRound();
-                if (screen.Contains("B_Next.png")) return screen;
+                if (screen.Contains("B_Next.png") && screen.Contains($"Level {level} -")) return screen;
                 Do("tap BtnNxt");
             }
             return "";
@@ -81,6 +82,17 @@ namespace CalbeVik.Tests
             var detail = (NavigationPage)((MasterDetailPage)Application.Current.MainPage).Detail;
             Assert.IsType<GamBugSweeper2>(detail.CurrentPage);
             Assert.Equal(2, App.Gam_BS_Curlvl);
+
+            var screen = Do("show");
+            Assert.Contains("Level 2 - win 4 Points", screen);
+            Assert.Contains(" out of 4 Bombs.", screen);
+            Assert.Equal(4, Board(screen).Length);
+            Assert.Contains("B_GamExit.png", WinARound(2));
+            int points = (int)User["GamPnt"], games = (int)User["WAG07"];
+            Do("tap BtnNxt");
+            Assert.Equal(points + 4, (int)User["GamPnt"]);
+            Assert.Equal(games + 1, (int)User["WAG07"]);
+            Assert.Equal(3, App.Gam_BS_Curlvl);
         }
 
         [Fact]

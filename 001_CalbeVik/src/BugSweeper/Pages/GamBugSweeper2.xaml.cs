@@ -108,7 +108,7 @@ namespace CalbeVik.Pages
                     PrepareForNewGame();
                 }
             }
-            StartRound();
+            if (usrClkStart) StartRound();
             if (PopupNavigation.Instance.PopupStack.Count > 0) { await PopupNavigation.Instance.PopAsync(true); }
         }
 
@@ -198,6 +198,7 @@ namespace CalbeVik.Pages
             LblLvLMsg.Text = CalbeVik.Resx.Lang.Strings.Level + CurLvl.ToString() + " - " + CalbeVik.Resx.Lang.Strings.win + " " + LvlPnt + " " + CalbeVik.Resx.Lang.Strings.Points;
             if (CurLvl == App.Gam_BS_Curlvl)
             {
+                board.NewGameInitialize();
                 congratulationsText.IsVisible = false;
                 consolationText.IsVisible = false;
                 playAgainButton.IsVisible = false;
@@ -304,7 +305,7 @@ namespace CalbeVik.Pages
             double hPadding = (width - min) / 2;
             double vPadding = (height - min) / 2;
             what.Padding = new Thickness(hPadding, vPadding);
-            ResizeBoardCells(sender, args);
+            if (usrClkStart) ResizeBoardCells(sender, args);
         }
 
 
