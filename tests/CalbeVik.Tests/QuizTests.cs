@@ -47,21 +47,39 @@ namespace CalbeVik.Tests
             base.Dispose();
         }
 
-        [Fact]
-        public void RightAnswersFinishALevelWhosePointsAreSaved()
+        // Answers the level's questions rightly; answers the screen of its end.
+        string FinishLevel(int questions)
         {
-            Assert.Contains("Answer  4  questions and win  10 Points", Open("Quiz"));
             string screen = "";
-            for (int q = 0; q < 4; q++)
+            for (int q = 0; q < questions; q++)
             {
                 screen = Answer(2, right: true);
-                if (q < 3) Do("tap BtnNxt");
+                if (q < questions - 1) Do("tap BtnNxt");
             }
-            Assert.Contains("You earned 11 Points", screen);
-            screen = Do("tap BtnDS");
-            Assert.Contains("Your points have been saved.", screen);
-            Assert.Equal(111, (int)User["GamPnt"]);
+            return screen;
+        }
+
+        [Fact]
+        public void RightAnswersFinishALevelWhosePointsAreSavedUpToItsOwnCap()
+        {
+            // A quiz of two levels: the store's levels end where AppSet.LstGamLvl says.
+            Start();
+            EditStore(s =>
+            {
+                s["AppSet"]["LstGamLvl"] = 2;
+                foreach (var l in s["GamLvl"].Children<JProperty>().Where(l => (int)l.Value["LvlNbr"] > 2).ToList()) l.Remove();
+            });
+            Assert.Contains("Answer  4  questions and win  10 Points", Open("Quiz"));
+            Assert.Contains("You earned 11 Points", FinishLevel(4));
+            Assert.Contains("Your points have been saved.", Do("tap BtnDS"));
+            Assert.Equal(110, (int)User["GamPnt"]);
             Assert.Equal(1, (int)User["WAG02"]);
+
+            Assert.Contains("Answer  5  questions and win  15 Points", Do("tap BtnNxt"));
+            Assert.Contains("You earned 14 Points", FinishLevel(5));
+            Do("tap BtnDS");
+            Assert.Equal(124, (int)User["GamPnt"]);
+            Assert.Contains("Level  1\n", Do("tap BtnNxt"));
         }
 
         [Fact]

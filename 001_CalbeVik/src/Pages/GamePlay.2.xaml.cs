@@ -149,7 +149,7 @@ namespace CalbeVik.Pages
                 int MyUpl = 0;
                 for (int i = 0; i < GamLvlD.Count; i++)
                 {
-                    if (GamLvlD[i].LvlNbr == CurLvl)
+                    if (GamLvlD[i].LvlNbr == CurLvl - 1)
                     {
                         MyUpl = GamLvlD[i].LvLPnt;
                         break;

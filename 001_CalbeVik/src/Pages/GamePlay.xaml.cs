@@ -92,7 +92,7 @@ namespace CalbeVik.Pages
                             }
                             else
                             {
-                                if (GamLvlD[i].LvlNbr == (CurLvl))
+                                if (GamLvlD[i].LvlNbr == (CurLvl - 1))
                                 {
                                     MxScr = GamLvlD[i].LvLPnt;
                                     break;
