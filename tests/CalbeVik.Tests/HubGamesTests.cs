@@ -40,19 +40,37 @@ namespace CalbeVik.Tests
             return null;
         }
 
-        [Fact]
-        public void SortedBallsWinTheLevelAndItsPointsAreSaved()
+        // Sorts the deal on the screen; answers the last screen.
+        string Sort(string screen)
         {
-            var screen = OpenGame();
-            foreach (var (a, b) in Solve(Tubes(screen)))
+            var moves = Solve(Tubes(screen));
+            Assert.NotNull(moves);
+            foreach (var (a, b) in moves)
             {
                 Do($"tap GameGrid 0,{a}");
                 screen = Do($"tap GameGrid 0,{b}");
             }
-            Assert.Contains("You earned 2 Points", screen);
+            return screen;
+        }
+
+        [Fact]
+        public void SortedBallsWinTheLevelAndItsPointsAreSaved()
+        {
+            Assert.Contains("You earned 2 Points", Sort(OpenGame()));
             Do("tap BtnNxt");
             Assert.Equal(102, (int)User["GamPnt"]);
             Assert.Equal(1, (int)User["WAG01"]);
+            // Every deal can be sorted: many fresh deals of levels 1 to 3.
+            for (int round = 0; round < 20; round++)
+            {
+                Sort(Do("show"));
+                var screen = Do("tap BtnNxt");
+                Assert.Contains("Sort 4 colours", screen);
+                Assert.NotNull(Solve(Tubes(screen)));
+                Do("back");
+                Sort(Do("tap " + tile));
+                Do("tap BtnNxt");
+            }
         }
 
         [Fact]

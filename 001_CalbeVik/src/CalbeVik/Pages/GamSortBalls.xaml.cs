@@ -26,7 +26,7 @@ namespace CalbeVik.Pages
 
         protected override void CountLevel(int count) => App.CurUsr.WAG01 += count;
 
-        // Level n: n + 1 colours of three balls, mixed over as many tubes, and one empty tube.
+        // Level n: n + 1 colours of three balls, mixed over as many tubes, and one empty tube; dealt again until it can be sorted.
         protected override void CreateDummyGrids()
         {
             int colours = Math.Min(CurLvl + 1, Clr.Length);
@@ -34,7 +34,7 @@ namespace CalbeVik.Pages
             {
                 var balls = Enumerable.Range(0, colours).SelectMany(c => Enumerable.Repeat(Clr[c], TubeSize)).OrderBy(b => rnd.Next()).ToList();
                 tubes = Enumerable.Range(0, colours + 1).Select(t => balls.Skip(t * TubeSize).Take(TubeSize).ToList()).ToList();
-            } while (Sorted());
+            } while (Sorted() || !CanSort());
             selected = -1;
             LblLvLMsg.Text = Resx.Lang.Strings.Level + CurLvl + " - Sort " + colours + " colours " + Resx.Lang.Strings.AndWin + " " + LvlPnt + " " + Resx.Lang.Strings.Points;
             Draw();
@@ -64,6 +64,32 @@ namespace CalbeVik.Pages
 
         bool CanMove(int from, int to) =>
             tubes[from].Count > 0 && tubes[to].Count < TubeSize && (tubes[to].Count == 0 || tubes[to].Last() == tubes[from].Last());
+
+        // A search over the moves CanMove allows from the deal (the tubes it reaches are few): can it be sorted?
+        bool CanSort()
+        {
+            var deal = tubes;
+            var seen = new HashSet<string>();
+            var todo = new Stack<List<List<string>>>(new[] { deal });
+            bool found = false;
+            while (!found && todo.Count > 0)
+            {
+                tubes = todo.Pop();
+                if (!seen.Add(string.Join("|", tubes.Select(t => string.Concat(t))))) continue;
+                found = Sorted();
+                for (int from = 0; from < tubes.Count; from++)
+                    for (int to = 0; to < tubes.Count; to++)
+                        if (from != to && CanMove(from, to))
+                        {
+                            var next = tubes.Select(t => t.ToList()).ToList();
+                            next[to].Add(next[from].Last());
+                            next[from].RemoveAt(next[from].Count - 1);
+                            todo.Push(next);
+                        }
+            }
+            tubes = deal;
+            return found;
+        }
 
         bool Sorted() => tubes.All(t => t.Count == 0 || (t.Count == TubeSize && t.All(b => b == t[0])));
 
