@@ -64,21 +64,22 @@ namespace CalbeVik.Tests
         }
 
         [Fact]
-        public void TheReportFindsATamperedUserAndItsSnapshotIsStored()
+        public void TheReportFindsATamperedUserItsFiguresStayAndItsSnapshotIsStored()
         {
             var other = TwoUsers();
-            EditStore(s => s["Users"][other]["GamPnt"] = 5000);
+            EditStore(s => { s["Users"][other]["GamPnt"] = 5000; s["Users"][other]["WAG07"] = 3; });
             Do("menu App Monitor");
             Do("type ReqEnt 1");
             var screen = Do("tap BtnRun");
             Assert.Contains("UsrUidLbl Label: " + other, screen);
             Assert.DoesNotContain("UsrUidLbl Label: " + uid, screen);
-            Do("tap BtnAdsDtl");
+            Assert.Contains("Lbl07 Label: 3", Do("tap BtnAdsDtl"));
             Do("type ReqEnt 0");
             Do("tap BtnTakSnp");
             Assert.Single(((JObject)Store["UsrRpt"]).Properties());
             Do("wait 0.5");
             Assert.Contains("\"Uid\": \"0\"", File.ReadAllText(Path.Combine(StatsHome, "stats.json")));
+            Assert.Contains("LblPnt Label: Total Points : 5000", Do("tap BtnDatDtl"));
         }
 
         [Fact]

@@ -75,15 +75,18 @@ namespace CalbeVik.Pages
             try
             {
                 LblInf.Text = "Please Wait...";
-                LblAds.Text = DoSthG.ReadKeyFile("ReadCntPlayAds");
-                LblPnt.Text = DoSthG.ReadKeyFile("ReadCntPnt");
-                LblCin.Text = DoSthG.ReadKeyFile("ReadCntCin");
-                LblBox.Text = DoSthG.ReadKeyFile("ReadCntBox");
-                Lbl05.Text = "Local Saved : " + DoSthG.ReadPointsToFile("ReadFileCntPnt").Length.ToString();
-                Lbl06.Text = DoSthG.ReadKeyFile("QueryCntAdsScore");
-                Lbl07.Text = DoSthG.ReadKeyFile("QueryCntPoints");
-                Lbl08.Text = DoSthG.ReadKeyFile("QueryCntCoins");
-                Lbl09.Text = DoSthG.ReadKeyFile("QueryCntBoxes");
+                if (CurRpt == null)
+                {
+                    LblAds.Text = DoSthG.ReadKeyFile("ReadCntPlayAds");
+                    LblPnt.Text = DoSthG.ReadKeyFile("ReadCntPnt");
+                    LblCin.Text = DoSthG.ReadKeyFile("ReadCntCin");
+                    LblBox.Text = DoSthG.ReadKeyFile("ReadCntBox");
+                    Lbl05.Text = "Local Saved : " + DoSthG.ReadPointsToFile("ReadFileCntPnt").Length.ToString();
+                    Lbl06.Text = DoSthG.ReadKeyFile("QueryCntAdsScore");
+                    Lbl07.Text = DoSthG.ReadKeyFile("QueryCntPoints");
+                    Lbl08.Text = DoSthG.ReadKeyFile("QueryCntCoins");
+                    Lbl09.Text = DoSthG.ReadKeyFile("QueryCntBoxes");
+                }
 
                 var httpClient = new HttpClient();
                 var response = await httpClient.GetStringAsync("http://stats.example/StatisticsNew/SnapAppMonitorV4.php?GetLists=" + ReqEnt.Text);

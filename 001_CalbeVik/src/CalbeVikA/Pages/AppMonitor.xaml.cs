@@ -71,7 +71,7 @@ namespace CalbeVik.Pages
             {
                 AdsDtl.IsVisible = true;
                 BtnAdsDtl.Text = "   Hide Play Ads Details   ";
-                ReadAdFiles(sender, e);
+                if (CurRpt == null) ReadAdFiles(sender, e);
             }
         }
         private async void BtnPntDtlClk(object sender, EventArgs e)
