@@ -13,6 +13,8 @@ namespace Java.Interop
         internal readonly string Name;
         internal readonly List<JavaClass> Supers = new List<JavaClass>();
         internal JavaObject ClassObject;
+        // The natives registered for a managed peer's class, by method name and signature.
+        internal Dictionary<string, Delegate> Natives;
 
         internal JavaClass(string name) { Name = name; }
 
@@ -120,6 +122,25 @@ namespace Java.Interop
                 if (signature[i] == 'L') i = signature.IndexOf(';', i);
             }
             return count;
+        }
+
+        // A call from the Java side on a managed peer: its native for name and signature runs with (jnienv, this,
+        // argument references), as the Android runtime calls registered natives. Arguments: strings become
+        // java.lang.String objects, handles are passed on; a returned String comes back as its text.
+        public static object CallMethod(IntPtr self, string name, string signature, params object[] args)
+        {
+            var obj = Get(self);
+            if (obj.Class.Natives == null || !obj.Class.Natives.TryGetValue(name + signature, out var native))
+                throw new MissingMethodException(obj.Class.Name, name + signature);
+            var refs = new[] { NewRef(obj) }.Concat(args.Select(a => a is string s ? NewString(s) : NewRef(a is IntPtr h ? Get(h) : null))).ToList();
+            try
+            {
+                var result = native.DynamicInvoke(refs.Prepend(IntPtr.Zero).Cast<object>().ToArray());
+                if (!(result is IntPtr r) || r == IntPtr.Zero) return null;
+                refs.Add(r);
+                return Get(r).Value;
+            }
+            finally { refs.ForEach(Delete); }
         }
 
         internal static IntPtr Call(IntPtr self, IntPtr methodId, IntPtr[] args)

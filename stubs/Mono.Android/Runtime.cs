@@ -1,6 +1,7 @@
 // Stand-in for Mono.Android's Android.Runtime, Java.Lang.Object and Java.Interop peer members: only the members
 // that the generated binding code uses, working on the stand-in Java VM (Jvm.cs).
 using System;
+using System.Linq;
 using System.Reflection;
 using Java.Interop;
 
@@ -14,7 +15,8 @@ namespace Android.Runtime
 
         public string Name { get; }
         public string Signature { get; }
-        // For an interface: the invoker class that wraps a Java object implementing it.
+        // For an interface: the invoker class that wraps a Java object implementing it; for a member: the handler
+        // that Java's calls on a managed implementer go to ("GetXxxHandler:Invoker type, assembly").
         public string Connector { get; }
         public bool DoNotGenerateAcw { get; set; }
     }
@@ -113,6 +115,26 @@ namespace Java.Lang
             Handle = transfer == JniHandleOwnership.DoNotTransfer ? JNIEnv.NewGlobalRef(handle) : handle;
         }
 
+        // A managed object gets its Java peer, as the Android runtime gives one: an object of its type's Java class,
+        // which implements the Java interfaces its [Register]ed interfaces name and has as natives the handlers
+        // that their members' connectors ("GetXxxHandler:Invoker type, assembly") give.
+        public Object()
+        {
+            var type = GetType();
+            var cls = Jvm.Class(type.FullName.Replace('.', '/'));
+            lock (cls)
+                if (cls.Natives == null)
+                {
+                    var interfaces = type.GetInterfaces();
+                    cls.Supers.AddRange(interfaces.Select(i => i.GetCustomAttribute<RegisterAttribute>()?.Name).Where(n => n != null).Select(Jvm.Class));
+                    cls.Natives = interfaces.SelectMany(i => i.GetMethods()).Select(m => m.GetCustomAttribute<RegisterAttribute>())
+                        .Where(r => r?.Connector != null).Select(r => (r, connector: r.Connector.Split(':')))
+                        .ToDictionary(x => x.r.Name + x.r.Signature, x => (Delegate)Type.GetType(x.connector[1], true)
+                            .GetMethod(x.connector[0], BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null));
+                }
+            Handle = Jvm.NewRef(new JavaObject { Class = cls, Value = this });
+        }
+
         public IntPtr Handle { get; private set; }
         public virtual JniPeerMembers JniPeerMembers => _members;
         protected virtual IntPtr ThresholdClass => IntPtr.Zero;
@@ -120,16 +142,25 @@ namespace Java.Lang
 
         public void Dispose() => Dispose(true);
 
+        // Java's toString() of the object: an enum constant's name, a string's text.
+        public override string ToString() => Jvm.Get(Handle).Value as string ?? base.ToString();
+
         protected virtual void Dispose(bool disposing)
         {
             if (Handle != IntPtr.Zero) JNIEnv.DeleteGlobalRef(Handle);
             Handle = IntPtr.Zero;
         }
 
-        // The managed peer of a Java object: for an interface, its invoker (named by the interface's Register).
+        // The managed peer of a Java object: a managed object's own peer answers that object; else, for an
+        // interface, its invoker (named by the interface's Register).
         public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
         {
             if (handle == IntPtr.Zero) return null;
+            if (Jvm.Get(handle).Value is T peer)
+            {
+                if (transfer != JniHandleOwnership.DoNotTransfer) Jvm.Delete(handle);
+                return peer;
+            }
             var type = typeof(T);
             if (type.IsInterface)
                 type = type.Assembly.GetType(type.GetCustomAttribute<RegisterAttribute>().Connector, true);

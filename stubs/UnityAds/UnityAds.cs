@@ -1,6 +1,7 @@
 // Stand-in for the Unity Ads binding (com.unity3d.ads, an ad service): the listener interfaces the Unity adapter's
 // delegate extends, and UnityAds' Java enums as Java.Lang.Object classes whose constants are stand-in Java enum
-// constants. Only the members the adapter binding and its example use.
+// constants. Only the members the adapter binding and its example use. The stand-in has no invokers of its own: its
+// members' connectors name the handlers of the adapter's invoker, whose generated callbacks cover them.
 using System;
 using Android.Runtime;
 using Java.Interop;
@@ -34,9 +35,13 @@ namespace Com.Unity3d.Ads
 
     public interface IUnityAdsListener : IJavaObject
     {
+        [Register("onUnityAdsError", "(Lcom/unity3d/ads/UnityAds$UnityAdsError;Ljava/lang/String;)V", "GetOnUnityAdsError_Lcom_unity3d_ads_UnityAds_UnityAdsError_Ljava_lang_String_Handler:Com.Google.Ads.Mediation.Unity.IUnityAdapterDelegateInvoker, UnityAdapter")]
         void OnUnityAdsError(UnityAds.UnityAdsError p0, string p1);
+        [Register("onUnityAdsFinish", "(Ljava/lang/String;Lcom/unity3d/ads/UnityAds$FinishState;)V", "GetOnUnityAdsFinish_Ljava_lang_String_Lcom_unity3d_ads_UnityAds_FinishState_Handler:Com.Google.Ads.Mediation.Unity.IUnityAdapterDelegateInvoker, UnityAdapter")]
         void OnUnityAdsFinish(string p0, UnityAds.FinishState p1);
+        [Register("onUnityAdsReady", "(Ljava/lang/String;)V", "GetOnUnityAdsReady_Ljava_lang_String_Handler:Com.Google.Ads.Mediation.Unity.IUnityAdapterDelegateInvoker, UnityAdapter")]
         void OnUnityAdsReady(string p0);
+        [Register("onUnityAdsStart", "(Ljava/lang/String;)V", "GetOnUnityAdsStart_Ljava_lang_String_Handler:Com.Google.Ads.Mediation.Unity.IUnityAdapterDelegateInvoker, UnityAdapter")]
         void OnUnityAdsStart(string p0);
     }
 }
@@ -45,7 +50,9 @@ namespace Com.Unity3d.Ads.Mediation
 {
     public interface IUnityAdsExtendedListener : IUnityAdsListener
     {
+        [Register("onUnityAdsClick", "(Ljava/lang/String;)V", "GetOnUnityAdsClick_Ljava_lang_String_Handler:Com.Google.Ads.Mediation.Unity.IUnityAdapterDelegateInvoker, UnityAdapter")]
         void OnUnityAdsClick(string p0);
+        [Register("onUnityAdsPlacementStateChanged", "(Ljava/lang/String;Lcom/unity3d/ads/UnityAds$PlacementState;Lcom/unity3d/ads/UnityAds$PlacementState;)V", "GetOnUnityAdsPlacementStateChanged_Ljava_lang_String_Lcom_unity3d_ads_UnityAds_PlacementState_Lcom_unity3d_ads_UnityAds_PlacementState_Handler:Com.Google.Ads.Mediation.Unity.IUnityAdapterDelegateInvoker, UnityAdapter")]
         void OnUnityAdsPlacementStateChanged(string p0, UnityAds.PlacementState p1, UnityAds.PlacementState p2);
     }
 }
