@@ -33,7 +33,7 @@ namespace Firebase.Database
 
         static string StorePath => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "firebase.json");
 
-        internal static T Use<T>(Func<JObject, (T result, bool changed)> work)
+        internal static T Use<T>(Func<JObject, (T result, bool changed)> work, string node = null)
         {
             lock (gate)
             {
@@ -46,8 +46,10 @@ namespace Firebase.Database
                 }
                 var tree = JObject.Parse(File.ReadAllText(path));
                 var (result, changed) = work(tree);
-                // CALBEVIK_DB_READONLY=1: the database rules deny every write, as on a lost connection.
-                if (changed && Environment.GetEnvironmentVariable("CALBEVIK_DB_READONLY") == "1") throw new FirebaseException("Permission denied");
+                // CALBEVIK_DB_READONLY=1: the database rules deny every write, as on a lost connection; a node's name:
+                // they deny the writes under that node.
+                var readOnly = Environment.GetEnvironmentVariable("CALBEVIK_DB_READONLY");
+                if (changed && (readOnly == "1" || readOnly == node)) throw new FirebaseException("Permission denied");
                 if (changed) File.WriteAllText(path, tree.ToString(Formatting.Indented));
                 return result;
             }
@@ -105,7 +107,7 @@ namespace Firebase.Database.Query
         public async Task PutAsync<T>(T data)
         {
             await Task.Yield();
-            FirebaseClient.Use(tree => { Parent(tree)[path.Last()] = ToJson(data); return (0, true); });
+            FirebaseClient.Use(tree => { Parent(tree)[path.Last()] = ToJson(data); return (0, true); }, path[0]);
         }
 
         public async Task PatchAsync<T>(T data)
@@ -117,13 +119,13 @@ namespace Firebase.Database.Query
                 if (!(parent[path.Last()] is JObject target)) parent[path.Last()] = target = new JObject();
                 foreach (var p in ((JObject)ToJson(data)).Properties()) target[p.Name] = p.Value;
                 return (0, true);
-            });
+            }, path[0]);
         }
 
         public async Task DeleteAsync()
         {
             await Task.Yield();
-            FirebaseClient.Use(tree => { (Find(tree)?.Parent as JProperty)?.Remove(); return (0, true); });
+            FirebaseClient.Use(tree => { (Find(tree)?.Parent as JProperty)?.Remove(); return (0, true); }, path[0]);
         }
     }
 }

@@ -73,6 +73,14 @@ namespace CalbeVik.Tests
             finally { Environment.SetEnvironmentVariable("CALBEVIK_DB_READONLY", null); }
             Assert.Equal(100, (int)User["GamPnt"]);
             Assert.NotNull(Store["Gift"][uid]);
+
+            // The gift is taken, then the user can't be saved: the gift is put back.
+            Do("alert accept");
+            Environment.SetEnvironmentVariable("CALBEVIK_DB_READONLY", "Users");
+            try { Assert.Contains("[alert] Error: Connection problem, please try again.", Do("menu Games")); }
+            finally { Environment.SetEnvironmentVariable("CALBEVIK_DB_READONLY", null); }
+            Assert.Equal(50, (int)Store["Gift"][uid]["GftPnt"]);
+            Assert.Equal(100, App.CurUsr.GamPnt);
         }
 
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CalbeVik.Tests
 {
-    // GamePlay (menu "Quiz", quiz 2) and GamesPage2 with GamePlay2 (menu "Score Quiz", quiz 1).
+    // GamePlay (menu "Quiz", quiz 5) and GamesPage2 with GamePlay2 (menu "Score Quiz", quiz 1).
     public class QuizTests : PhoneTest
     {
         string uid;
@@ -53,7 +53,7 @@ namespace CalbeVik.Tests
             string screen = "";
             for (int q = 0; q < questions; q++)
             {
-                screen = Answer(2, right: true);
+                screen = Answer(5, right: true);
                 if (q < questions - 1) Do("tap BtnNxt");
             }
             return screen;
@@ -86,7 +86,7 @@ namespace CalbeVik.Tests
         public void AWrongAnswerEndsTheLevel()
         {
             Open("Quiz");
-            var screen = Answer(2, right: false);
+            var screen = Answer(5, right: false);
             Assert.Contains("BtnNxt ImageButton: [File: B_StartAgain.png]", screen);
             Assert.Contains("Gm4Img", Do("tap BtnNxt"));
             Assert.Equal(100, (int)User["GamPnt"]);
@@ -96,12 +96,14 @@ namespace CalbeVik.Tests
         public void TheKeypadIgnoresAnEmptyAnswer()
         {
             Open("Quiz");
-            for (int q = 0; q < 3; q++) { Answer(2, right: true); Do("tap BtnNxt"); }
+            for (int q = 0; q < 3; q++) { Answer(5, right: true); Do("tap BtnNxt"); }
             var screen = Do("tap BtnTxtAns");
             Assert.Contains("BtnTxtAns ImageButton", screen);
             Assert.DoesNotContain("ResltStk", screen);
             Do("tap B4");
             Assert.Contains("AnsTxtInput Label: \n", Do("tap BC"));
+            for (int d = 0; d < 11; d++) Do("tap B9");
+            Assert.Contains("AnsResImg ImageButton: [File: Wrong.png]", Do("tap BtnTxtAns"));
         }
 
         [Fact]
@@ -116,6 +118,14 @@ namespace CalbeVik.Tests
             Assert.Contains("TryAgnBtn Button: [Pay 1 Scr to continue]", screen);
             Do("tap TryAgnBtn");
             Assert.Equal(0, (int)User["GamScr"]);
+        }
+
+        [Fact]
+        public void EachScoreQuizButtonPlaysItsOwnGame()
+        {
+            Open("Score Quiz");
+            Do("tap Gm3Img");
+            Assert.Contains("Correct answer", Answer(3, right: true));
         }
 
         [Fact]

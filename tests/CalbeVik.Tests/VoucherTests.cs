@@ -72,6 +72,14 @@ namespace CalbeVik.Tests
             Assert.Equal(20, App.CurUsr.GamCin);
             Assert.Equal(20, App.CUL.GamCinL);
             Assert.Empty(Vouchers.Properties());
+
+            // The coins are saved, then the voucher can't be: the saved coins are given back too.
+            Do("alert accept");
+            Environment.SetEnvironmentVariable("CALBEVIK_DB_READONLY", "UsrVch");
+            try { Assert.Contains("[alert] Error: Connection problem", Do("tap btnConfirm")); }
+            finally { Environment.SetEnvironmentVariable("CALBEVIK_DB_READONLY", null); }
+            Assert.Equal(20, (int)User["GamCin"]);
+            Assert.Empty(Vouchers.Properties());
         }
 
         [Fact]
@@ -102,6 +110,23 @@ namespace CalbeVik.Tests
             Assert.Equal(40, (int)User["GamCinHis"]);
             Assert.Null(Store["Won"][uid]);
             Assert.Contains("LblUsrCin Label: 60", Do("back"));
+        }
+
+        [Fact]
+        public void ABoxThatCantBeTakenGivesAllBack()
+        {
+            Register();
+            EditStore(s => s["Won"] = new JObject { [uid] = new JObject { ["GftUid"] = uid, ["GftCin"] = 40, ["GftAdL"] = 2, ["GftAdP"] = 3, ["GftTyp"] = 1 } });
+            Do("menu Games");
+            Do("alert accept");
+            Do("tap BtnGift");
+            Environment.SetEnvironmentVariable("CALBEVIK_DB_READONLY", "Won");
+            try { Do("tap BtnOpnBox"); Do("wait 7"); }
+            finally { Environment.SetEnvironmentVariable("CALBEVIK_DB_READONLY", null); }
+            Assert.Equal(20, App.CurUsr.GamCin);
+            Assert.Equal(0, App.CurUsr.WAG02);
+            Assert.Equal(0, App.CurUsr.WtcAdsP);
+            Assert.NotNull(Store["Won"][uid]);
         }
 
         [Fact]

@@ -48,6 +48,7 @@ namespace CalbeVik.Pages
 
         protected override bool OnBackButtonPressed()
         {
+            DisableEvents();
             ((MasterDetailPage)Application.Current.MainPage).Detail = new NavigationPage(new GamesPage2()) { BarBackgroundColor = App.barclor };
             return true;
         }
@@ -255,7 +256,7 @@ namespace CalbeVik.Pages
                     LblLvLTim.Text = "Level " + CurLvl.ToString() + ", Win " + CurLvl.ToString() + " Scr";
                     LblAnsTyp.Text = "Q. " + CurQsn.ToString() + "  of " + CurLvl.ToString();
                 }
-                else BtnExt(sender,e);
+                else { BtnExt(sender,e); return; }
             }
             await GetNextItm();
         }
@@ -379,7 +380,7 @@ namespace CalbeVik.Pages
                 else
                 {
                     LblAnsTim.Text = "Time : 0";
-                    _timer.Stop();
+                    ((System.Timers.Timer)source).Stop();
                     GetAnsRes(11);
                 }
             });

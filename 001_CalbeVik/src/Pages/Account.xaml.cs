@@ -1,6 +1,7 @@
 using CalbeVik.Helpers;
 using CalbeVik.Models;
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -76,6 +77,7 @@ namespace CalbeVik.Pages
                         int CntMove = 0;
                         int Cnt = 0;
                         txtId.Text = "0";
+                        var moved = new List<int>();
                         while (oReader.Read())
                         {
                             Cnt += 1;
@@ -118,12 +120,14 @@ namespace CalbeVik.Pages
                             if (await firebaseHelper.AddCusVch(CusVchO))
                             {
                                 CntMove += 1;
+                                moved.Add(CusVchO.VchId);
                             }
 
                             txtId.Text = CntMove.ToString() + " / " + Cnt.ToString();
                         }
                         oReader.Close();
                         connection.Close();
+                        if (moved.Count == 0) return;
 
                         try
                         {
@@ -131,7 +135,7 @@ namespace CalbeVik.Pages
                             {
                                 StringBuilder sb2 = new StringBuilder();
                                 sb2.Append("Update [CusVchDat] ");
-                                sb2.Append(" Set New = 2 where VchTyp = 3 and New = 1; ");
+                                sb2.Append(" Set New = 2 where VchTyp = 3 and New = 1 and VchId in (" + string.Join(",", moved) + "); ");
                                 var sqlquery2 = sb2.ToString();
                                 SqlCommand oCmd2 = new SqlCommand(sqlquery2, connection2);
                                 connection2.Open();
@@ -170,6 +174,7 @@ namespace CalbeVik.Pages
                     connection.Open();
                     using (SqlDataReader oReader = oCmd.ExecuteReader())
                     {
+                        var moved = new List<int>();
                         while (oReader.Read())
                         {
                             GamItm GamItmO = new GamItm();
@@ -187,10 +192,11 @@ namespace CalbeVik.Pages
                             GamItmO.ItmQsnTxt = oReader["ItmQsnTxt"].ToString();
                             GamItmO.ItmQsnLnk = oReader["ItmQsnLnk"].ToString();
                             GamItmO.ItmImgNam = oReader["ItmImgNam"].ToString();
-                            await firebaseHelper.AddGamItm(GamItmO);
+                            if (await firebaseHelper.AddGamItm(GamItmO)) moved.Add(GamItmO.ItmCde);
                         }
                         oReader.Close();
                         connection.Close();
+                        if (moved.Count == 0) return;
 
                         try
                         {
@@ -198,7 +204,7 @@ namespace CalbeVik.Pages
                             {
                                 StringBuilder sb2 = new StringBuilder();
                                 sb2.Append("Update [GamDat] ");
-                                sb2.Append(" Set NewJ = 2 where NewJ = 1; ");
+                                sb2.Append(" Set NewJ = 2 where NewJ = 1 and ItmCde in (" + string.Join(",", moved) + "); ");
                                 var sqlquery2 = sb2.ToString();
                                 SqlCommand oCmd2 = new SqlCommand(sqlquery2, connection2);
                                 connection2.Open();
@@ -237,6 +243,7 @@ namespace CalbeVik.Pages
                     connection.Open();
                     using (SqlDataReader oReader = oCmd.ExecuteReader())
                     {
+                        var moved = new List<int>();
                         while (oReader.Read())
                         {
                             GamLvl GamLvlO = new GamLvl();
@@ -245,10 +252,11 @@ namespace CalbeVik.Pages
                             GamLvlO.QsnNbr = Convert.ToInt32(oReader["QsnNbr"]);
                             GamLvlO.QsnDef = Convert.ToInt32(oReader["QsnDef"]);
                             GamLvlO.LvLPnt = Convert.ToInt32(oReader["LvLPnt"]);
-                            await firebaseHelper.AddGamLvl(GamLvlO);
+                            if (await firebaseHelper.AddGamLvl(GamLvlO)) moved.Add(GamLvlO.GLId);
                         }
                         oReader.Close();
                         connection.Close();
+                        if (moved.Count == 0) return;
 
                         try
                         {
@@ -256,7 +264,7 @@ namespace CalbeVik.Pages
                             {
                                 StringBuilder sb2 = new StringBuilder();
                                 sb2.Append("Update [GamLvlDat] ");
-                                sb2.Append(" Set NewJ = 2 where NewJ = 1; ");
+                                sb2.Append(" Set NewJ = 2 where NewJ = 1 and GLId in (" + string.Join(",", moved) + "); ");
                                 var sqlquery2 = sb2.ToString();
                                 SqlCommand oCmd2 = new SqlCommand(sqlquery2, connection2);
                                 connection2.Open();
@@ -299,6 +307,7 @@ namespace CalbeVik.Pages
                         int CntMove = 0;
                         int Cnt = 0;
                         txtId.Text = "0";
+                        var moved = new List<int>();
                         while (oReader.Read())
                         {
                             Cnt += 1;
@@ -314,12 +323,14 @@ namespace CalbeVik.Pages
                             if (await firebaseHelper.AddMobCrd(MobCrdDatO))
                             {
                                 CntMove += 1;
+                                moved.Add(MobCrdDatO.CrdID);
                             }
 
                             txtId.Text = CntMove.ToString() + " / " + Cnt.ToString();
                         }
                         oReader.Close();
                         connection.Close();
+                        if (moved.Count == 0) return;
 
                         try
                         {
@@ -327,7 +338,7 @@ namespace CalbeVik.Pages
                             {
                                 StringBuilder sb2 = new StringBuilder();
                                 sb2.Append("Update [MobCrdDatBG] ");
-                                sb2.Append(" Set New = 2 where New = 1; ");
+                                sb2.Append(" Set New = 2 where New = 1 and CrdID in (" + string.Join(",", moved) + "); ");
                                 var sqlquery2 = sb2.ToString();
                                 SqlCommand oCmd2 = new SqlCommand(sqlquery2, connection2);
                                 connection2.Open();
@@ -370,6 +381,7 @@ namespace CalbeVik.Pages
                         int CntMove = 0;
                         int Cnt = 0;
                         txtId.Text = "0";
+                        var moved = new List<int>();
                         while (oReader.Read())
                         {
                             Cnt += 1;
@@ -383,11 +395,13 @@ namespace CalbeVik.Pages
                             if (await firebaseHelper.AddGamPrm(CrdO))
                             {
                                 CntMove += 1;
+                                moved.Add(CrdO.PrmID);
                             }
                             txtId.Text = CntMove.ToString() + " / " + Cnt.ToString();
                         }
                         oReader.Close();
                         connection.Close();
+                        if (moved.Count == 0) return;
 
                         try
                         {
@@ -395,7 +409,7 @@ namespace CalbeVik.Pages
                             {
                                 StringBuilder sb2 = new StringBuilder();
                                 sb2.Append("Update [PrmDat] ");
-                                sb2.Append(" Set New = 2 where New = 1; ");
+                                sb2.Append(" Set New = 2 where New = 1 and PrmID in (" + string.Join(",", moved) + "); ");
                                 var sqlquery2 = sb2.ToString();
                                 SqlCommand oCmd2 = new SqlCommand(sqlquery2, connection2);
                                 connection2.Open();

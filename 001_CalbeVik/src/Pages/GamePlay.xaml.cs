@@ -403,6 +403,7 @@ namespace CalbeVik.Pages
         private async void BtnPayCoinClk(System.Object sender, EventArgs e)
         {
             Helpers.FirebaseHelper FH = new Helpers.FirebaseHelper();
+            PayCinBtn.IsVisible = false;
             App.CurUsr.GamCin = App.CurUsr.GamCin - App.GamCinPly;
             App.CurUsr.GamCinUsd = App.CurUsr.GamCinUsd + App.GamCinPly;
             App.CUL.GamCinL = App.CUL.GamCinL - App.GamCinPly;
@@ -419,6 +420,7 @@ namespace CalbeVik.Pages
                 App.CurUsr.GamCin = App.CurUsr.GamCin + App.GamCinPly;
                 App.CurUsr.GamCinUsd = App.CurUsr.GamCinUsd - App.GamCinPly;
                 App.CUL.GamCinL = App.CUL.GamCinL + App.GamCinPly;
+                PayCinBtn.IsVisible = true;
                 await DisplayAlert(Resx.Lang.Strings.Error, Resx.Lang.Strings.ConPrb, Resx.Lang.Strings.OK);
             }
         }
@@ -429,6 +431,7 @@ namespace CalbeVik.Pages
             if (!AlwCtu)
             {
                 BtnExt(sender, e);
+                return;
             }
 
 
@@ -706,7 +709,7 @@ namespace CalbeVik.Pages
                         if (AnsTxtInput.Text.Length > 0)
                         {
 
-                            GetAnsRes(Convert.ToInt32(AnsTxtInput.Text));
+                            GetAnsRes(int.TryParse(AnsTxtInput.Text, out int ans) ? ans : -9);
 
                         }
                         else
@@ -739,7 +742,7 @@ namespace CalbeVik.Pages
         {
             if (AnsTxtInput.Text.Length > 0)
             {
-                await GetAnsRes(Convert.ToInt32(AnsTxtInput.Text));
+                await GetAnsRes(int.TryParse(AnsTxtInput.Text, out int ans) ? ans : -9);
             }
         }
 

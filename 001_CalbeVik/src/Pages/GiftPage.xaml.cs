@@ -261,9 +261,7 @@ namespace CalbeVik.Pages
 					App.CurUsr.WtcAdsP = wtcadsp;
 					App.CurUsr.GamPntLck = gampntlck;
 					App.CurUsr.WAG00      = App.CurUsr.WAG00 - CurGft.GftAdL;
-					App.CurUsr.WAG02      = App.CurUsr.WAG02 + CurGft.GftAdL;
 					App.CurUsr.WtcAdsPHis = App.CurUsr.WtcAdsPHis - CurGft.GftAdP;
-					App.CurUsr.WtcAdsP    = App.CurUsr.WtcAdsP + CurGft.GftAdP;
 					App.CurUsr.GamCin     = App.CurUsr.GamCin - CurGft.GftCin;
 					App.CurUsr.GamCinHis  = App.CurUsr.GamCinHis - CurGft.GftCin;
 					App.CurUsr.GamPntHis  = App.CurUsr.GamPntHis - App.CurUsr.GamPntUsd;

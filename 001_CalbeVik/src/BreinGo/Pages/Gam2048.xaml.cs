@@ -804,6 +804,7 @@ namespace CalbeVik.Pages
 			CurLvl = 1;
 			LvlEnd = 0;
 			ErnScr = 0;
+			DisableEvents();
 			(Application.Current.MainPage as MasterDetailPage).Detail = new NavigationPage(new GamesPage()) { BarBackgroundColor = App.barclor };
 
 		}

@@ -87,9 +87,9 @@ namespace CalbeVik.Pages
         {
             ///create tall rand
             int[,] localTall = new int[8, 8];
-            for (int row = 0; row < localTall.GetUpperBound(0) - 1; ++row)
+            for (int row = 0; row <= localTall.GetUpperBound(0); ++row)
             {
-                for (int col = 0; col < localTall.GetUpperBound(0) - 1; ++col)
+                for (int col = 0; col <= localTall.GetUpperBound(1); ++col)
                 {
                     localTall[row, col] = 1;
                 }
@@ -102,18 +102,12 @@ namespace CalbeVik.Pages
             List<int[]> vs = new List<int[]>();
             int row1 = 0; int col = 0;
             int index = 0;
+            Random random = new Random();
 
             while (index < RequestedTileCount)
             {
-                row1++;
-                if (row1 >= 8)
-                {
-                    row1 = 1;
-                    if (col < 8)
-                        col++;
-                    else
-                        col = 1;
-                }
+                row1 = random.Next(8);
+                col = random.Next(8);
                 if (Tall[row1, col] == 1)
                 {
                     Tall[row1, col] = 3;

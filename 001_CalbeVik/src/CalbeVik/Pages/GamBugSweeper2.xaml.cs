@@ -51,6 +51,7 @@ namespace CalbeVik.Pages
         bool gameOn = true;
         bool fxCompleted = false;
         bool fxRunning = false;
+        bool roundEventsSet = false;
         bool gameOver
         {
             get
@@ -513,6 +514,8 @@ namespace CalbeVik.Pages
             board.createBoard();
             gameOver = false;
             usrClkStart = false;
+            if (roundEventsSet) return;
+            roundEventsSet = true;
             board.gameOver += (status, dt, dtstamp) =>
             {
 

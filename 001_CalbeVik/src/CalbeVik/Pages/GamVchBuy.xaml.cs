@@ -209,6 +209,7 @@ namespace CalbeVik.Pages
 						App.CurUsr.GamCin = App.CurUsr.GamCin + App.CurVch.VchPnt - App.CurVch.VchPntDis - DiscPer;
 						App.CurUsr.GamCinUsd = App.CurUsr.GamCinUsd - App.CurVch.VchPnt + App.CurVch.VchPntDis + DiscPer;
 						App.CUL.GamCinL = App.CUL.GamCinL + App.CurVch.VchPnt - App.CurVch.VchPntDis - DiscPer;
+						await firebaseHelper.UpdateUserGamPntCin(App.UID);
 						await DisplayAlert(Resx.Lang.Strings.Error, Resx.Lang.Strings.ConPrb, Resx.Lang.Strings.OK);
 					}                
 				}

@@ -16,7 +16,7 @@ namespace CalbeVik.Pages
     public partial class GamePlay
     {
         // The quiz this page plays (its points count in WAG02).
-        const int GamNbr = 2;
+        const int GamNbr = 5;
 
         Label LblUsrCin, LblUsrScr, LblLvLTim, LblMsg, LblAnsTyp, LblAnsTim, LblQsTxt, LblAns1, LblAns2, LblAns3, LblAns4, AnsTxtInput;
         StackLayout ResltStk, QsnStk, TxtQsnStk;

@@ -169,6 +169,7 @@ namespace CalbeVik.Pages
                             App.CurUsr.GamPnt = App.CurUsr.GamPnt - CurGft.GftPnt;
                             App.CurUsr.GamPntPrm = App.CurUsr.GamPntPrm - CurGft.GftPnt;
                             App.CUL.GamPntL = App.CUL.GamPntL - CurGft.GftPnt;
+                            await fb.AddGamGft(App.CurUsr.Uid, CurGft.GftPnt, CurGft.GftCin, CurGft.GftBxs, CurGft.GftAdL, CurGft.GftAdP, CurGft.PntLck, CurGft.GftTyp, CurGft.GftMsg, "Gift");
 
                             if (PopupNavigation.Instance.PopupStack.Count > 0)
                                 await PopupNavigation.Instance.PopAsync();

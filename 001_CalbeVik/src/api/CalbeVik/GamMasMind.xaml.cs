@@ -100,7 +100,7 @@ namespace CalbeVik.Pages {
 
             ImageButton ss = (sender as ImageButton);  //button are dummi holder of image with multible colors
 
-            string st = ss.StyleId;
+            string st = ss.CommandParameter?.ToString();
             if(st=="0"|| st=="1"|| st=="2"|| st=="3"||st=="4"|| st=="5"|| st=="6"|| st=="7"){
               //set to img btn
                if(ColBtn is null) ColBtn= new ImageButton();
@@ -111,7 +111,7 @@ namespace CalbeVik.Pages {
 
                ColBtn.Source = ss.Source; ColBtn.StyleId =ss.StyleId; ColBtn.CommandParameter=ss.CommandParameter; 
              //set to main grid display
-               sel.Shape = vmg.img[ss.StyleId];
+               sel.Shape = vmg.img[st];
                sel.Color = vmg.clr[IsSolid];
                sel.Text = st;
             }

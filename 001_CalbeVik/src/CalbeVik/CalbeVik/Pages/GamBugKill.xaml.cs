@@ -507,6 +507,9 @@ namespace CalbeVik.Pages
             ExtFlg = 1;
             CurLvl = 1;
             ErnScr = 0;
+            _timer.Dispose();
+            _timerGam.Dispose();
+            DisableEvents();
             ((MasterDetailPage)Application.Current.MainPage).Detail = new NavigationPage(new GamesPage()) { BarBackgroundColor = App.barclor };
 
         }

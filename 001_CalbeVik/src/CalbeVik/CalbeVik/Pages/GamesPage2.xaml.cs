@@ -104,7 +104,6 @@ namespace CalbeVik.Pages
 
         private async void NextPage(object sender, EventArgs e)
         {
-            App.CurGamNbr = 1;
             DisableEvents();
             ((MasterDetailPage)Application.Current.MainPage).Detail = new NavigationPage(new GamePlay2())
             { BarBackgroundColor = App.barclor };

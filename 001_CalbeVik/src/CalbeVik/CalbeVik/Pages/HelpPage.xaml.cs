@@ -139,11 +139,11 @@ namespace CalbeVik.Pages
                         var completeResponse = await response.Content.ReadAsStringAsync();
                         if (!string.IsNullOrEmpty(completeResponse))
                         {
-                            int startindex = completeResponse.IndexOf("\"");
-                            int endindex = completeResponse.IndexOf(",");
+                            int startindex = completeResponse.IndexOf("\"") + 1;
+                            int endindex = completeResponse.IndexOf("\"", startindex);
                             if (endindex - startindex > 0)
                             {
-                                strResponseData = completeResponse.Substring(startindex, endindex - startindex - 1);
+                                strResponseData = completeResponse.Substring(startindex, endindex - startindex);
                             }
                         }
                         return strResponseData;
