@@ -99,6 +99,28 @@ namespace Xamarin.Essentials
         public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 1920, 3);
     }
 
+    // The phone's secure store (Android's keystore, a device): its values are kept apart from the preferences, in
+    // keystore.json in the app's folder.
+    public static class SecureStorage
+    {
+        static string FilePath => System.IO.Path.Combine(FileSystem.AppDataDirectory, "keystore.json");
+
+        static Dictionary<string, string> Read() => System.IO.File.Exists(FilePath)
+            ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(System.IO.File.ReadAllText(FilePath))
+            : new Dictionary<string, string>();
+
+        public static Task<string> GetAsync(string key) => Task.FromResult(Read().TryGetValue(key, out var v) ? v : null);
+
+        public static Task SetAsync(string key, string value)
+        {
+            var values = Read();
+            values[key] = value ?? throw new ArgumentNullException(nameof(value));
+            System.IO.Directory.CreateDirectory(FileSystem.AppDataDirectory);
+            System.IO.File.WriteAllText(FilePath, Newtonsoft.Json.JsonConvert.SerializeObject(values));
+            return Task.CompletedTask;
+        }
+    }
+
     // The phone has no browser: the address goes to its output.
     public static class Browser
     {

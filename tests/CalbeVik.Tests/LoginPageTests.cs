@@ -45,6 +45,7 @@ namespace CalbeVik.Tests
             Start();
             Do("tap AppRegister");
             var uid = App.UID;
+            Assert.DoesNotContain(App.Pass, File.ReadAllText(Path.Combine(Home, "settings.json")));
             EditStore(s => s["Users"][uid]["LstLog"] = "2020-01-01T00:00:00");
             var screen = Start();
             Assert.Contains("Btn_Login ImageButton", screen);
@@ -143,10 +144,10 @@ namespace CalbeVik.Tests
         {
             Start();
             Do("tap AppRegister");
-            var settings = Path.Combine(Home, "settings.json");
-            var s = JObject.Parse(File.ReadAllText(settings));
+            var keystore = Path.Combine(Home, "keystore.json");
+            var s = JObject.Parse(File.ReadAllText(keystore));
             s["LastPass"] = "W_wrong_s";
-            File.WriteAllText(settings, s.ToString());
+            File.WriteAllText(keystore, s.ToString());
             Start();
             var screen = Do("tap Btn_Login");
             Assert.Contains("[alert] Error: The password is wrong.", screen);

@@ -72,7 +72,7 @@ namespace CalbeVik
     {
         DateTime started;
         bool running;
-        int repeats;
+        int repeats, round;
 
         public TimeSpan TimeSpan { get; set; }
         public TimeSpan TimeMax { get; set; }
@@ -88,9 +88,10 @@ namespace CalbeVik
             started = DateTime.Now;
             running = true;
             repeats = 0;
+            int mine = ++round;
             Device.StartTimer(TimeInterval, () =>
             {
-                if (!running) return false;
+                if (!running || mine != round) return false;
                 TimeSpan = DateTime.Now - started;
                 RepeatedActionPerformed?.Invoke(this, EventArgs.Empty);
                 return ++repeats < RepeatCount && TimeSpan < TimeMax;

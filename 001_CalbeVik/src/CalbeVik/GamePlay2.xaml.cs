@@ -49,6 +49,7 @@ namespace CalbeVik.Pages
         protected override bool OnBackButtonPressed()
         {
             DisableEvents();
+            _timer?.Stop();
             ((MasterDetailPage)Application.Current.MainPage).Detail = new NavigationPage(new GamesPage2()) { BarBackgroundColor = App.barclor };
             return true;
         }
@@ -345,6 +346,7 @@ namespace CalbeVik.Pages
                 LblAns4.Text = GamePlay2.cgi.ItmaAns4;
                 LblQsTxt.Text = GamePlay2.cgi.ItmQsnTxt;
             }
+            _timer?.Dispose();
             _timer = new System.Timers.Timer();
             
             _timer.Interval = 1000;

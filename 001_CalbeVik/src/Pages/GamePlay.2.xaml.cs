@@ -38,6 +38,7 @@ namespace CalbeVik.Pages
             MarcTron.Plugin.CrossMTAdmob.Current.OnRewardedVideoAdLeftApplication -= Current_OnRewardedVideoAdLeftApplication;
             MarcTron.Plugin.CrossMTAdmob.Current.OnRewardedVideoAdLoaded -= Current_OnRewardedVideoAdLoaded;
             MarcTron.Plugin.CrossMTAdmob.Current.OnRewardedVideoAdOpened -= Current_OnRewardedVideoAdOpened;
+            MarcTron.Plugin.CrossMTAdmob.Current.OnRewardedVideoAdCompleted -= Current_OnRewardedVideoAdCompleted;
             MarcTron.Plugin.CrossMTAdmob.Current.OnInterstitialLoaded -= Current_OnInterstitialLoaded;
             MarcTron.Plugin.CrossMTAdmob.Current.OnInterstitialOpened -= Current_OnInterstitialOpened;
             MarcTron.Plugin.CrossMTAdmob.Current.OnInterstitialClosed -= Current_OnInterstitialClosed;
@@ -202,6 +203,7 @@ namespace CalbeVik.Pages
                     App.CurUsr.GamPnt = App.CurUsr.GamPnt - NewErnScr;
                     App.CurUsr.GamPntErn = App.CurUsr.GamPntErn - NewErnScr;
                     App.CUL.GamPntL = App.CUL.GamPntL - NewErnScr;
+                    App.TotErnPnt = App.TotErnPnt - NewErnScr;
                     NewErnScr = 0;
                     await DisplayAlert(Resx.Lang.Strings.Error, Resx.Lang.Strings.ConPrb, Resx.Lang.Strings.OK);
                 }

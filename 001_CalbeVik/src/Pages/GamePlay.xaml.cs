@@ -158,6 +158,7 @@ namespace CalbeVik.Pages
                                 App.CurUsr.GamPnt = App.CurUsr.GamPnt - NewErnScr;
                                 App.CurUsr.GamPntErn = App.CurUsr.GamPntErn - NewErnScr;
                                 App.CUL.GamPntL = App.CUL.GamPntL - NewErnScr;
+                                App.TotErnPnt = App.TotErnPnt - NewErnScr;
                                 await DisplayAlert(Resx.Lang.Strings.Error, Resx.Lang.Strings.ConPrb, Resx.Lang.Strings.OK);
                             }
 

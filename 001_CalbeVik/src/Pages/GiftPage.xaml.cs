@@ -53,6 +53,13 @@ namespace CalbeVik.Pages
 				return true;
 		}
 
+		protected override void OnDisappearing()
+		{
+			base.OnDisappearing();
+			_timer.Dispose();
+			_timer2.Dispose();
+		}
+
 		protected override async void OnAppearing()
 		{
 			BtnDone.IsVisible       = false;

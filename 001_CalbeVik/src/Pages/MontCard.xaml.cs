@@ -105,6 +105,7 @@ namespace CalbeVik.Pages
                 if (ok)
                 {
                     await DisplayAlert(Strings.Information, "Deleted", Strings.OK);
+                    BtnRunClk(sender, e);
                 }
                 else
                 {

@@ -1018,6 +1018,7 @@ namespace CalbeVik.Pages
 			CrossMTAdmob.Current.OnRewardedVideoAdLeftApplication -= Current_OnRewardedVideoAdLeftApplication;
 			CrossMTAdmob.Current.OnRewardedVideoAdLoaded -= Current_OnRewardedVideoAdLoaded;
 			CrossMTAdmob.Current.OnRewardedVideoAdOpened -= Current_OnRewardedVideoAdOpened;
+			CrossMTAdmob.Current.OnRewardedVideoAdCompleted -= Current_OnRewardedVideoAdCompleted;
 
 			/// Interstitial
 			CrossMTAdmob.Current.OnInterstitialLoaded -= Current_OnInterstitialLoaded;

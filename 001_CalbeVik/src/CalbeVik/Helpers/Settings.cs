@@ -1,5 +1,6 @@
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
+using Xamarin.Essentials;
 
 namespace CalbeVik.Helpers
 {
@@ -13,10 +14,11 @@ namespace CalbeVik.Helpers
             set => AppSettings.AddOrUpdateValue(nameof(LastEmail), value);
         }
 
+        // The password is kept in the device's secure store, not in the preferences.
         public static string LastPass
         {
-            get => AppSettings.GetValueOrDefault(nameof(LastPass), string.Empty);
-            set => AppSettings.AddOrUpdateValue(nameof(LastPass), value);
+            get => SecureStorage.GetAsync(nameof(LastPass)).Result ?? string.Empty;
+            set { AppSettings.Remove(nameof(LastPass)); SecureStorage.SetAsync(nameof(LastPass), value).Wait(); }
         }
 
         // The back-office SQL Server the Account page imports from (this machine unless set).

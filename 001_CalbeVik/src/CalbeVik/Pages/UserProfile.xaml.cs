@@ -130,6 +130,10 @@ namespace CalbeVik.Pages
 
         async void BtnCancelClk(object sender, EventArgs e)
         {
+            NameInput.Text = App.CurUsr.Nam;
+            EmailInput.Text = App.CurUsr.UsrEml;
+            MobileInput.Text = App.CurUsr.Mob;
+            AddressInput.Text = App.CurUsr.Add;
 
             LangS.IsEnabled = false;
             NameInput.IsEnabled = false;

@@ -278,7 +278,7 @@ namespace CalbeVik.Pages
                         else
                         {
                             string RPF = ReqEnt2.Text.Substring(0, 1);
-                            string RPFV = ReqEnt2.Text.ToString().Substring(1, ReqEnt2.Text.ToString().Trim().Length - 1);
+                            string RPFV = ReqEnt2.Text.ToString().Substring(1, ReqEnt2.Text.ToString().Length - 1);
                             RPFV = RPFV.Trim();
                             int OP = 0;
 
@@ -346,7 +346,7 @@ namespace CalbeVik.Pages
                             AllPoints = AllPoints + allUsr[i].GamPnt - allUsr[i].GamPntUsd;
                             AllPointsU += allUsr[i].GamPntUsd; AllPointsH += allUsr[i].GamPntHis;
                             AllCoins += allUsr[i].GamCin; AllCoinsU += allUsr[i].GamCinUsd; AllScr += allUsr[i].GamScr;
-                            AllAds += allUsr[i].WtcAdsP; AllPointsE += allUsr[i].GamPntErn; AllPointsP += allUsr[i].GamPntPrm; AllAdsP += allUsr[i].WtcAdsP;
+                            AllAds += allUsr[i].WtcAds; AllPointsE += allUsr[i].GamPntErn; AllPointsP += allUsr[i].GamPntPrm; AllAdsP += allUsr[i].WtcAdsP;
                             AllCoinsP += allUsr[i].GamCinP; AllCoinsS += allUsr[i].GamCinS;
                             WAG01 += allUsr[i].WAG01; WAG02 += allUsr[i].WAG02; WAG03 += allUsr[i].WAG03;
                             WAG04 += allUsr[i].WAG04; WAG05 += allUsr[i].WAG05; WAG06 += allUsr[i].WAG06;
@@ -359,7 +359,7 @@ namespace CalbeVik.Pages
                 AllCoinsE = AllCoinsT - AllCoinsP - AllCoinsS;
                 LblPnt.Text = "Total Points : " + AllPointsT.ToString() + "\nAct: " + AllPoints.ToString() + " / Usd: " + AllPointsU.ToString() + "\nHis: " + AllPointsH.ToString();
                 LblCin.Text = "Total Coins: " + AllCoinsT.ToString() + "\nAct: " + AllCoins.ToString() + " / Usd: " + AllCoinsU.ToString();
-                LblBox.Text = "Total Boxes: " + AllBox.ToString() + "\nAct: " + AllScr.ToString() + " / Usd: " + AllBox.ToString();
+                LblBox.Text = "Total Boxes: " + AllBox.ToString() + "\nAct: " + AllScr.ToString() + " / Usd: " + (AllBox - AllScr).ToString();
                 LblAds.Text = "Total Ads: " + AllAdsT.ToString() + "\nPlay: " + AllAdsP.ToString();
                 Lbl01.Text = WAG01.ToString();
                 Lbl02.Text = WAG02.ToString();

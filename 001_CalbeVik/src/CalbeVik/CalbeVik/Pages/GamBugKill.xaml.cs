@@ -144,6 +144,8 @@ namespace CalbeVik.Pages
                 DisableEvents();
                 _shouldSetEvents = true;
                 App.MnuClk = false;
+                _timer.Stop();
+                _timerGam.Stop();
             }
         }
 

@@ -277,10 +277,10 @@ namespace CalbeVik.Pages
 
         private async void BtnDSclk(object sender, EventArgs e)
         {
-            App.CurUsr.LstRwd = App.SDT.AddSeconds(App.ElpSec);
-            LogTime("LstRwd");
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
             {
+                App.CurUsr.LstRwd = App.SDT.AddSeconds(App.ElpSec);
+                LogTime("LstRwd");
                 CrossMTAdmob.Current.ShowRewardedVideo();
             }
             else

@@ -409,7 +409,7 @@ namespace CalbeVik.Pages
 
                 LblMsg.HorizontalTextAlignment = TextAlignment.Center;
                 MstWtch = false;
-                cnbr = Convert.ToInt32(AnsTxtInput.Text);
+                cnbr = int.TryParse(AnsTxtInput.Text, out int ans) ? ans : -1;
 
                 if (ResPly == cnbr)
                 {
