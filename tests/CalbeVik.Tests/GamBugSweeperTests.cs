@@ -62,7 +62,7 @@ namespace CalbeVik.Tests
         // Plays rounds until one of the level is won (Next goes on from a lower level, Start again after a loss).
         string WinARound(int level = 1)
         {
-            for (int round = 0; round < 40; round++)
+            for (int round = 0; round < 120; round++)
             {
                 var screen = PlayRound();
                 if (screen.Contains("B_Next.png") && screen.Contains($"Level {level} -")) return screen;

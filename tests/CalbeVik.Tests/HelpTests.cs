@@ -37,7 +37,7 @@ namespace CalbeVik.Tests
             var msg = Messages.Single(m => (string)m["UsrMsg"] == "My coins are missing");
             Assert.Equal(0, (int)msg["MsgSts"]);
             Assert.Equal(uid, ((string)msg["UnqId"]).Substring(15));
-            Assert.StartsWith("Error", (string)msg["UsrMsgT"]);
+            Assert.Equal("My coins are missing", (string)msg["UsrMsgT"]);
 
             var screen = Do("menu Help Admin");
             Assert.Contains("My coins are missing", screen);

@@ -174,6 +174,7 @@ namespace CalbeVik
                 return;
             }
             Expose(tile);
+            FlaggedTileCount = All.Count(t => t.Status == TileStatus.Flagged);
             if (All.All(t => t.IsBug || t.Status == TileStatus.Exposed)) End(true);
             else Refresh();
         }

@@ -229,7 +229,7 @@ namespace CalbeVik.Pages
 				// If adding is not possible in none of the orientations(original and the transposed)-> game over
 				if (!canAdd1 && !canAdd2)
 				{
-
+					Transpose();
 					CurLvl = 1;
 					LvlEnd = 0;
 

@@ -281,7 +281,7 @@ namespace CalbeVik.Pages
                      ((ContentView)sender).Height;
                 MessagingCenter.Send<GamBugSweeper, bool>(this, _state.ToString(), true);
                 var x = board.Height;
-                board.HeightRequest = board.WidthRequest = size < size1 ? size : (size1 * 0.96) - x;
+                board.HeightRequest = board.WidthRequest = (size < size1 ? size : (size1 * 0.96)) - x;
             }
         }
 

@@ -648,7 +648,7 @@ namespace CalbeVik.Pages
                 C1TmrGme.TimeSpan = TimeSpan.Zero;
                 usrClkStart = false;
                 board.isGameOn = false;
-                gameOver = false;
+                gameOver = true;
                 gameOn = false;
 
             }
@@ -698,7 +698,7 @@ namespace CalbeVik.Pages
                 C1TmrGme.TimeSpan = TimeSpan.Zero;
                 usrClkStart = false;
                 board.isGameOn = false;
-                gameOver = false;
+                gameOver = true;
                 gameOn = false;
 
             }

@@ -210,11 +210,11 @@ namespace CalbeVik.Pages
                 {
                     if (allUsr[i].WtcAds == 0) allUsr[i].WtcAds = 1;
                     if (allUsr[i].WtcAdsP == 0) allUsr[i].WtcAdsP = 1;
-                    double usr = Convert.ToDouble((allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP);
+                    double usr = Convert.ToDouble(allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP;
                     double perc = Math.Round(usr, 0);
-                    double XX = Convert.ToDouble((allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP);
-                    double XX2 = Convert.ToDouble((allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP);
-                    double XX3 = Convert.ToDouble((allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP);
+                    double XX = Convert.ToDouble(allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP;
+                    double XX2 = Convert.ToDouble(allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP;
+                    double XX3 = Convert.ToDouble(allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP;
                     perc = Math.Round(XX, 0);
                     double perc2 = Math.Round(XX2, 0);
                     double perc3 = Math.Round(XX3, 0);

@@ -20,7 +20,7 @@ namespace CalbeVik.Pages {
                   scr = 0;
                   Device.BeginInvokeOnMainThread(() => ResetToGame());  //start Game
             }catch(Exception ex){
-              ErrorReport.Report(new Exception("GMM,28, InIt()"));  
+              ErrorReport.Report(new Exception("GMM,28, InIt()", ex));  
             }
             base.OnAppearing();
         }

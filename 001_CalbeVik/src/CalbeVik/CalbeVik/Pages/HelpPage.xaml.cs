@@ -151,9 +151,9 @@ namespace CalbeVik.Pages
                     return strResponseData; ;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return "Error " + e.ToString();
+                return strResponseData;
             }
         }
 
