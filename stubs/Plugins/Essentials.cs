@@ -103,20 +103,12 @@ namespace Xamarin.Essentials
     // keystore.json in the app's folder.
     public static class SecureStorage
     {
-        static string FilePath => System.IO.Path.Combine(FileSystem.AppDataDirectory, "keystore.json");
-
-        static Dictionary<string, string> Read() => System.IO.File.Exists(FilePath)
-            ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(System.IO.File.ReadAllText(FilePath))
-            : new Dictionary<string, string>();
-
-        public static Task<string> GetAsync(string key) => Task.FromResult(Read().TryGetValue(key, out var v) ? v : null);
+        public static Task<string> GetAsync(string key) =>
+            Task.FromResult(Plugin.Settings.CrossSettings.Current.GetValueOrDefault<string>(key, null, "keystore"));
 
         public static Task SetAsync(string key, string value)
         {
-            var values = Read();
-            values[key] = value ?? throw new ArgumentNullException(nameof(value));
-            System.IO.Directory.CreateDirectory(FileSystem.AppDataDirectory);
-            System.IO.File.WriteAllText(FilePath, Newtonsoft.Json.JsonConvert.SerializeObject(values));
+            Plugin.Settings.CrossSettings.Current.AddOrUpdateValue(key, value, "keystore");
             return Task.CompletedTask;
         }
     }

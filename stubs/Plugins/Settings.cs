@@ -1,4 +1,5 @@
-// Stand-in for Xam.Plugins.Settings (not served here): a key/value store kept in settings.json in the app's folder.
+// Stand-in for Xam.Plugins.Settings (not served here): a key/value store kept in settings.json in the app's folder
+// (another file name: that name's .json).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,31 +24,31 @@ namespace Plugin.Settings
 
         sealed class FileSettings : Abstractions.ISettings
         {
-            static string FilePath => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "settings.json");
+            static string FilePath(string fileName) => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, (fileName ?? "settings") + ".json");
 
-            static Dictionary<string, string> Read() => File.Exists(FilePath)
-                ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath))
+            static Dictionary<string, string> Read(string fileName) => File.Exists(FilePath(fileName))
+                ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath(fileName)))
                 : new Dictionary<string, string>();
 
-            static void Write(Dictionary<string, string> values)
+            static void Write(Dictionary<string, string> values, string fileName)
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-                File.WriteAllText(FilePath, JsonConvert.SerializeObject(values, Formatting.Indented));
+                Directory.CreateDirectory(Path.GetDirectoryName(FilePath(fileName)));
+                File.WriteAllText(FilePath(fileName), JsonConvert.SerializeObject(values, Formatting.Indented));
             }
 
             public T GetValueOrDefault<T>(string key, T defaultValue, string fileName = null) =>
-                Read().TryGetValue(key, out var v) ? (T)Convert.ChangeType(v, typeof(T), System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
+                Read(fileName).TryGetValue(key, out var v) ? (T)Convert.ChangeType(v, typeof(T), System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
 
             public bool AddOrUpdateValue<T>(string key, T value, string fileName = null)
             {
-                var values = Read();
+                var values = Read(fileName);
                 values[key] = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
-                Write(values);
+                Write(values, fileName);
                 return true;
             }
 
-            public void Remove(string key, string fileName = null) { var v = Read(); v.Remove(key); Write(v); }
-            public bool Contains(string key, string fileName = null) => Read().ContainsKey(key);
+            public void Remove(string key, string fileName = null) { var v = Read(fileName); v.Remove(key); Write(v, fileName); }
+            public bool Contains(string key, string fileName = null) => Read(fileName).ContainsKey(key);
         }
     }
 }
