@@ -145,13 +145,13 @@ namespace CalbeVik.Pages
                                 connection2.Close();
                             }
                         }
-                        catch (SqlException)
-                        { }
+                        catch (SqlException ex)
+                        { txtId.Text = ex.Message; }
                     }
                 }
             }
-            catch (SqlException)
-            { }
+            catch (SqlException ex)
+            { txtId.Text = ex.Message; }
         }
         private async void BtnImpGamItm(object sender, EventArgs e)
         {
@@ -214,13 +214,13 @@ namespace CalbeVik.Pages
                                 connection2.Close();
                             }
                         }
-                        catch (SqlException)
-                        { }
+                        catch (SqlException ex)
+                        { txtId.Text = ex.Message; }
                     }
                 }
             }
-            catch (SqlException)
-            { }
+            catch (SqlException ex)
+            { txtId.Text = ex.Message; }
         }
         private async void BtnImpGamLvl(object sender, EventArgs e)
         {
@@ -274,13 +274,13 @@ namespace CalbeVik.Pages
                                 connection2.Close();
                             }
                         }
-                        catch (SqlException)
-                        { }
+                        catch (SqlException ex)
+                        { txtId.Text = ex.Message; }
                     }
                 }
             }
-            catch (SqlException)
-            { }
+            catch (SqlException ex)
+            { txtId.Text = ex.Message; }
         }
         private async void BtnImpCrdClk(object sender, EventArgs e)
         {
@@ -348,14 +348,14 @@ namespace CalbeVik.Pages
                                 connection2.Close();
                             }
                         }
-                        catch (SqlException)
-                        { }
+                        catch (SqlException ex)
+                        { txtId.Text = ex.Message; }
 
                     }
                 }
             }
-            catch (SqlException)
-            { }
+            catch (SqlException ex)
+            { txtId.Text = ex.Message; }
         }
         private async void BtnImpGamPrm(object sender, EventArgs e)
         {
@@ -419,14 +419,14 @@ namespace CalbeVik.Pages
                                 connection2.Close();
                             }
                         }
-                        catch (SqlException)
-                        { }
+                        catch (SqlException ex)
+                        { txtId.Text = ex.Message; }
 
                     }
                 }
             }
-            catch (SqlException)
-            { }
+            catch (SqlException ex)
+            { txtId.Text = ex.Message; }
         }
         private async void BtnImpDrwWon(object sender, EventArgs e)
         {
@@ -480,14 +480,14 @@ namespace CalbeVik.Pages
                                 connection2.Close();
                             }
                         }
-                        catch (SqlException)
-                        { }
+                        catch (SqlException ex)
+                        { txtId.Text = ex.Message; }
 
                     }
                 }
             }
-            catch (SqlException)
-            { }
+            catch (SqlException ex)
+            { txtId.Text = ex.Message; }
         }
 
         private async void BtnDelOldUsrClk(object sender, EventArgs e)

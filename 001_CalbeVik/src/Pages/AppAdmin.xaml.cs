@@ -121,6 +121,8 @@ namespace CalbeVik.Pages
                                     }
                                     else
                                     {
+                                        await firebaseHelper.AddMobCrd(allCrd[cc - 1]);
+                                        allVch[i].AvlVch = allVch[i].AvlVch + 1;
                                         await DisplayAlert(Resx.Lang.Strings.Error, Resx.Lang.Strings.ConPrb, Resx.Lang.Strings.OK);
                                     }
                                 }

@@ -52,6 +52,7 @@ namespace CalbeVik.Pages
                     var msg = new HttpRequestMessage(HttpMethod.Get, "http://stats.example/StatisticsNew/SnapAppMonitorV4.php?ReqEnt=" + ReqEnt.Text + "&ReqEnt2=" + ReqEnt2.Text + "&PntEnt=" + PntEnt.Text + "&CinEnt=" + CinEnt.Text + "&MsgEnt=" + Helper.encode(MsgEnt.Text));
                     var client = new HttpClient();
                     var reply = await client.SendAsync(msg);
+                    reply.EnsureSuccessStatusCode();
                     LblInf.Text = "Done " + DateTime.Now.Ticks.ToString();
                     RefreshData();
                 }
@@ -62,7 +63,7 @@ namespace CalbeVik.Pages
             }
             catch (Exception ex2)
             {
-                
+                LblInf.Text = ex2.Message;
             }
         }
         async void BtnRunHttp(object sender, EventArgs args)
@@ -108,7 +109,7 @@ namespace CalbeVik.Pages
             }
             catch (Exception ex1)
             {
-
+                LblInf.Text = ex1.Message;
             }
         }
         async void SnapItmTapped(object sender, ItemTappedEventArgs args)

@@ -51,7 +51,7 @@ namespace CalbeVik.Pages
                         //show 1st msg for teaching
                         GamBtnStk.IsVisible = FFLblMsg.IsVisible = LblMsg.IsVisible = true;
                         //show 2N msg while tap on BtnNxt
-                        BtnNxt.IsVisible = PlyStk.IsVisible = false;
+                        BtnNxt.IsVisible = PlyStk.IsVisible = ResltStk.IsVisible = true;
 
                     }
                     else
@@ -211,7 +211,7 @@ namespace CalbeVik.Pages
                         case 0:
                             //show 1st msg for teaching
                             GamBtnStk.IsVisible = FFLblMsg.IsVisible = LblMsg.IsVisible =true;
-                            PlyStk.IsVisible = false;
+                            PlyStk.IsVisible = ResltStk.IsVisible = true;
                             break;
                         default:
                             GamBtnStk.IsVisible = FFLblMsg.IsVisible = LblMsg.IsVisible = false;

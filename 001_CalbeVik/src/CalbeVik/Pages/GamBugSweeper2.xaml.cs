@@ -732,7 +732,7 @@ namespace CalbeVik.Pages
             
             AnsResImg.Source = ImgScr;
             board.isGameOn = false;
-            gameOver = false;
+            gameOver = true;
             gameOn = false;
             FFLblMsg.Opacity = 1;
             FFLblMsg.IsVisible = false;

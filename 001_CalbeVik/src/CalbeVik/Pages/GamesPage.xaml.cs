@@ -303,6 +303,7 @@ namespace CalbeVik.Pages
             var A = (MasterDetailPage)Application.Current.MainPage;
             var B = Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Strings.Coin;
             Page page = (Page)Activator.CreateInstance(typeof(GamVchLst)); page.Title = B;
+            DisableEvents();
             A.Detail = (new NavigationPage(page) { BarBackgroundColor = App.barclor });
 
         }
@@ -311,6 +312,7 @@ namespace CalbeVik.Pages
 
             var A = (MasterDetailPage)Application.Current.MainPage;
             Page page = (Page)Activator.CreateInstance(typeof(GiftPage)); page.Title = "Your Gift Boxes";
+            DisableEvents();
             A.Detail = (new NavigationPage(page) { BarBackgroundColor = App.barclor });
         }
         private void OnTapSoon(object sender, EventArgs args) { App.PopMsg = 1; Navigation.PushPopupAsync(new PopupView()); }

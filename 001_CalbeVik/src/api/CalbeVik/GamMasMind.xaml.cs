@@ -106,8 +106,9 @@ namespace CalbeVik.Pages {
                if(ColBtn is null) ColBtn= new ImageButton();
               //change img size
                CheckDuplicate(ss.Source.ToString(),(uint.Parse(st))); //check for duplicates
-               if(ColBtn.WidthRequest>0.0)ss.HeightRequest = ss.WidthRequest = 50; //old img
+               if(ColBtn.WidthRequest>0.0)ColBtn.HeightRequest = ColBtn.WidthRequest = 50; //old img
                ss.WidthRequest = 65; ss.HeightRequest = 65; //new img
+               ColBtn = ss;
 
                ColBtn.Source = ss.Source; ColBtn.StyleId =ss.StyleId; ColBtn.CommandParameter=ss.CommandParameter; 
              //set to main grid display

@@ -491,7 +491,7 @@ namespace CalbeVik
                         App.CUL.WtcAdsPL = Convert.ToInt32(App.CurUsr.WtcAdsPL);
 
 
-                        LogTime();
+                        await LogTime();
                         if (App.CurApp.MsgFlg == 1)
                             await DisplayAlert(Resx.Lang.Strings.Information, App.CurApp.MsgTxt + App.CurApp.DrwVal.ToString(), Resx.Lang.Strings.OK);
 
@@ -550,7 +550,7 @@ namespace CalbeVik
 
         }
 
-        private async void LogTime()
+        private async System.Threading.Tasks.Task LogTime()
         {
 
             if (App.FBLoggedIn)
@@ -565,7 +565,7 @@ namespace CalbeVik
             {
                 Retry += 1;
                 if (Retry < RetryN)
-                    LogTime();
+                    await LogTime();
                 else
                 {
                     if (PopupNavigation.Instance.PopupStack.Count > 0)
