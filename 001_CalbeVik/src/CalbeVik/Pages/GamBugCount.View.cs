@@ -10,6 +10,14 @@ namespace CalbeVik.Pages
 {
     public partial class GamBugCount : ContentPage
     {
+        // The controls that InitializeComponent builds.
+        StackLayout PlyStk, GamBtnStk, TxtQsnStk, ResltStk;
+        Grid PlyGrd, GameGrid;
+        Label LblUsrCin, LblUsrCinLbl, LblUsrPnt, LblUsrPntLbl, LblUsrScr, LblUsrScrLbl, LblLvLMsg, LblLvLTim, LblMsg, AnsTxtInput;
+        ImageButton HowToPly, B0, B1, B2, B3, B4, B5, B6, B7, B8, B9, BC, BtnTxtAns, AnsResImg, BtnDS, BtnNxt, ExtBtn;
+        Frame AnsTxtEnt, FFLblMsg;
+        MTAdView myAds;
+
         private void InitializeComponent()
         {
             Color gold = Color.FromHex("#FFC000");

@@ -52,6 +52,11 @@ namespace CalbeVik.Pages
         bool fxCompleted = false;
         bool fxRunning = false;
         bool roundEventsSet = false;
+        // The difficulty chosen for the next round: 0 hard, 1 super hard.
+        static int Value;
+        int badTapCount;
+        double valDob;
+        readonly GameTimer C1TmrGme = new GameTimer();
         bool gameOver
         {
             get
