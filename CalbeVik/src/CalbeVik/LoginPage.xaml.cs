@@ -96,7 +96,7 @@ namespace CalbeVik
 
             App.Lang = 1;
 
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 Btn_Login.Source = "AppLoginA.png";
                 FcBkLog.Source = "FacebookLoginA.png";
@@ -340,7 +340,7 @@ namespace CalbeVik
         public async void LangChg(object sender, EventArgs e)
         {
 
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 Btn_Login.Source = "AppLoginA.png";
                 FcBkLog.Source = "FacebookLoginA.png";

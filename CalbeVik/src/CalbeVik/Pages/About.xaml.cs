@@ -4,6 +4,7 @@ using Xamarin.Forms.Xaml;
 using CalbeVik;
 using CalbeVik.ViewModel;
 using CalbeVik.Resx.Lang;
+using CalbeVik.Helpers;
 
 namespace CalbeVik.Pages
 {
@@ -25,7 +26,7 @@ namespace CalbeVik.Pages
 
             LblAbout.Text = Strings.AboutUs;
 
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 LblVer.Text = "الأصدار " + Convert.ToString(App.CurVer);
             }

@@ -235,7 +235,7 @@ namespace CalbeVik.Pages
                     { allUsr[i].UsrDsp9 = allUsr[i].UsrDsp9 + " (xx)"; }
                     else { allUsr[i].UsrDsp9 = allUsr[i].UsrDsp9 + " (" + allUsr[i].CntCde.ToString() + ")"; }
                     allUsr[i].UsrDsp8 = "Last Log: " + allUsr[i].LstLog.ToString("dd-MMM-yyyy HH:mm:ss");
-                    if (App.Lang == 0) { allUsr[i].UsrDsp8 = "Last Log: " + allUsr[i].LstLog.ToString("dd-MMM-yyyy HH:mm:ss", new CultureInfo("ar-AE")); }
+                    if (App.Lang == Language.AR) { allUsr[i].UsrDsp8 = "Last Log: " + allUsr[i].LstLog.ToString("dd-MMM-yyyy HH:mm:ss", new CultureInfo("ar-AE")); }
                     Enc EC = await firebaseHelper.DecStrtoNbrInp(allUsr[i].Uid, allUsr[i].Uidv);
                     allUsr[i].GamPntL = "TPt: " + EC.GamPntL.ToString();
                     allUsr[i].GamCinL = "Cn: " + EC.GamCinL.ToString();

@@ -7,6 +7,7 @@ using Rg.Plugins.Popup.Services;
 using System.Threading.Tasks;
 using MarcTron.Plugin;
 using MarcTron.Plugin.CustomEventArgs;
+using CalbeVik.Helpers;
 
 namespace CalbeVik.Pages
 {
@@ -58,7 +59,7 @@ namespace CalbeVik.Pages
 			_timer.Stop();
 
 			var L = App.Lang;
-			if (App.Lang == 0)
+			if (App.Lang == Language.AR)
 			{
 				HowToPly.Source = "HowToPlayA.png";
 			}
@@ -670,7 +671,7 @@ namespace CalbeVik.Pages
 			BtnDS.IsVisible = false;
 			ExtBtn.IsVisible = true;
 
-			if (App.Lang == 0)
+			if (App.Lang == Language.AR)
 			{
 				ExtBtn.Source = "B_GamExitA.png";
 				BtnNxt.Source = "B_NextA.png";
@@ -688,7 +689,7 @@ namespace CalbeVik.Pages
 			FFLblMsg.IsVisible = false;
 
 
-			if (App.Lang == 0)
+			if (App.Lang == Language.AR)
 			{
 				AnsResImg.Source = "CorrectA.png";
 			}
@@ -741,7 +742,7 @@ namespace CalbeVik.Pages
 			if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
 			{
 				LblMsg.Text = LblMsg.Text + "\n" + CalbeVik.Resx.Lang.Strings.WatchtoSave;
-				if (App.Lang == 0)
+				if (App.Lang == Language.AR)
 				{
 					BtnDS.Source = "B_WatchVideoA.png";
 				}
@@ -754,7 +755,7 @@ namespace CalbeVik.Pages
 			else
 			{
 				LblMsg.Text = LblMsg.Text;
-				if (App.Lang == 0)
+				if (App.Lang == Language.AR)
 				{
 					BtnDS.Source = "B_WatchVideoA.png";
 				}
@@ -843,7 +844,7 @@ namespace CalbeVik.Pages
 				{
 					// Earned Box 
 					AlwCtu = true;
-					if (App.Lang == 0)
+					if (App.Lang == Language.AR)
 					{
 						BtnNxt.Source = "B_NextA.png";
 					}
@@ -910,7 +911,7 @@ namespace CalbeVik.Pages
 				{
 					AlwCtu = true;
 					BtnNxt.IsVisible = true;
-					if (App.Lang == 0)
+					if (App.Lang == Language.AR)
 					{
 						BtnNxt.Source = "B_NextA.png";
 					}
@@ -1145,7 +1146,7 @@ namespace CalbeVik.Pages
 		private async void HowToPlyClk(object sender, EventArgs args)
 		{
 			string HstDs = "-Game 2048.";
-			if (App.Lang == 0)
+			if (App.Lang == Language.AR)
 			{
 				HstDs = "-Game 2048.";
 			}

@@ -47,7 +47,7 @@ namespace CalbeVik.Pages
             App.ChkDateA = App.SDT.AddSeconds(App.ElpSec);
             App.ChkDateC = App.SDT.AddSeconds(App.ElpSec);
             App.ChkDateP = App.SDT.AddSeconds(App.ElpSec);
-            V<ImageButton>("HowToPly").Source = App.Lang == 0 ? "HowToPlayA.png" : "HowToPlay.png";
+            V<ImageButton>("HowToPly").Source = App.Lang == Language.AR ? "HowToPlayA.png" : "HowToPlay.png";
         }
 
         protected override bool OnBackButtonPressed()
@@ -133,7 +133,7 @@ namespace CalbeVik.Pages
             ResltStk.IsVisible = true;
             BtnDS.IsVisible = false;
             ExtBtn.IsVisible = true;
-            ExtBtn.Source = App.Lang == 0 ? "B_GamExitA.png" : "B_GamExit.png";
+            ExtBtn.Source = App.Lang == Language.AR ? "B_GamExitA.png" : "B_GamExit.png";
             MstWtch = false;
         }
 
@@ -155,7 +155,7 @@ namespace CalbeVik.Pages
             CurLvl = 1;
             LblMsg.Text = Resx.Lang.Strings.Worng_answer;
             FFLblMsg.IsVisible = LblMsg.IsVisible = true;
-            BtnNxt.Source = App.Lang == 0 ? "B_StartAgainA.png" : "B_StartAgain.png";
+            BtnNxt.Source = App.Lang == Language.AR ? "B_StartAgainA.png" : "B_StartAgain.png";
             BtnNxt.IsVisible = true;
             AlwCtu = false;
         }
@@ -175,13 +175,13 @@ namespace CalbeVik.Pages
 
         void GotoNextLvl2()
         {
-            BtnNxt.Source = App.Lang == 0 ? "B_NextA.png" : "B_Next.png";
+            BtnNxt.Source = App.Lang == Language.AR ? "B_NextA.png" : "B_Next.png";
             BtnNxt.IsVisible = true;
             ExtBtn.IsVisible = true;
             AlwCtu = true;
             MstWtch = true;
             RewStart = 0;
-            BtnDS.Source = App.Lang == 0 ? "B_WatchVideoA.png" : "B_WatchVideo.png";
+            BtnDS.Source = App.Lang == Language.AR ? "B_WatchVideoA.png" : "B_WatchVideo.png";
             BtnDS.IsVisible = CrossMTAdmob.Current.IsRewardedVideoLoaded();
             if (BtnDS.IsVisible) LblMsg.Text = LblMsg.Text + "\n" + Resx.Lang.Strings.WatchtoSave;
         }

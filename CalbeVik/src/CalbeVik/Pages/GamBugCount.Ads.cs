@@ -13,7 +13,7 @@ namespace CalbeVik.Pages
         {
             string strmst = "-Count the CalbeVik’s that show before the time is out, then enter their number.";
 
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 strmst = "-عد جوميرو التي تظهر قبل انتهاء الوقت ثم أدخل عددها";
             }

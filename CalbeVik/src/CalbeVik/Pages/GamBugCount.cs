@@ -70,7 +70,7 @@ namespace CalbeVik.Pages
 
             int Lang = App.Lang;
 
-            if (Lang == 0)
+            if (Lang == Language.AR)
             {
                 HowToPly.Source = "HowToPlayA.png";
             }
@@ -214,7 +214,7 @@ namespace CalbeVik.Pages
 			{
 				LblMsg.Text = LblMsg.Text + "\n" + CalbeVik.Resx.Lang.Strings.WatchtoSave;
 
-				if (App.Lang == 0)
+				if (App.Lang == Language.AR)
 				{
 					BtnDS.Source = "B_WatchVideoA.png";
 				}
@@ -228,7 +228,7 @@ namespace CalbeVik.Pages
 			{
 				LblMsg.Text = LblMsg.Text;
 
-				if (App.Lang == 0)
+				if (App.Lang == Language.AR)
 				{
 					BtnDS.Source = "B_WatchVideoA.png";
 				}
@@ -396,7 +396,7 @@ namespace CalbeVik.Pages
                 AnsTxtInput.IsVisible = false;
                 BtnDS.IsVisible = false;
                 ExtBtn.IsVisible = true;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     ExtBtn.Source = "B_GamExitA.png";
                     BtnNxt.Source = "B_NextA.png";
@@ -415,7 +415,7 @@ namespace CalbeVik.Pages
                 {
                     LblMsg.IsVisible = false;
                     FFLblMsg.IsVisible = false;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         AnsResImg.Source = "CorrectA.png";
                     }
@@ -448,7 +448,7 @@ namespace CalbeVik.Pages
                 {
                     ResPly = 0;
                     CurLvl = 1;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         AnsResImg.Source = "WrongA.png";
                     }
@@ -462,7 +462,7 @@ namespace CalbeVik.Pages
                     LblMsg.IsVisible = false;
                     FFLblMsg.IsVisible = false;
 
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_StartAgainA.png";
                     }
@@ -474,7 +474,7 @@ namespace CalbeVik.Pages
                     AlwCtu = false;
                     if (MarcTron.Plugin.CrossMTAdmob.Current.IsRewardedVideoLoaded())
                     {
-                        if (App.Lang == 0)
+                        if (App.Lang == Language.AR)
                         {
                             BtnDS.Source = "B_WatchVideoA.png";
                         }
@@ -544,7 +544,7 @@ namespace CalbeVik.Pages
                 {
                     AlwCtu = true;
 
-					if (App.Lang == 0)
+					if (App.Lang == Language.AR)
 					{
 						BtnNxt.Source = "B_NextA.png";
 					}
@@ -609,7 +609,7 @@ namespace CalbeVik.Pages
                 {
 					AlwCtu = true;
 					BtnNxt.IsVisible = true;
-					if (App.Lang == 0)
+					if (App.Lang == Language.AR)
 					{
 						BtnNxt.Source = "B_NextA.png";
 					}

@@ -72,7 +72,7 @@ namespace CalbeVik.Pages
             _timerGam.Enabled = true;
             _timerGam.Stop();
 
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 HowToPly.Source = "HowToPlayA.png";
             }
@@ -171,7 +171,7 @@ namespace CalbeVik.Pages
                     BtnNxt.IsVisible = false;
                     BtnDS.IsVisible = false;
                     ExtBtn.IsVisible = true;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         ExtBtn.Source = "B_GamExitA.png";
                         BtnNxt.Source = "B_NextA.png";
@@ -189,7 +189,7 @@ namespace CalbeVik.Pages
                     {
                         LblMsg.IsVisible = false;
                         FFLblMsg.IsVisible = false;
-                        if (App.Lang == 0)
+                        if (App.Lang == Language.AR)
                         {
                             AnsResImg.Source = "CorrectA.png";
 
@@ -227,7 +227,7 @@ namespace CalbeVik.Pages
                         ResPly = 0;
                         CurLvl = 1;
 
-                        if (App.Lang == 0)
+                        if (App.Lang == Language.AR)
                         {
                             AnsResImg.Source = "WrongA.png";
 
@@ -241,7 +241,7 @@ namespace CalbeVik.Pages
                         LblMsg.Text = Resx.Lang.Strings.Worng_answer;
                         LblMsg.IsVisible = false;
                         FFLblMsg.IsVisible = false;
-                        if (App.Lang == 0)
+                        if (App.Lang == Language.AR)
                         {
                             BtnNxt.Source = "B_StartAgainA.png";
 
@@ -256,7 +256,7 @@ namespace CalbeVik.Pages
 
                         if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
                         {
-                            if (App.Lang == 0)
+                            if (App.Lang == Language.AR)
                             {
                                 BtnDS.Source = "B_WatchVideoA.png";
 
@@ -306,7 +306,7 @@ namespace CalbeVik.Pages
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
             {
                 LblMsg.Text = LblMsg.Text + "\n" + CalbeVik.Resx.Lang.Strings.WatchtoSave;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
 
@@ -321,7 +321,7 @@ namespace CalbeVik.Pages
             else
             {
                 LblMsg.Text = LblMsg.Text;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
 
@@ -544,7 +544,7 @@ namespace CalbeVik.Pages
                 if (MstWtch)
                 {
                     AlwCtu = true;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_NextA.png";
 
@@ -604,7 +604,7 @@ namespace CalbeVik.Pages
                 {
                     AlwCtu = true;
                     BtnNxt.IsVisible = true;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_NextA.png";
 
@@ -827,7 +827,7 @@ namespace CalbeVik.Pages
 
             string strmst = "-Catch the required number of CalbeVik’s before the time is out.";
 
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 strmst = "-امسك العدد المطلوب من جوميرو قبل انتهاء الوقت";
             }

@@ -167,7 +167,7 @@ namespace CalbeVik.Pages
         {
             if (DataStore.GameMode == GameMode.Teaching) { HowToPlyTeachClk(sender, args); return; }
             string srt1 = "-Find the correct positions of the given number bombs and avoid bombing them.\n-One-tap to flag/unflag a potential Bomb.\n-Double-tap if you're sure it's not a Bomb.\n-The first double-tap is always safe!\n-You have to finish before the time is out.";
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 srt1 = "-بحث عن الاماكن الصحيحة لعدد القنابل المحددة وتجنب انفجارها\n-ضغطة واحدة يضع جوميرو اذ كنت تعتقد انه بالمكان قنبلة\n-ضغطتين يفتح المكان\n-الضغطة الأولى دائما آمنة\n-عليك أن تنتهي قبل انتهاء الوقت المحدد";
             }

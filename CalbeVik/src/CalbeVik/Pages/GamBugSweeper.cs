@@ -56,7 +56,7 @@ namespace CalbeVik.Pages
                     DisplayLostAnimation();
                 }
             };
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 HowToPly.Source = "HowToPlayA.png";
             }
@@ -147,7 +147,7 @@ namespace CalbeVik.Pages
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded() == true)
             {
                 LblMsg.Text += "\n" + LanguageResources.Lang.Strings.WatchtoSave;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
                 }
@@ -160,7 +160,7 @@ namespace CalbeVik.Pages
             else
             {
                 LblMsg.Text = LblMsg.Text;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
                 }
@@ -323,7 +323,7 @@ namespace CalbeVik.Pages
             BtnNxt.IsVisible = false;
             BtnDS.IsVisible = false;
             ExtBtn.IsVisible = true;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 ExtBtn.Source = "B_GamExitA.png";//   Exit game
                 BtnNxt.Source = "B_NextA.png";//    Next Game
@@ -337,7 +337,7 @@ namespace CalbeVik.Pages
             MstWtch = false;
             LblMsg.IsVisible = false;
             FFLblMsg.IsVisible = false;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 AnsResImg.Source = "CorrectA.png";
             }
@@ -374,7 +374,7 @@ namespace CalbeVik.Pages
             BtnNxt.IsVisible = false;
             BtnDS.IsVisible = false;
             ExtBtn.IsVisible = true;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 ExtBtn.Source = "B_GamExitA.png";//   Exit game
                 BtnNxt.Source = "B_NextA.png";//    Next Game
@@ -387,7 +387,7 @@ namespace CalbeVik.Pages
             LblMsg.HorizontalTextAlignment = TextAlignment.Center;
             MstWtch = false;
             CurLvl = 1;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 AnsResImg.Source = "WrongA.png";
             }
@@ -399,7 +399,7 @@ namespace CalbeVik.Pages
             LblMsg.Text = LanguageResources.Lang.Strings.Worng_answer;//"Bad answer";
             LblMsg.IsVisible = false;
             FFLblMsg.IsVisible = false;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 BtnNxt.Source = "B_StartAgainA.png";//    Start Again
             }
@@ -411,7 +411,7 @@ namespace CalbeVik.Pages
             AlwCtu = false;
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded() == true)
             {
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
                 }
@@ -465,7 +465,7 @@ namespace CalbeVik.Pages
                 if (MstWtch == true)
                 {
                     AlwCtu = true;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_NextA.png";//    Next Game
                     }
@@ -525,7 +525,7 @@ namespace CalbeVik.Pages
                 {
                     AlwCtu = true;
                     BtnNxt.IsVisible = true;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_NextA.png";//    Next Game
                     }

@@ -13,6 +13,7 @@ using Firebase.Database;
 using Firebase.Database.Query;
 using MarcTron.Plugin;
 using MarcTron.Plugin.CustomEventArgs;
+using CalbeVik.Helpers;
 
 namespace CalbeVik.Pages
 {
@@ -159,7 +160,7 @@ namespace CalbeVik.Pages
 			string Hlp="-Find the correct positions of the given number bombs and avoid bombing them.\n-"+
 					   "One-tap to flag/unflag a potential Bomb.\n-Double-tap if you're sure it's not a Bomb.\n-The first double-tap is always safe!\n-"+
 					   "You have to finish before the time is out.";
-			if (App.Lang == 0) {
+			if (App.Lang == Language.AR) {
                 Hlp = "-بحث عن الاماكن الصحيحة لعدد القنابل المحددة وتجنب انفجارها\n-"+
 					"ضغطة واحدة يضع جوميرو اذ كنت تعتقد انه بالمكان قنبلة\n-"+
 					"ضغطتين يفتح المكان\n-الضغطة الأولى دائما آمنة\n-عليك أن تنتهي قبل انتهاء الوقت المحدد"; }

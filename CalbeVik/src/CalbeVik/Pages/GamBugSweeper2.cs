@@ -58,7 +58,7 @@ namespace CalbeVik.Pages
                     DisplayLostAnimation();
                 }
             };
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 HowToPly.Source = "HowToPlayA.png";
             }
@@ -243,7 +243,7 @@ namespace CalbeVik.Pages
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
             {
                 LblMsg.Text = LblMsg.Text + "\n" + CalbeVik.Resx.Lang.Strings.WatchtoSave;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
                 }
@@ -256,7 +256,7 @@ namespace CalbeVik.Pages
             else
             {
                 LblMsg.Text = LblMsg.Text;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
                 }
@@ -333,7 +333,7 @@ namespace CalbeVik.Pages
             BtnNxt.IsVisible = false;
             BtnDS.IsVisible = false;
             ExtBtn.IsVisible = true;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 ExtBtn.Source = "B_GamExitA.png";
                 BtnNxt.Source = "B_NextA.png";
@@ -347,7 +347,7 @@ namespace CalbeVik.Pages
             MstWtch = false;
             LblMsg.IsVisible = false;
             FFLblMsg.IsVisible = false;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 AnsResImg.Source = "CorrectA.png";
             }
@@ -388,7 +388,7 @@ namespace CalbeVik.Pages
             BtnNxt.IsVisible = false;
             BtnDS.IsVisible = false;
             ExtBtn.IsVisible = true;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 ExtBtn.Source = "B_GamExitA.png";
                 BtnNxt.Source = "B_NextA.png";
@@ -401,7 +401,7 @@ namespace CalbeVik.Pages
             LblMsg.HorizontalTextAlignment = TextAlignment.Center;
             MstWtch = false;
             CurLvl = 1;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 AnsResImg.Source = "WrongA.png";
             }
@@ -413,7 +413,7 @@ namespace CalbeVik.Pages
             LblMsg.Text = CalbeVik.Resx.Lang.Strings.Worng_answer;
             LblMsg.IsVisible = false;
             FFLblMsg.IsVisible = false;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 BtnNxt.Source = "B_StartAgainA.png";
             }
@@ -425,7 +425,7 @@ namespace CalbeVik.Pages
             AlwCtu = false;
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
             {
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
                 }
@@ -485,7 +485,7 @@ namespace CalbeVik.Pages
                 if (MstWtch)
                 {
                     AlwCtu = true;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_NextA.png";
                     }
@@ -541,7 +541,7 @@ namespace CalbeVik.Pages
                 {
                     AlwCtu = true;
                     BtnNxt.IsVisible = true;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_NextA.png";
                     }

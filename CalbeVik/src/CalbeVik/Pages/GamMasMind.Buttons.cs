@@ -152,7 +152,7 @@ namespace CalbeVik.Pages
 				if (MstWtch)
 				{
 					AlwCtu = true;
-					if (App.Lang == 0)
+					if (App.Lang == Language.AR)
 					{
 						BtnNxt.Source = "B_NextA.png";
 					}
@@ -205,7 +205,7 @@ namespace CalbeVik.Pages
 				{
 					AlwCtu = true;
 					BtnNxt.IsVisible = true;
-					if (App.Lang == 0)
+					if (App.Lang == Language.AR)
 					{
 						BtnNxt.Source = "B_NextA.png";
 					}
@@ -378,7 +378,7 @@ namespace CalbeVik.Pages
 				"-Red wrong sign means wrong ball.\n" +
 				"-Signs are not placed in any related order to balls order.\n" +
 				"-Finish before the time is out.";
-			if (App.Lang == 0)
+			if (App.Lang == Language.AR)
 			{
 				msg = "-ابحث عن الترتيب الصحيح للكرات الملونة\n" +
 				"-العلامة الخضراء الصحيحة أنك وجدت لون الكرة ومكانها الصحيح\n" +

@@ -63,7 +63,7 @@ namespace CalbeVik.Pages
             _timer.Elapsed += OnTimedEvent;
             _timer.Enabled = true;
             _timer.Stop();
-            if(App.Lang==0)
+            if(App.Lang == Language.AR)
             {
                 HowToPly.Source = "HowToPlayA.png";
             }
@@ -143,7 +143,7 @@ namespace CalbeVik.Pages
                     BtnNxt.IsVisible = false;
                     BtnDS.IsVisible = false;
                     ExtBtn.IsVisible = true;
-                    if(App.Lang == 0)
+                    if(App.Lang == Language.AR)
                     {
                         ExtBtn.Source = "B_GamExitA.png";
                         BtnNxt.Source = "B_NextA.png";
@@ -156,7 +156,7 @@ namespace CalbeVik.Pages
                     LblMsg.HorizontalTextAlignment = TextAlignment.Center;
                     MstWtch = false;
                     CurLvl = 1;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         AnsResImg.Source = "WrongA.png";
                     }
@@ -168,7 +168,7 @@ namespace CalbeVik.Pages
                     LblMsg.Text = Resx.Lang.Strings.Worng_answer;
                     LblMsg.IsVisible = false;
                     FFLblMsg.IsVisible = false;
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_StartAgainA.png";
                     }
@@ -180,7 +180,7 @@ namespace CalbeVik.Pages
                     AlwCtu = false;
                     if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
                     {
-                        if (App.Lang == 0)
+                        if (App.Lang == Language.AR)
                         {
                             BtnDS.Source = "B_WatchVideoA.png";
                         }
@@ -203,7 +203,7 @@ namespace CalbeVik.Pages
             BtnNxt.IsVisible = false;
             BtnDS.IsVisible = false;
             ExtBtn.IsVisible = true;
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 ExtBtn.Source = "B_GamExitA.png";
                 BtnNxt.Source = "B_NextA.png";
@@ -219,7 +219,7 @@ namespace CalbeVik.Pages
             {
                 LblMsg.IsVisible = false;
                 FFLblMsg.IsVisible = false;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     AnsResImg.Source = "CorrectA.png";
                 }
@@ -245,7 +245,7 @@ namespace CalbeVik.Pages
             else
             {
                 CurLvl = 1;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     AnsResImg.Source = "WrongA.png";
                 }
@@ -257,7 +257,7 @@ namespace CalbeVik.Pages
                 LblMsg.Text = Resx.Lang.Strings.Worng_answer;
                 LblMsg.IsVisible = false;
                 FFLblMsg.IsVisible = false;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnNxt.Source = "B_StartAgainA.png";
                 }
@@ -269,7 +269,7 @@ namespace CalbeVik.Pages
                 AlwCtu = false;
                 if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
                 {
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnDS.Source = "B_WatchVideoA.png";
                     }
@@ -309,7 +309,7 @@ namespace CalbeVik.Pages
             if (CrossMTAdmob.Current.IsRewardedVideoLoaded())
             {
                 LblMsg.Text = LblMsg.Text + "\n" + Resx.Lang.Strings.WatchtoSave;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
                 }
@@ -322,7 +322,7 @@ namespace CalbeVik.Pages
             else
             {
                 LblMsg.Text = LblMsg.Text;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnDS.Source = "B_WatchVideoA.png";
                 }

@@ -29,7 +29,7 @@ namespace CalbeVik.Pages
 				VisualElement = this
 			};
 
-			if(App.Lang == 0)
+			if(App.Lang == Language.AR)
             {
 				btnConfirm.Source = "B_BuyConfirmA.png";
 				btnCancel.Source = "B_BuyCancelA.png";
@@ -60,7 +60,7 @@ namespace CalbeVik.Pages
 			base.OnAppearing();
 
 			var CVchLst = new System.Collections.Generic.List<CusVch>();
-			if (App.Lang == 0)
+			if (App.Lang == Language.AR)
             {
 				App.CurVch.VchNam = App.CurVch.VchNamA;
 				App.CurVch.VchDsc = App.CurVch.VchDscA;
@@ -82,7 +82,7 @@ namespace CalbeVik.Pages
             {
 				TmpMaxExpDte = (App.SDT.AddSeconds(App.ElpSec)).AddDays(App.CurVch.VchVldDys);
 				VldTl.Text = Resx.Lang.Strings.Vldtill + " " + TmpMaxExpDte.ToString("dd-MMM-yyyy");
-				if (App.Lang == 0)
+				if (App.Lang == Language.AR)
 				{
 					VldTl.Text = Resx.Lang.Strings.Vldtill + " " + TmpMaxExpDte.ToString("dd-MMM-yyyy", new System.Globalization.CultureInfo("ar-AE"));
 				}
@@ -92,7 +92,7 @@ namespace CalbeVik.Pages
 				TmpMaxExpDte = (App.SDT.AddSeconds(App.ElpSec)).AddDays(DaysDiff);
 				VldTl.Text = Resx.Lang.Strings.Vldtill + " " + TmpMaxExpDte.ToString("dd-MMM-yyyy");
 
-				if (App.Lang == 0)
+				if (App.Lang == Language.AR)
 				{
 					VldTl.Text = Resx.Lang.Strings.Vldtill + " " + TmpMaxExpDte.ToString("dd-MMM-yyyy", new System.Globalization.CultureInfo("ar-AE"));
 				}

@@ -27,7 +27,7 @@ namespace CalbeVik.Pages
             {
                 StkLoc.IsVisible = true;
             }
-            if (App.Lang==0)
+            if (App.Lang == Language.AR)
             {
                 BtnLoc.Text = "أضغط هنا للسماح بالحصول على موقعك للحصول على أفضل قائمة للكروت";
             }
@@ -56,7 +56,7 @@ namespace CalbeVik.Pages
             List<CusVch> VchLstTmp = await _firebaseHelper.GetAllCusVch(3, 1);
             for (var i = 0; i<VchLstTmp.Count; i++)
             {
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     VchLstTmp[i].VchNam = VchLstTmp[i].VchNamA;
                     VchLstTmp[i].VchDsc = VchLstTmp[i].VchDscA;
@@ -141,7 +141,7 @@ namespace CalbeVik.Pages
                         List<CusVch> VchLstTmp = await _firebaseHelper.GetAllCusVch(3, 1);
                         for (var i = 0; i < VchLstTmp.Count; i++)
                         {
-                            if (App.Lang == 0)
+                            if (App.Lang == Language.AR)
                             {
                                 VchLstTmp[i].VchNam = VchLstTmp[i].VchNamA;
                                 VchLstTmp[i].VchDsc = VchLstTmp[i].VchDscA;

@@ -80,7 +80,7 @@ namespace CalbeVik.Pages
         {
             if (RewStart == 1)
             {
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     AnsResImg.Source = "WrongA.png";
                     BtnDS.Source = "B_WatchVideoA.png";
@@ -108,7 +108,7 @@ namespace CalbeVik.Pages
             }
             else
             {
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnNxt.Source = "B_NextA.png";
                 }
@@ -137,7 +137,7 @@ namespace CalbeVik.Pages
             {
                 AlwCtu = true;
 
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnNxt.Source = "B_NextA.png";
                 }
@@ -224,7 +224,7 @@ namespace CalbeVik.Pages
                 AlwCtu = true;
                 PayCinBtn.IsVisible = false;
                 BtnNxt.IsVisible = true;
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     BtnNxt.Source = "B_NextA.png";
                 }

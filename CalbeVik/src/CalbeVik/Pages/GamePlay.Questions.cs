@@ -4,6 +4,7 @@ using CalbeVik.Models;
 using MarcTron.Plugin;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using CalbeVik.Helpers;
 
 namespace CalbeVik.Pages
 {
@@ -30,7 +31,7 @@ namespace CalbeVik.Pages
                 ExtBtn.IsVisible = true;
 
 
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     ExtBtn.Source = "B_GamExitA.png";
                     BtnNxt.Source = "B_NextA.png";
@@ -50,7 +51,7 @@ namespace CalbeVik.Pages
                     LblMsg.IsVisible = false;
                     FFLblMsg.IsVisible = false;
 
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         AnsResImg.Source = "CorrectA.png";
                     }
@@ -109,7 +110,7 @@ namespace CalbeVik.Pages
 
 
                             AlwCtu = false;
-                            if (App.Lang == 0)
+                            if (App.Lang == Language.AR)
                             {
                                 BtnDS.Source = "B_WatchVideoA.png";
 
@@ -192,7 +193,7 @@ namespace CalbeVik.Pages
 
 
 
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         AnsResImg.Source = "WrongA.png";
                     }
@@ -206,7 +207,7 @@ namespace CalbeVik.Pages
                     LblMsg.IsVisible = false;
                     FFLblMsg.IsVisible = false;
 
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         BtnNxt.Source = "B_StartAgainA.png";
 
@@ -227,7 +228,7 @@ namespace CalbeVik.Pages
                     {
                         if (App.CurUsr.GamCin > 0)
                         {
-                            if (App.Lang == 0)
+                            if (App.Lang == Language.AR)
                             {
                                 PayCinBtn.Source = "B_PayCoinA.png";
 
@@ -270,7 +271,7 @@ namespace CalbeVik.Pages
                     {
                             if (CrossMTAdmob.Current.IsRewardedVideoLoaded() == true)
                         {
-                            if (App.Lang == 0)
+                            if (App.Lang == Language.AR)
                             {
                                 BtnDS.Source = "B_WatchVideoA.png";
 
@@ -285,7 +286,7 @@ namespace CalbeVik.Pages
                             if (App.CurUsr.GamCin > 0)
                             {
 
-                                if (App.Lang == 0)
+                                if (App.Lang == Language.AR)
                                 {
                                     PayCinBtn.Source = "B_PayCoinA.png";
 
@@ -317,7 +318,7 @@ namespace CalbeVik.Pages
 
                             if (App.CurUsr.GamCin > 0)
                             {
-                                if (App.Lang == 0)
+                                if (App.Lang == Language.AR)
                                 {
                                     PayCinBtn.Source = "B_PayCoinA.png";
 

@@ -49,7 +49,7 @@ namespace CalbeVik.Pages
                 LblMsgTxt.Text = App.CurApp.MsgApTxt + " " + App.CurApp.DrwDte.ToString("dd-MMM-yyyy");
             }
 
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 this.Gm1Img.Source = ImageSource.FromFile("Game1A.png");
                 this.Gm2Img.Source = ImageSource.FromFile("SoonA.png");

@@ -34,7 +34,7 @@ namespace CalbeVik.Pages
 		{
 			InitializeComponent();
 			LblMsgTxt.Text =   App.CurApp.MsgCpTxt;
-			if (App.Lang == 0) { 
+			if (App.Lang == Language.AR) { 
 				CnBx.Source     = "CoinBox.png";
 			}
 			else

@@ -6,6 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVik.Resx.Lang;
 using System.Globalization;
+using CalbeVik.Helpers;
 
 namespace CalbeVik.Pages
 {
@@ -78,7 +79,7 @@ namespace CalbeVik.Pages
                     allUsr[j].VchDsp = allUsr[j].Uid;
                     allUsr[j].VchDsp2 = allUsr[j].VchBgnDte.ToString("dd-MMM-yyy hh:mm tt");
 
-                    if (App.Lang == 0)
+                    if (App.Lang == Language.AR)
                     {
                         allUsr[j].VchDsp2 = allUsr[j].VchBgnDte.ToString("dd-MMM-yyy hh:mm tt", new System.Globalization.CultureInfo("ar-AE"));
                     }

@@ -2,6 +2,7 @@ using System;
 using CalbeVik.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using CalbeVik.Helpers;
 
 namespace CalbeVik.Pages
 {
@@ -35,7 +36,7 @@ namespace CalbeVik.Pages
             {
                 myvchs[vchno].VchDsp = Resx.Lang.Strings.Vldtill + " : " + myvchs[vchno].VchExpDte.ToString("dd-MMM-yyyy");
 
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                 {
                     myvchs[vchno].VchDsp = Resx.Lang.Strings.Vldtill + " : " + myvchs[vchno].VchExpDte.ToString("dd-MMM-yyyy", new System.Globalization.CultureInfo("ar-AE"));
                 }
@@ -45,7 +46,7 @@ namespace CalbeVik.Pages
 
                 myvchs[vchno].VchDsc = Resx.Lang.Strings.ExpCrd;
 
-                if (App.Lang == 0)
+                if (App.Lang == Language.AR)
                     myvchs[vchno].VchNam = myvchs[vchno].VchNamA;
                 else
                     myvchs[vchno].VchNam = myvchs[vchno].VchNamE;

@@ -21,7 +21,7 @@ namespace CalbeVik.Pages
             _viewModel = new LoginPageViewModel();
             _viewModel.VisualElement = this;
 
-            if (App.Lang == 0)
+            if (App.Lang == Language.AR)
             {
                 BtnUpdate.Source = "B_SaveA.png";
                 BtnEdit.Source = "B_EditA.png";

@@ -4,6 +4,7 @@ using CalbeVik.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVik.ViewModel;
+using CalbeVik.Helpers;
 namespace CalbeVik.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -22,7 +23,7 @@ namespace CalbeVik.Pages
 
             LblVer.Text = "Ver " + Convert.ToString(App.CurVer);
 
-			if (App.Lang == 0)
+			if (App.Lang == Language.AR)
             {
                 LblHow.Text = "Play, collect points and redeem your points for recharge cards of any mobile network in Egypt.\n " +
                               "Earn coins by watching Ads & use coins to play games.\n " +

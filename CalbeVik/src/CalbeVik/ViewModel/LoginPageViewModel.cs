@@ -46,7 +46,7 @@ namespace CalbeVik.ViewModel
             set
             {
                 visualElement = value;
-                if (value != null) value.FlowDirection = App.Lang == 0 ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
+                if (value != null) value.FlowDirection = App.Lang == Helpers.Language.AR ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             }
         }
     }
