@@ -24,15 +24,15 @@ namespace CalbeVik.Pages
         }
         async void ReadAdFiles(object sender, EventArgs args)
         {
-            Lbl01.Text = DoSthG.ReadAdFile("2NmE4AGydu");
-            Lbl02.Text = DoSthG.ReadAdFile("N6xtxNG4pY");
-            Lbl03.Text = DoSthG.ReadAdFile("EGR86juNtd");
-            Lbl04.Text = DoSthG.ReadAdFile("mGKBxfC6wf");
-            Lbl05.Text = DoSthG.ReadAdFile("dKdgD3JQRU");
-            Lbl06.Text = DoSthG.ReadAdFile("1Y3KLKgkA4");
-            Lbl07.Text = DoSthG.ReadAdFile("HtLWPH7nPJ");
-            Lbl08.Text = DoSthG.ReadAdFile("wnYdN7bVBY");
-            Lbl09.Text = DoSthG.ReadAdFile("apdmaxOQ5X");
+            Lbl01.Text = CounterFiles.ReadAdFile("2NmE4AGydu");
+            Lbl02.Text = CounterFiles.ReadAdFile("N6xtxNG4pY");
+            Lbl03.Text = CounterFiles.ReadAdFile("EGR86juNtd");
+            Lbl04.Text = CounterFiles.ReadAdFile("mGKBxfC6wf");
+            Lbl05.Text = CounterFiles.ReadAdFile("dKdgD3JQRU");
+            Lbl06.Text = CounterFiles.ReadAdFile("1Y3KLKgkA4");
+            Lbl07.Text = CounterFiles.ReadAdFile("HtLWPH7nPJ");
+            Lbl08.Text = CounterFiles.ReadAdFile("wnYdN7bVBY");
+            Lbl09.Text = CounterFiles.ReadAdFile("apdmaxOQ5X");
         }
         async void BtnPntDtlHttp(object sender, EventArgs args)
         {
@@ -78,25 +78,25 @@ namespace CalbeVik.Pages
                 LblInf.Text = "Please Wait...";
                 if (CurRpt == null)
                 {
-                    LblAds.Text = DoSthG.ReadKeyFile("ReadCntPlayAds");
-                    LblPnt.Text = DoSthG.ReadKeyFile("ReadCntPnt");
-                    LblCin.Text = DoSthG.ReadKeyFile("ReadCntCin");
-                    LblBox.Text = DoSthG.ReadKeyFile("ReadCntBox");
-                    Lbl05.Text = "Local Saved : " + DoSthG.ReadPointsToFile("ReadFileCntPnt").Length.ToString();
-                    Lbl06.Text = DoSthG.ReadKeyFile("QueryCntAdsScore");
-                    Lbl07.Text = DoSthG.ReadKeyFile("QueryCntPoints");
-                    Lbl08.Text = DoSthG.ReadKeyFile("QueryCntCoins");
-                    Lbl09.Text = DoSthG.ReadKeyFile("QueryCntBoxes");
+                    LblAds.Text = CounterFiles.ReadKeyFile("ReadCntPlayAds");
+                    LblPnt.Text = CounterFiles.ReadKeyFile("ReadCntPnt");
+                    LblCin.Text = CounterFiles.ReadKeyFile("ReadCntCin");
+                    LblBox.Text = CounterFiles.ReadKeyFile("ReadCntBox");
+                    Lbl05.Text = "Local Saved : " + CounterFiles.ReadPointsToFile("ReadFileCntPnt").Length.ToString();
+                    Lbl06.Text = CounterFiles.ReadKeyFile("QueryCntAdsScore");
+                    Lbl07.Text = CounterFiles.ReadKeyFile("QueryCntPoints");
+                    Lbl08.Text = CounterFiles.ReadKeyFile("QueryCntCoins");
+                    Lbl09.Text = CounterFiles.ReadKeyFile("QueryCntBoxes");
                 }
 
                 var httpClient = new HttpClient();
                 var response = await httpClient.GetStringAsync("http://stats.example/StatisticsNew/SnapAppMonitorV4.php?GetLists=" + ReqEnt.Text);
-                var contactsJson = JsonConvert.DeserializeObject<string[]>(response);
+                var snapsJson = JsonConvert.DeserializeObject<string[]>(response);
                 var items = new List<SnapShootClass>();
-                if (contactsJson != null)
-                    for (var i = 0; i < contactsJson.Length; i++)
+                if (snapsJson != null)
+                    for (var i = 0; i < snapsJson.Length; i++)
                     {
-                        var currentJsonArray = JsonConvert.DeserializeObject<string[]>(contactsJson[i]);
+                        var currentJsonArray = JsonConvert.DeserializeObject<string[]>(snapsJson[i]);
                         items.Add(new SnapShootClass
                         {
                             SnapUid = currentJsonArray[0],

@@ -5,7 +5,7 @@ using Xamarin.Essentials;
 namespace CalbeVik.Services
 {
     // The counters the monitor keeps on the phone: one small file each, in the app's folder ("0" when none yet).
-    public static class DoSthG
+    public static class CounterFiles
     {
         static string Read(string key)
         {
