@@ -43,8 +43,7 @@ namespace CalbeVik
             {
                 if (nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || nic.NetworkInterfaceType == NetworkInterfaceType.Ethernet)
                 {
-                    var sb = BitConverter.ToString(nic.GetPhysicalAddress().GetAddressBytes());
-                    return sb;
+                    return BitConverter.ToString(nic.GetPhysicalAddress().GetAddressBytes());
                 }
             }
             return "NoMac";
@@ -707,14 +706,14 @@ namespace CalbeVik
         {
             var resultPermissions = new string[] { "email", "public_profile" };
 
-            bool Reslut = false;
+            bool Result = false;
 
             FacebookResponse<bool> response = await CrossFacebookClient.Current.LoginAsync(resultPermissions);
             switch (response.Status)
             {
                 case FacebookActionStatus.Completed:
                     App.FBLoggedIn = true;
-                    Reslut = true;
+                    Result = true;
                     break;
                 case FacebookActionStatus.Unauthorized:
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Unauthorized", response.Message, "Ok");
@@ -726,7 +725,7 @@ namespace CalbeVik
 
                     break;
             }
-            return Reslut;
+            return Result;
         }
         public async System.Threading.Tasks.Task<bool> FbkData()
         {

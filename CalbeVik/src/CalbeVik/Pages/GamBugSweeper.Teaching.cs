@@ -126,7 +126,7 @@ namespace CalbeVik.Pages
             DataStore.GameMode = GameMode.Teaching;
             int[,] localDetailsTall = new int[8, 8] { { 7, 0, 4, 3, 3, 4, 0, 7 }, { 0, 0, 5, 0, 0, 5, 0, 0 }, { 4, 5, 5, 5, 5, 5, 5, 4 }, { 3, 0, 5, 5, 5, 5, 0, 3 }, { 3, 0, 5, 5, 5, 5, 0, 3 }, { 4, 5, 5, 5, 5, 5, 5, 4 }, { 0, 0, 5, 0, 0, 5, 0, 0 }, { 7, 0, 4, 3, 3, 4, 0, 7 } };
             List<int[]> localCinList = new List<int[]>(){ new int[3] { 0, 1, 3 }, new int[3] { 1, 2, 2 }, new int[3] { 2, 3, 3 }, new int[3] { 3, 3, 4 }, new int[3] { 4, 4, 4 }, new int[3] { 5, 4, 5 }, new int[3] { 6, 5, 4 } };
-            DataStore.BugSweeperRawDiff = 2.ToString();
+            DataStore.BugSweeperRawDiff = "2";
             DataStore.BugSweeperTall = localDetailsTall;
             DataStore.BugSweeperBugTileList = localCinList;
         }

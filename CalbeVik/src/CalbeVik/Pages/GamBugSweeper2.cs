@@ -313,7 +313,7 @@ namespace CalbeVik.Pages
         {
             congratulationsText.Scale = 0.0;
             congratulationsText.IsVisible = true;
-            double congratsWidth = (double)congratulationsText.Measure(double.PositiveInfinity, double.PositiveInfinity).Request.Width;
+            double congratsWidth = congratulationsText.Measure(double.PositiveInfinity, double.PositiveInfinity).Request.Width;
 
             congratulationsText.Rotation = 0;
             congratulationsText.RotateTo(360 * 3, 1000, Easing.CubicOut);
@@ -377,7 +377,7 @@ namespace CalbeVik.Pages
         {
             consolationText.Scale = 0.0;
             consolationText.IsVisible = true;
-            double consoleWidth = (double)consolationText.Measure(double.PositiveInfinity, double.PositiveInfinity).Request.Width;
+            double consoleWidth = consolationText.Measure(double.PositiveInfinity, double.PositiveInfinity).Request.Width;
             double scale = (0.9 * board.Width / consoleWidth);
 
 

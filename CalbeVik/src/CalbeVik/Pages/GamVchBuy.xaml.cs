@@ -47,7 +47,7 @@ namespace CalbeVik.Pages
 		protected override bool OnBackButtonPressed()
 		{	
 			var mdt = Resx.Lang.Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Resx.Lang.Strings.Coin;
-			var detailPage = (Page)Activator.CreateInstance(typeof(GamVchLst));
+			var detailPage = new GamVchLst();
 			detailPage.Title = mdt;
 			var rootPage = (MasterDetailPage)Application.Current.MainPage;
 			rootPage.Detail.Title = Resx.Lang.Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Resx.Lang.Strings.Coin;
@@ -116,7 +116,7 @@ namespace CalbeVik.Pages
 		private async void CancelClicked(object sender, EventArgs e)
         {
 			var mdt = Resx.Lang.Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Resx.Lang.Strings.Coin;
-			var detailPage = (Page)Activator.CreateInstance(typeof(GamVchLst));
+			var detailPage = new GamVchLst();
 			detailPage.Title = mdt;
 			var rootPage = (MasterDetailPage)Application.Current.MainPage;
 			rootPage.Detail.Title = Resx.Lang.Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Resx.Lang.Strings.Coin;
@@ -198,7 +198,7 @@ namespace CalbeVik.Pages
 						var ResTxt =  "Price : " + App.CurVch.VchPnt.ToString() + " Coins" +  "\nDiscount : " + App.CurVch.VchPntDis.ToString() + " Coins" + "\nReturned : " + DiscPer.ToString() + " Coins" + "\nNet Price : " + (App.CurVch.VchPnt - App.CurVch.VchPntDis-DiscPer).ToString() + " Coins" +  "\n"  + Resx.Lang.Strings.BuyMsg4 ;
 						await DisplayAlert(Resx.Lang.Strings.Information, ResTxt, Resx.Lang.Strings.OK);
 						var mdt = Resx.Lang.Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Resx.Lang.Strings.Coin;
-						var detailPage = (Page)Activator.CreateInstance(typeof(GamVchLst));
+						var detailPage = new GamVchLst();
 						detailPage.Title = mdt;
 						var rootPage = (MasterDetailPage)Application.Current.MainPage;
 						rootPage.Detail.Title = Resx.Lang.Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Resx.Lang.Strings.Coin;

@@ -201,7 +201,7 @@ namespace CalbeVik.Pages
                     App.CurVch.VchDspD = App.CurVch.VchDsp;
                     App.CurVch.VchDsp = "";
                 }
-                Page nPage = (Page)Activator.CreateInstance(typeof(GamVchBuy));
+                Page nPage = new GamVchBuy();
                 nPage.Title = Resx.Lang.Strings.BuyConf;
                 ((MasterDetailPage)Application.Current.MainPage).Detail = new NavigationPage(nPage)
                 {

@@ -101,11 +101,9 @@ namespace CalbeVik.Pages
             LblUsrCin.Text = App.CurUsr.GamCin.ToString(); LblUsrCinLbl.Text = Strings.Coin;
             LblUsrScr.Text = App.CurUsr.GamScr.ToString(); LblUsrScrLbl.Text = Strings.Score;
 
-            bool TF = CrossMTAdmob.Current.IsRewardedVideoLoaded();
-            if (!TF) { LoadReward_OnClicked(null, null); }
+            if (!CrossMTAdmob.Current.IsRewardedVideoLoaded()) { LoadReward_OnClicked(null, null); }
 
-            bool TFI = CrossMTAdmob.Current.IsInterstitialLoaded();
-            if (!TFI) { LoadInterstitial_OnClicked(null, null); }
+            if (!CrossMTAdmob.Current.IsInterstitialLoaded()) { LoadInterstitial_OnClicked(null, null); }
 
 
             if (PopupNavigation.Instance.PopupStack.Count > 0)
@@ -263,7 +261,7 @@ namespace CalbeVik.Pages
                 case 9:
                     App.GamSrt = false;
                     var WTWpg = (MasterDetailPage)Application.Current.MainPage;
-                    Page TrhWTWpg = (Page)Activator.CreateInstance(typeof(HowToWin));
+                    Page TrhWTWpg = new HowToWin();
                     TrhWTWpg.Title = "How to Win!";
                     WTWpg.Detail = (new NavigationPage(TrhWTWpg) { BarBackgroundColor = App.barclor });
                     break;
@@ -300,20 +298,20 @@ namespace CalbeVik.Pages
         private async void Gm9Prs(object sender, EventArgs e) { App.CurGamNbr = 9; NextPage(sender, e); }
         private async void BtmRemClk(object sender, EventArgs e)
         {
-            var A = (MasterDetailPage)Application.Current.MainPage;
-            var B = Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Strings.Coin;
-            Page page = (Page)Activator.CreateInstance(typeof(GamVchLst)); page.Title = B;
+            var mainPage = (MasterDetailPage)Application.Current.MainPage;
+            var title = Strings.YouHave + " " + App.CurUsr.GamCin.ToString() + " " + Strings.Coin;
+            Page page = new GamVchLst(); page.Title = title;
             DisableEvents();
-            A.Detail = (new NavigationPage(page) { BarBackgroundColor = App.barclor });
+            mainPage.Detail = (new NavigationPage(page) { BarBackgroundColor = App.barclor });
 
         }
         private async void BtmGftClk(object sender, EventArgs e)
         {
 
-            var A = (MasterDetailPage)Application.Current.MainPage;
-            Page page = (Page)Activator.CreateInstance(typeof(GiftPage)); page.Title = "Your Gift Boxes";
+            var mainPage = (MasterDetailPage)Application.Current.MainPage;
+            Page page = new GiftPage(); page.Title = "Your Gift Boxes";
             DisableEvents();
-            A.Detail = (new NavigationPage(page) { BarBackgroundColor = App.barclor });
+            mainPage.Detail = (new NavigationPage(page) { BarBackgroundColor = App.barclor });
         }
         private void OnTapSoon(object sender, EventArgs args) { App.PopMsg = 1; Navigation.PushPopupAsync(new PopupView()); }
         private async void LogTime(string fldnam)

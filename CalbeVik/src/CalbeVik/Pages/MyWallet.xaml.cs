@@ -30,7 +30,6 @@ namespace CalbeVik.Pages
             base.OnAppearing();
 
             var myvchs = await firebaseHelper.GetAllUsrVch(3, 1);
-            var yVchscnt = myvchs.Count;
 
             for (int vchno = 0; vchno < myvchs.Count; vchno++)
             {
