@@ -92,9 +92,9 @@ namespace CalbeVik.Pages
         {
             var btn = (sender as Button);
             var cP = btn.CommandParameter;
-            string USD = Convert.ToString(cP);
+            string UsrUid = Convert.ToString(cP);
             string trgt = "Gift"; if (ReqEnt2.Text == "Won" || ReqEnt2.Text == "won") trgt = "Won";
-            if ((await firebaseHelper.GetGamGft(USD, 1, trgt)) == null)
+            if ((await firebaseHelper.GetGamGft(UsrUid, 1, trgt)) == null)
             {
                 if (string.IsNullOrEmpty(MsgEnt.Text)) MsgEnt.Text = "";
                 if (string.IsNullOrEmpty(PntEnt.Text) || string.IsNullOrEmpty(CinEnt.Text))
@@ -110,7 +110,7 @@ namespace CalbeVik.Pages
                         {
                             int Cin = Convert.ToInt32(dCin);
                             string MsgC = MsgEnt.Text.ToString().Trim();
-                            if (await firebaseHelper.AddGamGft(USD, Pnt, Cin, 0, 0, 0, 0, 1, MsgC, trgt))
+                            if (await firebaseHelper.AddGamGft(UsrUid, Pnt, Cin, 0, 0, 0, 0, 1, MsgC, trgt))
                             {
                                 PntEnt.Text = ""; CinEnt.Text = ""; MsgEnt.Text = "";
                                 await DisplayAlert(Strings.Information, "Added", Strings.OK);
@@ -128,11 +128,11 @@ namespace CalbeVik.Pages
         {
             var btn = (sender as Button);
             var cP = btn.CommandParameter;
-            string USD = Convert.ToString(cP);
+            string UsrUid = Convert.ToString(cP);
             int lck = -1;
-            if ((await firebaseHelper.GetUserLock(USD)) == null)
+            if ((await firebaseHelper.GetUserLock(UsrUid)) == null)
             {
-                if (await firebaseHelper.AddUserLock(USD))
+                if (await firebaseHelper.AddUserLock(UsrUid))
                 {
                     lck = 1;
                     await DisplayAlert(Strings.Information, "Locked", Strings.OK);
@@ -142,7 +142,7 @@ namespace CalbeVik.Pages
             }
             else
             {
-                if (await firebaseHelper.DeleteUserLock(USD))
+                if (await firebaseHelper.DeleteUserLock(UsrUid))
                 {
                     lck = 0;
                     await DisplayAlert(Strings.Information, "UnLocked", Strings.OK);
@@ -152,7 +152,7 @@ namespace CalbeVik.Pages
             }
             for (int i = 0; i < RAU.Count; i++)
             {
-                if (RAU[i].Uid == USD)
+                if (RAU[i].Uid == UsrUid)
                 {
                     if (lck == 1) { RAU[i].UsrDsp9 = "Status: Locked"; RAU[i].UsrDsp10 = "UnLock"; }
                     if (lck == 0) { RAU[i].UsrDsp9 = "Status: Active"; RAU[i].UsrDsp10 = "Lock"; }
@@ -212,12 +212,6 @@ namespace CalbeVik.Pages
                     if (allUsr[i].WtcAdsP == 0) allUsr[i].WtcAdsP = 1;
                     double usr = Convert.ToDouble(allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP;
                     double perc = Math.Round(usr, 0);
-                    double XX = Convert.ToDouble(allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP;
-                    double XX2 = Convert.ToDouble(allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP;
-                    double XX3 = Convert.ToDouble(allUsr[i].GamPntHis + allUsr[i].GamPnt) / allUsr[i].WtcAdsP;
-                    perc = Math.Round(XX, 0);
-                    double perc2 = Math.Round(XX2, 0);
-                    double perc3 = Math.Round(XX3, 0);
                     allUsr[i].UsrDsp1 = "Cn: " + allUsr[i].GamCin.ToString() + "/" + allUsr[i].GamCinHis.ToString();
                     allUsr[i].UsrDsp2 = "Pt: " + (allUsr[i].GamPnt - allUsr[i].GamPntUsd).ToString() + "/" + ((allUsr[i].GamPnt + allUsr[i].GamPntHis)).ToString();
                     allUsr[i].UsrDsp3 = "Bx: " + (allUsr[i].GamScr).ToString() + "/" + ((allUsr[i].GamPnt + allUsr[i].GamPntHis) / 250).ToString();
@@ -258,7 +252,7 @@ namespace CalbeVik.Pages
                             { if (((EC.GamPntL + EC.GamCinL + EC.WtcAdsL) > 1)) OK = 1; OK = 1; }
                             break;
                         default:
-                            if (Math.Round(XX, 0) > RT)
+                            if (perc > RT)
                             {
                                 OK = 1;
                             }

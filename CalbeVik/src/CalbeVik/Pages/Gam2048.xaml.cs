@@ -249,7 +249,7 @@ namespace CalbeVik.Pages
 			}
 			else
 			{
-				if (forceAdd || shoudlAddNumber())
+				if (forceAdd || shouldAddNumber())
 				{
 					int r = rnd.Next(emptyTiles.Count);
 					int[] tile = emptyTiles[r];
@@ -441,7 +441,7 @@ namespace CalbeVik.Pages
 		/// Don't add number if there is no change on the board.
 		/// So I save the state of the game and check if the current state is same as the previous state or not
 		/// </summary>
-		public bool shoudlAddNumber()
+		public bool shouldAddNumber()
 		{
 			for (int i = 0; i < BOARD_SIZE; i++)
 			{
