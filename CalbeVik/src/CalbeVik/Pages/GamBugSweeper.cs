@@ -347,7 +347,7 @@ namespace CalbeVik.Pages
             }
             AnsResImg.IsVisible = true;
             LblMsg.Text = LanguageResources.Lang.Strings.Correct_answer;//"Correct answer";
-            LblMsg.TextColor = Color.FromHex("#7030A0");
+            LblMsg.TextColor = PurpleColor;
             ErnScr += LvlPnt;
             PayCoinUsed = 0;
             AnsResImg.IsVisible = false;
@@ -355,7 +355,7 @@ namespace CalbeVik.Pages
             FFLblMsg.IsVisible = true;
 
             LblMsg.Text = LanguageResources.Lang.Strings.YouErned + " " + ErnScr.ToString() + " " + LanguageResources.Lang.Strings.Points;
-            LblMsg.TextColor = Color.FromHex("#7030A0");
+            LblMsg.TextColor = PurpleColor;
             CurLvl++;
             if (CurLvl > App.CurApp.LstGamLvl) { CurLvl = 1; }
             GotoNextLvl();
@@ -503,7 +503,7 @@ namespace CalbeVik.Pages
                         FFLblMsg.IsVisible = true;
 
                         LblMsg.Text = LanguageResources.Lang.Strings.YorPntSav; //"Your Points Saved";
-                        LblMsg.TextColor = Color.FromHex("#7030A0");
+                        LblMsg.TextColor = PurpleColor;
 
                         LblUsrPnt.Text = App.CurUsr.GamPnt.ToString();
                         LblUsrPntLbl.Text = LanguageResources.Lang.Strings.Points;

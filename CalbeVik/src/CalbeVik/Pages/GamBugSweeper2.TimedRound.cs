@@ -612,7 +612,7 @@ namespace CalbeVik.Pages
         {
            
             Xamarin.Forms.NavigationPage mainMenu = new Xamarin.Forms.NavigationPage(new MainPageM());
-            mainMenu.BarBackgroundColor = Color.FromRgb(112, 48, 160);
+            mainMenu.BarBackgroundColor = App.barclor;
             mainMenu.BarTextColor = Color.White;
 
             if (Device.RuntimePlatform == Device.UWP)

@@ -357,14 +357,14 @@ namespace CalbeVik.Pages
             }
             AnsResImg.IsVisible = true;
             LblMsg.Text = CalbeVik.Resx.Lang.Strings.Correct_answer;
-            LblMsg.TextColor = Color.FromHex("#7030A0");
+            LblMsg.TextColor = PurpleColor;
             ErnScr += LvlPnt;
             PayCoinUsed = 0;
             AnsResImg.IsVisible = false;
             LblMsg.IsVisible = true;
             FFLblMsg.IsVisible = true;
             LblMsg.Text = CalbeVik.Resx.Lang.Strings.YouErned + " " + ErnScr.ToString() + " " + CalbeVik.Resx.Lang.Strings.Points;
-            LblMsg.TextColor = Color.FromHex("#7030A0");
+            LblMsg.TextColor = PurpleColor;
             CurLvl++;
             if (CurLvl > App.CurApp.LstGamLvl)
             {
@@ -522,7 +522,7 @@ namespace CalbeVik.Pages
                         LblMsg.IsVisible = true;
                         FFLblMsg.IsVisible = true;
                         LblMsg.Text = CalbeVik.Resx.Lang.Strings.YorPntSav;
-                        LblMsg.TextColor = Color.FromHex("#7030A0");
+                        LblMsg.TextColor = PurpleColor;
                         LblUsrPnt.Text = App.CurUsr.GamPnt.ToString();
                         LblUsrPntLbl.Text = CalbeVik.Resx.Lang.Strings.Points;
                         LblUsrCin.Text = App.CurUsr.GamCin.ToString();
