@@ -865,7 +865,7 @@ namespace CalbeVik.Pages
 					}
 
 
-					var timeDiff = (((App.SDT.AddSeconds(App.ElpSec) - App.ChkDateP).TotalSeconds));
+					var timeDiff = (App.SDT.AddSeconds(App.ElpSec) - App.ChkDateP).TotalSeconds;
 					App.ChkDateP = App.SDT.AddSeconds(App.ElpSec);
 
 

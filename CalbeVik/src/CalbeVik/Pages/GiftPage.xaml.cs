@@ -109,8 +109,8 @@ namespace CalbeVik.Pages
 		{
 			Device.BeginInvokeOnMainThread(() =>
 			{
-				double ts1 = (((App.SDT.AddSeconds(App.ElpSec)) - (_startTime))).TotalSeconds;
-				double TR = (((_shotClock) - (ts1)));
+				double ts1 = (App.SDT.AddSeconds(App.ElpSec) - _startTime).TotalSeconds;
+				double TR = _shotClock - ts1;
 				TimeSpan time = TimeSpan.FromSeconds(TR);
 				string str2 = string.Format("D {0:D2} : H {1:D2} : M {2:D2} : S {3:D2}", time.Days, time.Hours, time.Minutes, time.Seconds);
 				if (TR > 0)
@@ -179,17 +179,13 @@ namespace CalbeVik.Pages
 				Random random3 = new Random();
 				firstDigits = "0123";
 				allDigits = "0123456789";
-				digit1 = new string(Enumerable.ToArray(Enumerable.Select(Enumerable.Repeat(firstDigits, 1),
-					(string s) => s[random1.Next(s.Length)])));
-				digit2 = new string(Enumerable.ToArray(Enumerable.Select(Enumerable.Repeat(allDigits, 1),
-					(string s) => s[random2.Next(s.Length)])));
-				digit3 = new string(Enumerable.ToArray(Enumerable.Select(Enumerable.Repeat(allDigits, 1),
-					(string s) => s[random3.Next(s.Length)])));
+				digit1 = new string(Enumerable.Repeat(firstDigits, 1).Select(s => s[random1.Next(s.Length)]).ToArray());
+				digit2 = new string(Enumerable.Repeat(allDigits, 1).Select(s => s[random2.Next(s.Length)]).ToArray());
+				digit3 = new string(Enumerable.Repeat(allDigits, 1).Select(s => s[random3.Next(s.Length)]).ToArray());
 				Img1.Source = ImageSource.FromFile("B_" + digit1 + ".png");
 				Img2.Source = ImageSource.FromFile("B_" + digit2 + ".png");
 				Img3.Source = ImageSource.FromFile("B_" + digit3 + ".png");
-				int num = i;
-				i = num + 1;
+				i++;
 			}
 			 char[] digits = WC.ToString().ToCharArray();
 			if (digits.Length == 3)
@@ -214,24 +210,24 @@ namespace CalbeVik.Pages
 			GrdDrw.IsVisible = false;
 			congratulationsText.Scale = 0;
 			congratulationsText.IsVisible = true;
-			double a = congratulationsText.Measure(double.PositiveInfinity, double.PositiveInfinity).Request.Width;
+			double width = congratulationsText.Measure(double.PositiveInfinity, double.PositiveInfinity).Request.Width;
 			congratulationsText.Rotation = 0;
-			congratulationsText.RotateTo(1080, 1000u, Easing.CubicOut);
-			double scale = 0.9 * App.ScrnW / a;
-			await congratulationsText.ScaleTo(scale, 1000u, null);
+			congratulationsText.RotateTo(1080, 1000, Easing.CubicOut);
+			double scale = 0.9 * App.ScrnW / width;
+			await congratulationsText.ScaleTo(scale, 1000);
 			foreach (View view in congratulationsText.Children)
 			{
 				view.Rotation = 0;
-				view.RotateTo(180u, 250u, null);
-				await view.ScaleTo(3.0, 100u, null);
-				view.RotateTo(360u, 250u, null);
-				await view.ScaleTo(1.0, 100u, null);
+				view.RotateTo(180, 250);
+				await view.ScaleTo(3.0, 100);
+				view.RotateTo(360, 250);
+				await view.ScaleTo(1.0, 100);
 			}
 
 			var CurGft = await firebaseHelper.GetGamGft(App.CurUsr.Uid, 1, "Won");
 			if (CurGft != null)
 			{
-				 i = App.CurUsr.GamScr;
+				int gamscr = App.CurUsr.GamScr;
 				int gampntusd = App.CurUsr.GamPntUsd;
 				int gampntlck = App.CurUsr.GamPntLck;
 				int wag02 = App.CurUsr.WAG02;
@@ -261,7 +257,7 @@ namespace CalbeVik.Pages
 				}
 				else
 				{
-					App.CurUsr.GamScr  = i;
+					App.CurUsr.GamScr  = gamscr;
 					App.CurUsr.GamPntUsd = gampntusd;
 					App.CurUsr.GamPntLck = gampntlck;
 					App.CurUsr.WAG02   = wag02;
