@@ -168,8 +168,8 @@ namespace CalbeVik.Pages
             {
                 var tspan = App.SDT.AddSeconds(App.ElpSec) - _startTime;
                 double howLong = tspan.TotalSeconds;
-                double advWork = _shotClock - howLong;
-                if (advWork <= 0)
+                double remaining = _shotClock - howLong;
+                if (remaining <= 0)
                 {
                     _timer.Stop();
                     _timerGam.Stop();
@@ -181,7 +181,7 @@ namespace CalbeVik.Pages
                 }
                 else
                 {
-                    LblLvLTim.Text = CalbeVik.Resx.Lang.Strings.Time + " " + Math.Floor(advWork).ToString();
+                    LblLvLTim.Text = CalbeVik.Resx.Lang.Strings.Time + " " + Math.Floor(remaining).ToString();
                 }
             });
         }

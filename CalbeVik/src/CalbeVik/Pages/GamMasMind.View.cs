@@ -44,7 +44,7 @@ namespace CalbeVik.Pages {
                GameArr[i].Button_Shape = GameArr[i].Button_Text= GameArr[i].Button_color = ""; }catch(Exception xe){}
             }
 
-           Qbt = vmg.obj;
+           Qbt = VMgmm.obj;
            LblUsrScr.Text = VMgmm.scr.ToString(); 
            LblUsrCin.Text = VMgmm.cin.ToString();   //info.
            LblLvLMsg.Text = "0"; LblLvLTim.Text = STls.minToSec(VMgmm.itmTim);  
@@ -112,8 +112,8 @@ namespace CalbeVik.Pages {
 
                ColBtn.Source = ss.Source; ColBtn.StyleId =ss.StyleId; ColBtn.CommandParameter=ss.CommandParameter; 
              //set to main grid display
-               sel.Shape = vmg.img[st];
-               sel.Color = vmg.clr[IsSolid];
+               sel.Shape = VMgmm.img[st];
+               sel.Color = VMgmm.clr[IsSolid];
                sel.Text = st;
             }
         }

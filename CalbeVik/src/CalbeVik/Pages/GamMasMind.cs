@@ -129,10 +129,10 @@ namespace CalbeVik.Pages
             Device.BeginInvokeOnMainThread(() =>
             {
                 double CurSec = (App.SDT.AddSeconds(App.ElpSec) - _startTime).TotalSeconds;
-                double XCound= _shotClock - CurSec;
-                if (XCound > 0)
+                double remaining= _shotClock - CurSec;
+                if (remaining > 0)
                 {
-                    LblLvLTim.Text = Resx.Lang.Strings.Time + " " + Math.Floor(XCound).ToString();
+                    LblLvLTim.Text = Resx.Lang.Strings.Time + " " + Math.Floor(remaining).ToString();
                 }
                 else
                 {

@@ -11,7 +11,6 @@ namespace CalbeVik.Pages
     public partial class GamMasMind
     {
         MasMindVm VMgmm = new MasMindVm();
-        MasMindVm vmg => VMgmm;
         int scr;
         int IsSolid;
         bool nxtQsnB, QsnCompl, DemoTest;

@@ -691,11 +691,11 @@ namespace CalbeVik.Pages
 
             Device.BeginInvokeOnMainThread(() =>
             {
-                double Mnts1 = (App.SDT.AddSeconds(App.ElpSec) - _startTime).TotalSeconds;
+                double elapsed = (App.SDT.AddSeconds(App.ElpSec) - _startTime).TotalSeconds;
 
 
 
-                double secdif = _shotClock - Mnts1;
+                double secdif = _shotClock - elapsed;
 
                 if (secdif > 0)
                 {

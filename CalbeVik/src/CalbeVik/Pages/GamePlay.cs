@@ -11,8 +11,8 @@ using Xamarin.Forms;
 
 namespace CalbeVik.Pages
 {
-    // GamePlay's part that its other parts lack: the controls its InitializeComponent builds, its state,
-    // the constructor, and the page's start that loads the levels and the questions.
+    // GamePlay's controls (GamePlay.View.cs builds them), its state, the constructor, and the page's start that
+    // loads the levels and the questions.
     public partial class GamePlay
     {
         // The quiz this page plays (its points count in WAG02).
